@@ -60,7 +60,7 @@ namespace ShapeIndex
             this.WorldExtent = new ZenroLor.EdgeBox(-1.5707963267948966, -3.141592653589793, 1.5707963267948966, 3.141592653589793);
             if (shapeType == ZenroLor.ShapeType.Polygon || shapeType == ZenroLor.ShapeType.PolyLine)
             {
-                this.Entries = new List<EntryStore.IndexRecord>();
+                this.Entries = new List<EdgeRecords.IndexRecord>();
             }
             else
             {
@@ -94,7 +94,7 @@ namespace ShapeIndex
                 bool flag = true;
                 // The first record seeds the box even if its bounds are empty. Later empty bounds
                 // are skipped so that they do not pull the box toward the origin.
-                foreach (EntryStore.IndexRecord current in this.Entries)
+                foreach (EdgeRecords.IndexRecord current in this.Entries)
                 {
                     if (flag)
                     {
@@ -177,7 +177,7 @@ namespace ShapeIndex
         /// <param name="record">多边形(线)的索引记录</param>
         /// <param name="indexWriter">目标Index文档的BinaryWriter对象</param>
         /// <param name="dbWriter">目标矢量文档的BinaryWriter对象</param>
-        public void AddEntry(EntryStore.IndexRecord record, BinaryWriter indexWriter, BinaryWriter dbWriter)
+        public void AddEntry(EdgeRecords.IndexRecord record, BinaryWriter indexWriter, BinaryWriter dbWriter)
         {
             if (this.IndexOffset == -1)
             {
@@ -206,11 +206,11 @@ namespace ShapeIndex
             }
             // DataOffset has to be taken before the fields are written, because it records where
             // this record starts. RemoveEntry depends on that value.
-            record.DataOffset = (uint)indexWriter.BaseStream.Position;// 指向datablock开始的位置
+            record.Mark = (uint)indexWriter.BaseStream.Position;// 指向datablock开始的位置
             this.Entries.Add(record);
-            indexWriter.Write(record.NumParts);//NumParts
-            indexWriter.Write(record.NumPoints);//NumPoints
-            indexWriter.Write(record.DataPointer);
+            indexWriter.Write(record.Ordinal);//NumParts
+            indexWriter.Write(record.StartOffset2);//NumPoints
+            indexWriter.Write(record.EndOffset);
             indexWriter.Write(record.Bounds.Xmin);
             indexWriter.Write(record.Bounds.Ymin);
             indexWriter.Write(record.Bounds.Xmax);
@@ -289,12 +289,12 @@ namespace ShapeIndex
             // Bytes stored after the removed record. Example: with three records, DataEnd is
             // IndexOffset + 132. Removing record 0 leaves 88 bytes to move down. Zero means the
             // last record is being removed and nothing moves.
-            int num = (int)((ulong)this.DataEnd - (ulong)((EntryStore.IndexRecord)this.Entries[i]).DataOffset) - 44;
+            int num = (int)((ulong)this.DataEnd - (ulong)((EdgeRecords.IndexRecord)this.Entries[i]).Mark) - 44;
             if (num != 0)
             {
-                indexStream.Seek((long)(((EntryStore.IndexRecord)this.Entries[i]).DataOffset + 44u), SeekOrigin.Begin);
+                indexStream.Seek((long)(((EdgeRecords.IndexRecord)this.Entries[i]).Mark + 44u), SeekOrigin.Begin);
                 byte[] buffer = binaryReader.ReadBytes(num);
-                indexStream.Seek((long)((EntryStore.IndexRecord)this.Entries[i]).DataOffset, SeekOrigin.Begin);
+                indexStream.Seek((long)((EdgeRecords.IndexRecord)this.Entries[i]).Mark, SeekOrigin.Begin);
                 binaryWriter.Write(buffer);
             }
             // The tail that was moved down by 44 bytes leaves the block exactly one record
@@ -309,15 +309,15 @@ namespace ShapeIndex
             bool flag = true;
             for (int j = 0; j < this.Entries.Count; j++)
             {
-                ((EntryStore.IndexRecord)this.Entries[j]).DataOffset = (uint)(this.IndexOffset + 44 * j);
+                ((EdgeRecords.IndexRecord)this.Entries[j]).Mark = (uint)(this.IndexOffset + 44 * j);
                 if (flag)
                 {
                     flag = false;
-                    empty = ((EntryStore.IndexRecord)this.Entries[j]).Bounds;
+                    empty = ((EdgeRecords.IndexRecord)this.Entries[j]).Bounds;
                 }
                 else
                 {
-                    empty = empty.GetLargeMBR(((EntryStore.IndexRecord)this.Entries[j]).Bounds);
+                    empty = empty.GetLargeMBR(((EdgeRecords.IndexRecord)this.Entries[j]).Bounds);
                 }
             }
             // When no entries remain, the extent is the default box.
@@ -460,13 +460,13 @@ namespace ShapeIndex
                 byte[] readBytes = indexReader.ReadBytes(4400);
                 while (this.Entries.Count < (int)this.EntryCount && num < readBytes.Length)
                 {
-                    EntryStore.IndexRecord record = new EntryStore.IndexRecord();
+                    EdgeRecords.IndexRecord record = new EdgeRecords.IndexRecord();
                     // DataOffset is derived from the record's position, which assumes the records
                     // are contiguous from IndexOffset.
-                    record.DataOffset = (uint)(this.IndexOffset + num);
-                    record.NumParts = BitConverter.ToInt32(readBytes, num); num += 4;
-                    record.NumPoints = BitConverter.ToUInt32(readBytes, num); num += 4;
-                    record.DataPointer = BitConverter.ToUInt32(readBytes, num); num += 4;
+                    record.Mark = (uint)(this.IndexOffset + num);
+                    record.Ordinal = BitConverter.ToInt32(readBytes, num); num += 4;
+                    record.StartOffset2 = BitConverter.ToUInt32(readBytes, num); num += 4;
+                    record.EndOffset = BitConverter.ToUInt32(readBytes, num); num += 4;
                     record.Bounds.Xmin = BitConverter.ToDouble(readBytes, num); num += 8;
                     record.Bounds.Ymin = BitConverter.ToDouble(readBytes, num); num += 8;
                     record.Bounds.Xmax = BitConverter.ToDouble(readBytes, num); num += 8;

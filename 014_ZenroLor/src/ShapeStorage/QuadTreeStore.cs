@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using ShapeIndex;
 using ZenroLor;
-using EntryStore;
+using EdgeRecords;
 using Entities;
 
 namespace ShapeStorage
@@ -118,7 +118,7 @@ namespace ShapeStorage
 						{
 							if (contained || !box.IsBeyond(record.Bounds))
 							{
-								ids.Add(record.EntityId);
+								ids.Add(record.Ordinal);
 							}
 						}
 					}
@@ -167,7 +167,7 @@ namespace ShapeStorage
 					}
 					foreach (IndexRecord record in nodes[i].Entries)
 					{
-						id = record.EntityId;
+						id = record.Ordinal;
 						if (!flags[id].isSelected && !flags[id].isHidden && !record.Bounds.IsBeyond(box))
 						{
 							records.Add(record);
@@ -349,19 +349,19 @@ namespace ShapeStorage
 					for (int j = 0; j < nodes[i].Entries.Count; j++)
 					{
 						IndexRecord existing = (IndexRecord)nodes[i].Entries[j];
-						if (existing.EntityId == record.EntityId)
+						if (existing.Ordinal == record.Ordinal)
 						{
-							treeStream.Seek(existing.RecordOffset, SeekOrigin.Begin);
-							treeWriter.Write(record.EntityId);
-							treeWriter.Write(record.DataOffset);
-							treeWriter.Write(record.DataLength);
+							treeStream.Seek(existing.Mark, SeekOrigin.Begin);
+							treeWriter.Write(record.Ordinal);
+							treeWriter.Write(record.StartOffset2);
+							treeWriter.Write(record.EndOffset);
 							treeWriter.Write(record.Bounds.Xmin);
 							treeWriter.Write(record.Bounds.Ymin);
 							treeWriter.Write(record.Bounds.Xmax);
 							treeWriter.Write(record.Bounds.Ymax);
 							// Keep the on-disk slot so that later updates seek to the same
 							// position.
-							record.RecordOffset = existing.RecordOffset;
+							record.Mark = existing.Mark;
 							nodes[i].Entries[j] = new IndexRecord(record);
 							updated = true;
 							break;
@@ -390,7 +390,7 @@ namespace ShapeStorage
 				}
 				for (int j = 0; j < nodes[i].Entries.Count; j++)
 				{
-					if (((IndexRecord)nodes[i].Entries[j]).EntityId == entityId)
+					if (((IndexRecord)nodes[i].Entries[j]).Ordinal == entityId)
 					{
 						nodes[i].RemoveEntry(j, treeStream, indexStream);
 						break;
@@ -453,7 +453,7 @@ namespace ShapeStorage
 				}
 				foreach (IndexRecord record in nodes[i].Entries)
 				{
-					if (record.EntityId == entityId)
+					if (record.Ordinal == entityId)
 					{
 						return record;
 					}
@@ -784,14 +784,14 @@ namespace ShapeStorage
 					for (int j = 0; j < nodes[i].EntryCount; j++)
 					{
 						record = (IndexRecord)nodes[i].Entries[j];
-						if (written[record.EntityId] == 0)
+						if (written[record.Ordinal] == 0)
 						{
-							offset = record.DataOffset;
+							offset = record.StartOffset2;
 							reader.BaseStream.Seek(offset, SeekOrigin.Begin);
-							byte[] shapeData = reader.ReadBytes((int)record.DataLength);
-							record.DataOffset = (uint)compactStream.Position;
+							byte[] shapeData = reader.ReadBytes((int)record.EndOffset);
+							record.StartOffset2 = (uint)compactStream.Position;
 							compactWriter.Write(shapeData);
-							UpdateDataOffset(record.EntityId, record.DataOffset);
+							UpdateDataOffset(record.Ordinal, record.StartOffset2);
 						}
 					}
 				}

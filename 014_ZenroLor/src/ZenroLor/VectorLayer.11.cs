@@ -196,7 +196,7 @@ namespace ZenroLor
             isLoading = true;
             // Runs only when nothing is loaded yet and the layer level is not 4. It then queries
             // the next finer level.
-            if (settings.LayerLevel != 4 && loadedEntities.Count == 0)
+            if (settings.Depth != 4 && loadedEntities.Count == 0)
             {
                 // The last extent is shrunk by a sixth on each side, keeping its central two
                 // thirds. Example: Xmin 0, Xmax 600 gives 100 to 500.
@@ -207,7 +207,7 @@ namespace ZenroLor
                     Ymin = lastExtent.Ymin + (lastExtent.Ymax - lastExtent.Ymin) / 6,
                     Ymax = lastExtent.Ymax - (lastExtent.Ymax - lastExtent.Ymin) / 6
                 };
-                QueryLevel(viewRange, settings.LayerLevel + 1, ref loadedEntities);
+                QueryLevel(viewRange, settings.Depth + 1, ref loadedEntities);
                 isLoading = false;
             }
 
@@ -241,14 +241,14 @@ namespace ZenroLor
 
                     owner.FlagEntities(ref activeEntities, ref owner.secondaryEntities);
 
-                    List<EntryStore.IndexRecord> v = owner.spatialIndex.GetShapes(extent, ref activeEntities);
+                    List<EdgeRecords.IndexRecord> v = owner.spatialIndex.CollectEntries(extent, ref activeEntities);
 
                     if (owner.secondaryEntities == null)
                         owner.secondaryEntities = owner.NewMyType(v.Count);
 
                     //移除落在查询范围之外的对象
                     for (int i = v.Count - 1; i >= 0; i--)
-                        if (extent.IsBeyond(v[i].ID))
+                        if (extent.IsBeyond(v[i].Bounds))
                             v.RemoveAt(i);
 
                     if (owner.bufferEntries != null && owner.bufferEntries.Count != 0)
@@ -257,16 +257,16 @@ namespace ZenroLor
 
                         // Entities already in the buffer are reused by index. Only the others are
                         // read afresh through CollectShape.
-                        foreach (EntryStore.IndexRecord item in v)
+                        foreach (EdgeRecords.IndexRecord item in v)
                         {
-                            if ((ptIndex = owner.FindEntityIndex(item.UID)) >= 0)
+                            if ((ptIndex = owner.FindEntityIndex(item.Ordinal)) >= 0)
                                 owner.secondaryEntities.Add(owner.GetEntityAt(ptIndex));
                             else
                                 owner.CollectShape(item, extent, clipRect, ref owner.secondaryEntities);
                         }
                     }
                     else
-                        foreach (EntryStore.IndexRecord item in v)
+                        foreach (EdgeRecords.IndexRecord item in v)
                             owner.CollectShape(item, extent, clipRect, ref owner.secondaryEntities);
 
                     owner.isAreaThreadRunning = false;
@@ -300,29 +300,29 @@ namespace ZenroLor
 
                     owner.FlagEntities(ref activeEntities, ref owner.tertiaryEntities);
 
-                    List<EntryStore.IndexRecord> v = owner.spatialIndex.GetShapes(extent, ref activeEntities);
+                    List<EdgeRecords.IndexRecord> v = owner.spatialIndex.CollectEntries(extent, ref activeEntities);
 
                     if (owner.tertiaryEntities == null)
                         owner.tertiaryEntities = owner.NewMyType(v.Count);
 
                     for (int i = v.Count - 1; i >= 0; i--)
-                        if (extent.IsBeyond(v[i].ID))
+                        if (extent.IsBeyond(v[i].Bounds))
                             v.RemoveAt(i);
 
                     if (owner.bufferEntries != null && owner.bufferEntries.Count != 0)
                     {
                         int ptIndex = -1;
 
-                        foreach (EntryStore.IndexRecord item in v)
+                        foreach (EdgeRecords.IndexRecord item in v)
                         {
-                            if ((ptIndex = owner.FindEntityIndex(item.UID)) >= 0)
+                            if ((ptIndex = owner.FindEntityIndex(item.Ordinal)) >= 0)
                                 owner.tertiaryEntities.Add(owner.GetEntityAt(ptIndex));
                             else
                                 owner.CollectShape(item, extent, clipRect, ref owner.tertiaryEntities);
                         }
                     }
                     else {
-                        foreach (EntryStore.IndexRecord item in v)
+                        foreach (EdgeRecords.IndexRecord item in v)
                             owner.CollectShape(item, extent, clipRect, ref owner.tertiaryEntities);
                     }
 
@@ -396,6 +396,10 @@ namespace ZenroLor
         public double X;
         public double Y;
         public float Elevation;
+        /// <summary>
+        /// 高程
+        /// </summary>
+        public float H { get { return Elevation; } set { Elevation = value; } }
         public byte[] Reserve = new byte[8];
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -510,7 +510,7 @@ namespace ZenroLor
                 }
                 if (spatialIndex != null)
                 {
-                    spatialIndex.Close();
+                    spatialIndex.CloseStreams();
                 }
                 if ((connection != null) && (connection.State == ConnectionState.Open))
                 {
@@ -532,7 +532,7 @@ namespace ZenroLor
                 // swallowed.
                 if (coordFileType == CoordFileType.ReadOnly)
                 {
-                    FlushBuffers();
+                    WriteFieldInformation();
                 }
             }
             catch
@@ -545,7 +545,7 @@ namespace ZenroLor
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void OpenStorage(string fileName, ShapeType layerType, EdgeBox box)
         {
-            entityOffsets = new List<List<uint>>();
+            offsetLists = new List<List<uint>>();
             partIndexLists = new List<List<int>[]>();
             offsetBlocks = new List<List<uint>>();
             dataStream = new FileStream(fileName, FileMode.Create, FileAccess.ReadWrite);
@@ -573,7 +573,7 @@ namespace ZenroLor
             // are 256, 64, 16, 4 and 1.
             for (int j = 4; j >= 0; j--)
             {
-                entityOffsets.Add(new List<uint>(num2 * num3));
+                offsetLists.Add(new List<uint>(num2 * num3));
                 partIndexLists.Add(new List<int>[num2 * num3]);
                 // Both sides halve together, so each level's grid stays square.
                 num2 = num3 = num3 / 2;
@@ -660,7 +660,7 @@ namespace ZenroLor
                     foreach (XIsland island in scaled.Islands)
                     {
                         // indexMap[i] counts written records per level, so a cell's list holds
-                        // record ordinals that line up with entityOffsets[i].
+                        // record ordinals that line up with offsetLists[i].
                         IndexEntity(i, island.MBR, height, indexMap[i], boundsPadX, boundsPadY);
                         indexMap[i]++;
                         WriteIsland(RoundIsland(island), writer);
@@ -991,7 +991,7 @@ namespace ZenroLor
         {
             // Records where this entity's record will start, taken before WriteIsland or WritePart
             // appends it.
-            entityOffsets[level].Add((uint) dataStreams[level].Position);
+            offsetLists[level].Add((uint) dataStreams[level].Position);
             List<int> list = GetCellIndexes(box, gridSize, cellWidth, cellHeight);
             foreach (int num in list)
             {
@@ -1066,7 +1066,7 @@ namespace ZenroLor
                 else
                 {
                     convertSettings = GetConvertParams(extent, boxArray[i]);
-                    line = ConvertLine(newLine, convertSettings);
+                    line = ProduceXLine(newLine, convertSettings);
                     if (!line.MBR.IsEmpty())
                     {
                         if (edgeBoxes[i].IsEmpty())
@@ -1090,7 +1090,7 @@ namespace ZenroLor
                     {
                         IndexEntity(i, part.MBR, height, indexMap[i], boundsPadX, boundsPadY);
                         indexMap[i]++;
-                        WritePart(writer, part);
+                        WriteXPart(writer, part);
                     }
                 }
                 width /= 2;

@@ -21,7 +21,7 @@ namespace ZenroLor
 			// This 4-byte placeholder is overwritten once the part is written. The seek back
 			// assumes nothing else was written after this part.
 			partWriter.Write(0u); //长度占位，写完后回填
-			partWriter.Write(this.HCrUHU75wm);
+			partWriter.Write(this.entityCount);
 			partWriter.Write(xPart.MBR.Xmin);
 			partWriter.Write(xPart.MBR.Ymin);
 			partWriter.Write(xPart.MBR.Xmax);
@@ -47,33 +47,33 @@ namespace ZenroLor
 		/// </summary>
 		public void XBR_AddEntity(XPoint newPoint, List<string> liProperties)
 		{
-			if (this.vGFHo6XFNY == null)
+			if (this.dataStream == null)
 				throw new Exception(Localization.ProcessMemoryHelper.DecryptString(332));
-			double extentWidth = this.r.Xmax - this.r.Xmin;
-			double extentHeight = this.r.Ymax - this.r.Ymin;
+			double extentWidth = this.extent.Xmax - this.extent.Xmin;
+			double extentHeight = this.extent.Ymax - this.extent.Ymin;
 			int columnCount = 16;
 			int rowCount = columnCount;
-			if (this.goQUqYpZ8H == null)
+			if (this.byteBlocks == null)
 			{
 				// Density counters for levels 1 to 4, each ten times finer than the base grid.
 				// Their sides are 160, 80, 40 and 20 cells, so the first holds 25600 counters.
-				this.goQUqYpZ8H = new List<byte>[4];
+				this.byteBlocks = new List<byte>[4];
 				int gridSize = columnCount * 10;
 				for (int i = 0; i < 4; i++)
 				{
-					this.goQUqYpZ8H[i] = new List<byte>();
+					this.byteBlocks[i] = new List<byte>();
 					for (int j = 0; j < gridSize * gridSize; j++)
-						this.goQUqYpZ8H[i].Add(0);
+						this.byteBlocks[i].Add(0);
 					gridSize /= 2;
 				}
 			}
 			for (int layer = 0; layer < 5; layer++)
 			{
-				BinaryWriter layerWriter = this.N0BH0x2eE0[layer];
+				BinaryWriter layerWriter = this.dataWriters[layer];
 				double cellWidth = extentWidth / columnCount;
 				double cellHeight = extentHeight / rowCount;
-				int column = (int)((newPoint.Coord.X - this.r.Xmin) / cellWidth);
-				int row = (int)((newPoint.Coord.Y - this.r.Ymin) / cellHeight);
+				int column = (int)((newPoint.Coord.X - this.extent.Xmin) / cellWidth);
+				int row = (int)((newPoint.Coord.Y - this.extent.Ymin) / cellHeight);
 				// A point lying exactly on Xmax or Ymax would land one cell past the grid, so it
 				// is clamped into the last row or column.
 				column = column >= columnCount ? columnCount - 1 : column;
@@ -85,33 +85,33 @@ namespace ZenroLor
 				{
 					//细分网格内点数过多时，该层不再记录此点
 					int fineRowCount = rowCount * 10;
-					int fineColumn = (int)((newPoint.Coord.X - this.r.Xmin) / (cellWidth / 10d));
-					int fineRow = (int)((newPoint.Coord.Y - this.r.Ymin) / (cellHeight / 10d));
+					int fineColumn = (int)((newPoint.Coord.X - this.extent.Xmin) / (cellWidth / 10d));
+					int fineRow = (int)((newPoint.Coord.Y - this.extent.Ymin) / (cellHeight / 10d));
 					int fineIndex = fineRow + fineColumn * fineRowCount;
 					// Once a fine cell already holds 3 points, this level skips the point. Coarse
 					// levels therefore keep at most 3 points per fine cell.
-					if (this.goQUqYpZ8H[layer - 1][fineIndex] >= 3)
+					if (this.byteBlocks[layer - 1][fineIndex] >= 3)
 					{
 						// The grid must still be halved before skipping, or the next level would
 						// compute cells with the wrong grid size.
 						columnCount = rowCount = rowCount / 2;
 						continue;
 					}
-					this.goQUqYpZ8H[layer - 1][fineIndex]++;
+					this.byteBlocks[layer - 1][fineIndex]++;
 				}
 				// Records the offset before the record is written, so the offset points at the
 				// start of this point's record.
-				this.EEaUf8naty[layer].Add((uint)this.ecJHtE5T2A[layer].Position);
-				if (this.u[layer][cellIndex] == null)
-					this.u[layer][cellIndex] = new List<int>();
+				this.offsetLists[layer].Add((uint)this.dataStreams[layer].Position);
+				if (this.partIndexLists[layer][cellIndex] == null)
+					this.partIndexLists[layer][cellIndex] = new List<int>();
 				// The cell stores the point's sequential number within this level, not the entity
 				// ID. Skipped points do not advance that number.
-				this.u[layer][cellIndex].Add(this.qTOUry1NFJ[layer]);
+				this.partIndexLists[layer][cellIndex].Add(this.indexMap[layer]);
 				if (layer != 0)
 				{
-					EdgeBox layerBox = this.EvYH518TvO[layer];
+					EdgeBox layerBox = this.edgeBoxes[layer];
 					// The first entity (ID 0) sets the level extent; later entities only widen it.
-					if (this.HCrUHU75wm == 0)
+					if (this.entityCount == 0)
 					{
 						layerBox.Xmin = layerBox.Xmax = newPoint.Coord.X;
 						layerBox.Ymin = layerBox.Ymax = newPoint.Coord.Y;
@@ -123,30 +123,30 @@ namespace ZenroLor
 						layerBox.Xmax = Math.Max(layerBox.Xmax, newPoint.Coord.X);
 						layerBox.Ymax = Math.Max(layerBox.Ymax, newPoint.Coord.Y);
 					}
-					this.EvYH518TvO[layer] = layerBox;
+					this.edgeBoxes[layer] = layerBox;
 				}
 				// A point record is an int ID plus three doubles, 4 + 24 = 28 bytes. MergeFile
 				// copies exactly 28 bytes for points, so this layout must not change.
-				layerWriter.Write(this.HCrUHU75wm);
+				layerWriter.Write(this.entityCount);
 				layerWriter.Write(newPoint.Coord.X);
 				layerWriter.Write(newPoint.Coord.Y);
 				layerWriter.Write(newPoint.Coord.Elevation);
-				this.qTOUry1NFJ[layer]++;
+				this.indexMap[layer]++;
 				columnCount = rowCount = rowCount / 2;
 			}
-			newPoint.EntityID = this.HCrUHU75wm;
+			newPoint.EntityID = this.entityCount;
 			this.InsertEntity(newPoint.EntityID, liProperties, 0d, 0d);
 			// The ID is advanced only after the attribute row is inserted, so the ID and the
 			// attribute row always match.
-			this.HCrUHU75wm++;
+			this.entityCount++;
 		}
 		private void WriteFieldInformation()
 		{
-			this.QHFHIyeygL.Write(this.HCrUHU75wm);
-			this.QHFHIyeygL.Write(this.YjCHVfnnfL.Count);
-			for (int i = 0; i < this.YjCHVfnnfL.Count; i++)
+			this.coordWriter.Write(this.entityCount);
+			this.coordWriter.Write(this.fieldNames.Count);
+			for (int i = 0; i < this.fieldNames.Count; i++)
 			{
-				String tempFieldName = this.YjCHVfnnfL[i];
+				String tempFieldName = this.fieldNames[i];
 				// Pads the name by encoded byte count rather than by character count. A multibyte
 				// name therefore still fills exactly 50 bytes in the default encoding, which is
 				// what OpenFile reads back.
@@ -154,20 +154,20 @@ namespace ZenroLor
 				{
 					tempFieldName = tempFieldName + ' ';
 				} //保证字段名是固定长度的，其实默认不到50位的字段名存储已经用空格填充了
-				this.QHFHIyeygL.Write(tempFieldName.ToCharArray()); //写入50字节的字段名
-				this.QHFHIyeygL.Write(this.MjiUALKuQL[i]); //写入定长长度
-				this.QHFHIyeygL.Write((byte)this.nGnHzZ0Ei7[i]); //写入类型
+				this.coordWriter.Write(tempFieldName.ToCharArray()); //写入50字节的字段名
+				this.coordWriter.Write(this.fieldLengths[i]); //写入定长长度
+				this.coordWriter.Write((byte)this.fieldTypes[i]); //写入类型
 			}
-            if(this.kooUleNBeV.State==System.Data.ConnectionState.Broken|| this.kooUleNBeV.State == System.Data.ConnectionState.Closed)
+            if(this.connection.State==System.Data.ConnectionState.Broken|| this.connection.State == System.Data.ConnectionState.Closed)
             {
-                this.kooUleNBeV.Open();
-                this.EwTU2Nn8Q5 = new SQLiteCommand();
+                this.connection.Open();
+                this.command = new SQLiteCommand();
             }
-            if(this.EwTU2Nn8Q5.Connection==null)
-                this.EwTU2Nn8Q5.Connection = this.kooUleNBeV;
+            if(this.command.Connection==null)
+                this.command.Connection = this.connection;
 			int z_valueIndex = 0;
-			this.EvYH518TvO.Reverse();
-			foreach (EdgeBox item in this.EvYH518TvO)
+			this.edgeBoxes.Reverse();
+			foreach (EdgeBox item in this.edgeBoxes)
 			{
 				String sqlEngine = "";
 				sqlEngine += "insert into quaternary_divide values(@zValue";
@@ -175,100 +175,100 @@ namespace ZenroLor
 				sqlEngine += ",@ymin";
 				sqlEngine += ",@xmax";
 				sqlEngine += ",@ymax)";
-				this.EwTU2Nn8Q5.CommandText = sqlEngine;
-				this.EwTU2Nn8Q5.Parameters.Clear();
-				this.EwTU2Nn8Q5.Parameters.AddWithValue("@zValue", z_valueIndex);
-				this.EwTU2Nn8Q5.Parameters.AddWithValue("@xmin", item.Xmin);
-				this.EwTU2Nn8Q5.Parameters.AddWithValue("@ymin", item.Ymin);
-				this.EwTU2Nn8Q5.Parameters.AddWithValue("@xmax", item.Xmax);
-				this.EwTU2Nn8Q5.Parameters.AddWithValue("@ymax", item.Ymax);
-				this.EwTU2Nn8Q5.ExecuteNonQuery();
+				this.command.CommandText = sqlEngine;
+				this.command.Parameters.Clear();
+				this.command.Parameters.AddWithValue("@zValue", z_valueIndex);
+				this.command.Parameters.AddWithValue("@xmin", item.Xmin);
+				this.command.Parameters.AddWithValue("@ymin", item.Ymin);
+				this.command.Parameters.AddWithValue("@xmax", item.Xmax);
+				this.command.Parameters.AddWithValue("@ymax", item.Ymax);
+				this.command.ExecuteNonQuery();
 			}
 			// Reserves 27 ints (108 bytes) of index header. That is five 12-byte primary slots (60
 			// bytes), five 8-byte secondary slots (40 bytes), and one 8-byte offset and length
 			// pair at byte 100 for the level 0 address list.
-			this.B95HRFaR6l.Write(0);
-			this.B95HRFaR6l.Write(0);
-			this.B95HRFaR6l.Write(0);
-			this.B95HRFaR6l.Write(0);
-			this.B95HRFaR6l.Write(0);
-			this.B95HRFaR6l.Write(0);
-			this.B95HRFaR6l.Write(0);
-			this.B95HRFaR6l.Write(0);
-			this.B95HRFaR6l.Write(0);
-			this.B95HRFaR6l.Write(0);
-			this.B95HRFaR6l.Write(0);
-			this.B95HRFaR6l.Write(0);
-			this.B95HRFaR6l.Write(0);
-			this.B95HRFaR6l.Write(0);
-			this.B95HRFaR6l.Write(0);
-			this.B95HRFaR6l.Write(0);
-			this.B95HRFaR6l.Write(0);
-			this.B95HRFaR6l.Write(0);
-			this.B95HRFaR6l.Write(0);
-			this.B95HRFaR6l.Write(0);
-			this.B95HRFaR6l.Write(0);
-			this.B95HRFaR6l.Write(0);
-			this.B95HRFaR6l.Write(0);
-			this.B95HRFaR6l.Write(0);
-			this.B95HRFaR6l.Write(0);
-			this.B95HRFaR6l.Write(0);
-			this.B95HRFaR6l.Write(0);
-			List<UInt32> primaryLayers = this.EEaUf8naty[0];
+			this.indexWriter.Write(0);
+			this.indexWriter.Write(0);
+			this.indexWriter.Write(0);
+			this.indexWriter.Write(0);
+			this.indexWriter.Write(0);
+			this.indexWriter.Write(0);
+			this.indexWriter.Write(0);
+			this.indexWriter.Write(0);
+			this.indexWriter.Write(0);
+			this.indexWriter.Write(0);
+			this.indexWriter.Write(0);
+			this.indexWriter.Write(0);
+			this.indexWriter.Write(0);
+			this.indexWriter.Write(0);
+			this.indexWriter.Write(0);
+			this.indexWriter.Write(0);
+			this.indexWriter.Write(0);
+			this.indexWriter.Write(0);
+			this.indexWriter.Write(0);
+			this.indexWriter.Write(0);
+			this.indexWriter.Write(0);
+			this.indexWriter.Write(0);
+			this.indexWriter.Write(0);
+			this.indexWriter.Write(0);
+			this.indexWriter.Write(0);
+			this.indexWriter.Write(0);
+			this.indexWriter.Write(0);
+			List<UInt32> primaryLayers = this.offsetLists[0];
 			// Levels are merged from 4 down to 0. Only the level 0 merge returns the address list
 			// used for the final index.
 			for (int i = 4; i >= 0; i--)
 			{
 				if (i == 0)
 				{
-					primaryLayers = this.MergeFile(this.ecJHtE5T2A[i], i, this.u[i]);
+					primaryLayers = this.MergeFile(this.dataStreams[i], i, this.partIndexLists[i]);
 				}
 				else
 				{
-					this.MergeFile(this.ecJHtE5T2A[i], i, this.u[i]);
+					this.MergeFile(this.dataStreams[i], i, this.partIndexLists[i]);
 				}
 			}
 			for (int i = 4; i >= 0; i--)
 			{
 				// Level i uses header slot 4 - i, whose third uint (+8) holds the byte length of
 				// that level's data. ReadLayerIndex reads it as 12 * level + 8.
-				this.PpkHTBEqYr.Seek(12 * (4 - i) + 8, SeekOrigin.Begin);
-				this.B95HRFaR6l.Write((uint)this.ecJHtE5T2A[i].Length);
+				this.indexStream.Seek(12 * (4 - i) + 8, SeekOrigin.Begin);
+				this.indexWriter.Write((uint)this.dataStreams[i].Length);
 				// The level data is appended to the main file, so every address recorded against
 				// the temp file is shifted by this offset.
-				uint offset = (uint)this.QHFHIyeygL.BaseStream.Position;
-				this.ecJHtE5T2A[i].Seek(0, SeekOrigin.Begin);
-				BinaryReader addressStreamReader = new BinaryReader(this.ecJHtE5T2A[i]);
+				uint offset = (uint)this.coordWriter.BaseStream.Position;
+				this.dataStreams[i].Seek(0, SeekOrigin.Begin);
+				BinaryReader addressStreamReader = new BinaryReader(this.dataStreams[i]);
 				uint maxReadLength = 0;
 				while ((maxReadLength = (uint)(addressStreamReader.BaseStream.Length - addressStreamReader.BaseStream.Position)) > 0)
 				{
 					// Copies in chunks of 102400 bytes or less, so a large level file is never
 					// read into memory at once.
 					if(maxReadLength >= 102400)
-						this.QHFHIyeygL.Write(addressStreamReader.ReadBytes(102400));
+						this.coordWriter.Write(addressStreamReader.ReadBytes(102400));
 					else
-						this.QHFHIyeygL.Write(addressStreamReader.ReadBytes((int)maxReadLength));
+						this.coordWriter.Write(addressStreamReader.ReadBytes((int)maxReadLength));
 				}
-				for (int i2 = 0; i2 < this.EEaUf8naty[i].Count; i2++)
-					this.EEaUf8naty[i][i2] += offset;
+				for (int i2 = 0; i2 < this.offsetLists[i].Count; i2++)
+					this.offsetLists[i][i2] += offset;
 				if (i == 0)
 				{
 					for (int i2 = 0; i2 < primaryLayers.Count; i2++)
 						primaryLayers[i2] += offset;
 				}
-				string dynamicTempFileName = this.ecJHtE5T2A[i].Name;
+				string dynamicTempFileName = this.dataStreams[i].Name;
 				// The writer and reader must be closed before the temp file can be deleted.
-				this.N0BH0x2eE0[i].Close();
+				this.dataWriters[i].Close();
 				addressStreamReader.Close();
-				this.ecJHtE5T2A[i].Close();
+				this.dataStreams[i].Close();
 				File.Delete(dynamicTempFileName);
 			}
-			this.QHFHIyeygL.Flush();
+			this.coordWriter.Flush();
 			this.WriteIndex(primaryLayers);
 			this.WriteSecondaryIndex();
-			this.B95HRFaR6l.Flush();
-			this.qTOUry1NFJ = null;
-			this.RnvUnZ8dG0 = null;
+			this.indexWriter.Flush();
+			this.indexMap = null;
+			this.rawBlocks = null;
 			GC.Collect(); //主动调用垃圾回收，大数据量的情况下可能导致内存溢出
 		}
 		/// <summary>
@@ -284,10 +284,10 @@ namespace ZenroLor
 			List<int>[] newSecondaryAddress = new List<int>[secondaryAddress.Length];
 			for (int i = 0; i < newSecondaryAddress.Length; i++) newSecondaryAddress[i] = new List<int>();
 			List<uint> newPrimaryLayer = new List<uint>();
-			List<uint> primaryLastLayerArray = this.EEaUf8naty[0];
+			List<uint> primaryLastLayerArray = this.offsetLists[0];
 			// An entity that falls in several cells is copied only once. Later cells reuse its new
 			// number through ChangesSecondaryIndex.
-			byte[] isReadArr = new byte[this.EEaUf8naty[layerIndex].Count];
+			byte[] isReadArr = new byte[this.offsetLists[layerIndex].Count];
 			int realIndex = 0;
 			for (int i = 0; i < secondaryAddress.Length; i++)
 			{
@@ -303,7 +303,7 @@ namespace ZenroLor
 							// sequential number. This scans all cells for each entity.
 							ChangesSecondaryIndex(secondaryAddress, ref newSecondaryAddress, 4 - layerIndex, realIndex, primaryIndex);
 							realIndex++;
-							primaryLayerReader.BaseStream.Seek(this.EEaUf8naty[layerIndex][primaryIndex], SeekOrigin.Begin);
+							primaryLayerReader.BaseStream.Seek(this.offsetLists[layerIndex][primaryIndex], SeekOrigin.Begin);
 							newPrimaryLayer.Add((UInt32)newLayerWriter.BaseStream.Position);
 							if (layerIndex == 0)
 							{
@@ -312,7 +312,7 @@ namespace ZenroLor
 								// storage order.
 								primaryLastLayerArray[primaryIndex] = (UInt32)newLayerWriter.BaseStream.Position;
 							}
-							if (this.X0VH6FpQPE != ShapeType.Point)
+							if (this.shapeType != ShapeType.Point)
 							{ //先读4个字节，这四字节是字节长度，然后写上长度及其余字节
 								// A line or polygon record begins with its total length, which
 								// includes these 4 bytes, hence the - 4 for the remaining bytes.
@@ -329,8 +329,8 @@ namespace ZenroLor
 					}
 				}
 			}
-			this.EEaUf8naty[layerIndex] = newPrimaryLayer;
-			this.u[layerIndex] = newSecondaryAddress;
+			this.offsetLists[layerIndex] = newPrimaryLayer;
+			this.partIndexLists[layerIndex] = newSecondaryAddress;
 			primaryLayerReader.Close();
 			currentLayerTemStream.Close();
 			File.Delete(currentLayerTemStream.Name);
@@ -338,8 +338,8 @@ namespace ZenroLor
 			newLayerTemStream.Close();
 			// Reopens the rewritten file under the ".temp" name, so the caller reads and later
 			// deletes this file rather than the original.
-			this.ecJHtE5T2A[layerIndex] = new FileStream(newLayerTemStream.Name, FileMode.Open, FileAccess.ReadWrite);
-			this.N0BH0x2eE0[layerIndex] = new BinaryWriter(this.ecJHtE5T2A[layerIndex], Encoding.Default);
+			this.dataStreams[layerIndex] = new FileStream(newLayerTemStream.Name, FileMode.Open, FileAccess.ReadWrite);
+			this.dataWriters[layerIndex] = new BinaryWriter(this.dataStreams[layerIndex], Encoding.Default);
 			return primaryLastLayerArray;
 		}
 		private void ChangesSecondaryIndex(List<int>[] midLayer, ref List<int>[] latLayer, int initIndex, int targetIndex, int primaryIndex)
@@ -415,38 +415,38 @@ namespace ZenroLor
 		/// </summary>
 		private void WriteIndex(List<UInt32> primaryAddress)
 		{
-			this.PpkHTBEqYr.Seek(0, SeekOrigin.End);
-			UInt32 currentLength = (UInt32)this.PpkHTBEqYr.Length;
-			int currentLayerCount = this.EEaUf8naty.Count;
+			this.indexStream.Seek(0, SeekOrigin.End);
+			UInt32 currentLength = (UInt32)this.indexStream.Length;
+			int currentLayerCount = this.offsetLists.Count;
 			//首先写入主索引信息
 			for (int i = currentLayerCount - 1; i >= 0; i--)
 			{
-				this.B95HRFaR6l.Write(this.EEaUf8naty[i].Count);
-				for (int j = 0; j < this.EEaUf8naty[i].Count; j++)
+				this.indexWriter.Write(this.offsetLists[i].Count);
+				for (int j = 0; j < this.offsetLists[i].Count; j++)
 				{
-					UInt32 layerAdress = this.EEaUf8naty[i][j];
-					this.B95HRFaR6l.Write(layerAdress);
+					UInt32 layerAdress = this.offsetLists[i][j];
+					this.indexWriter.Write(layerAdress);
 				}
-				this.PpkHTBEqYr.Seek(12 * (currentLayerCount - 1 - i), SeekOrigin.Begin);
+				this.indexStream.Seek(12 * (currentLayerCount - 1 - i), SeekOrigin.Begin);
 				//offset是倒数第i层数据存储的位置
 				//长度是倒数第i层数据存储长度
-				this.B95HRFaR6l.Write(currentLength);
-				this.B95HRFaR6l.Write((uint)this.PpkHTBEqYr.Length - currentLength);
-				this.PpkHTBEqYr.Seek(0, SeekOrigin.End);
-				currentLength = (UInt32)this.PpkHTBEqYr.Length;
+				this.indexWriter.Write(currentLength);
+				this.indexWriter.Write((uint)this.indexStream.Length - currentLength);
+				this.indexStream.Seek(0, SeekOrigin.End);
+				currentLength = (UInt32)this.indexStream.Length;
 			}
-			this.EEaUf8naty.Clear();
-			long position = this.PpkHTBEqYr.Position;
+			this.offsetLists.Clear();
+			long position = this.indexStream.Position;
 			foreach (UInt32 item in primaryAddress)
 			{
-				this.B95HRFaR6l.Write(item);
+				this.indexWriter.Write(item);
 			}
 			// The offset and length of the level 0 address list go in the reserved pair at byte
 			// 100 (4 * 5 * 5).
-			this.PpkHTBEqYr.Seek(4 * 5 * 5, SeekOrigin.Begin);
-			this.B95HRFaR6l.Write((uint)position);
-			this.B95HRFaR6l.Write((uint)(this.PpkHTBEqYr.Length - position));
-			this.PpkHTBEqYr.Seek(0, SeekOrigin.End);
+			this.indexStream.Seek(4 * 5 * 5, SeekOrigin.Begin);
+			this.indexWriter.Write((uint)position);
+			this.indexWriter.Write((uint)(this.indexStream.Length - position));
+			this.indexStream.Seek(0, SeekOrigin.End);
 		}
 		/// <summary>
 		/// Each level is stored as a cell count, then each cell as an entity count followed by
@@ -454,30 +454,30 @@ namespace ZenroLor
 		/// </summary>
 		private void WriteSecondaryIndex()
 		{
-			int currentLayerCount = this.u.Count;
+			int currentLayerCount = this.partIndexLists.Count;
 			for (int i = currentLayerCount - 1; i >= 0; i--)
 			{
-				UInt32 currentLength = (UInt32)this.PpkHTBEqYr.Position;
-                List<int>[] currentLayer = this.u[i];
-				this.B95HRFaR6l.Write(currentLayer.Length);
+				UInt32 currentLength = (UInt32)this.indexStream.Position;
+                List<int>[] currentLayer = this.partIndexLists[i];
+				this.indexWriter.Write(currentLayer.Length);
 				for (int j = 0; j < currentLayer.Length; j++)
 				{
 					if (currentLayer[j] == null) currentLayer[j] = new List<int>();
 					int secondaryCount = currentLayer[j].Count;
-					this.B95HRFaR6l.Write(secondaryCount);
+					this.indexWriter.Write(secondaryCount);
 					for (int k = 0; k < secondaryCount; k++)
-						this.B95HRFaR6l.Write(currentLayer[j][k]);
+						this.indexWriter.Write(currentLayer[j][k]);
 				}
 				// Secondary slots start after the primary slots, at 12 * levelCount + 8 * slot.
 				// With five levels that is 60 + 8 * slot, matching ReadLayerIndex.
-				this.PpkHTBEqYr.Seek(12 * currentLayerCount + 2 * (currentLayerCount - 1 - i) * 4, SeekOrigin.Begin);
+				this.indexStream.Seek(12 * currentLayerCount + 2 * (currentLayerCount - 1 - i) * 4, SeekOrigin.Begin);
 				//offset是倒数第i层数据存储的位置
 				//长度是倒数第i层数据存储长度
-				this.B95HRFaR6l.Write(currentLength);
-				this.B95HRFaR6l.Write((uint)(this.PpkHTBEqYr.Length - (long)currentLength));
-				this.PpkHTBEqYr.Seek(0, SeekOrigin.End);
+				this.indexWriter.Write(currentLength);
+				this.indexWriter.Write((uint)(this.indexStream.Length - (long)currentLength));
+				this.indexStream.Seek(0, SeekOrigin.End);
 			}
-			this.u.Clear();
+			this.partIndexLists.Clear();
 		}
 		/// <summary>
 		/// Simplifies a line for the current zoom. Consecutive vertices that round to the same
@@ -493,7 +493,7 @@ namespace ZenroLor
 				List<Point> listPointTemp = new List<Point>();
 				foreach (XCoord item2 in item.Points)
 				{
-					Point pointTemp = this.ClientToScreen(zConvert, item2.X, item2.Y);
+					Point pointTemp = ClientToScreen(zConvert, item2.X, item2.Y);
 					if (lastPointOfScreen.IsEmpty)
 						lastPointOfScreen = pointTemp;
 					else
@@ -511,7 +511,7 @@ namespace ZenroLor
 					{
 						foreach (Point item2 in listPointOfBor)
 						{
-							PointD clientPoint = this.ScreenToClient(zConvert, item2.X, item2.Y);
+							PointD clientPoint = ScreenToClient(zConvert, item2.X, item2.Y);
 							tempXPart.Points.Add(new XCoord(clientPoint.X, clientPoint.Y));
 						}
 						tempXPart.GetMBR();
@@ -523,29 +523,29 @@ namespace ZenroLor
 			newXLine.GetMBR();
 			return newXLine;
 		}
-		private void OpenFile(string fileName)
+		private void OpenReadOnlyFile(string fileName)
 		{
 			// The index file name replaces the last three characters of the data file name.
 			string indexFileName = fileName.Remove(fileName.Length - 3, 3) + Localization.ProcessMemoryHelper.DecryptString(510);
 			if (!File.Exists(indexFileName))
 				throw new Exception(Localization.ProcessMemoryHelper.DecryptString(520));
-			this.oGoHaPj5lR = CoordFileType.ReadOnly;
+			this.coordFileType = CoordFileType.ReadOnly;
 			// Level 255 never equals a computed level, so the first view always loads a layer
 			// index.
-			this.v.ce23rDaKU = 255;
-			this.vGFHo6XFNY = new FileStream(fileName, FileMode.Open, FileAccess.Read);
-			this.eFeH12koJX = new BinaryReader(this.vGFHo6XFNY, Encoding.Default);
-			this.rPEHi0v8Jp = Path.GetFileNameWithoutExtension(fileName);
+			this.settings.Depth = 255;
+			this.dataStream = new FileStream(fileName, FileMode.Open, FileAccess.Read);
+			this.dataReader = new BinaryReader(this.dataStream, Encoding.Default);
+			this.fileName = Path.GetFileNameWithoutExtension(fileName);
 			// Header layout: byte 3 is the shape type, bytes 4 to 7 the entity count, and bytes 8
 			// to 11 the field count.
-			byte[] header = this.eFeH12koJX.ReadBytes(12);
+			byte[] header = this.dataReader.ReadBytes(12);
 			if (header[3] == 1)
-				this.X0VH6FpQPE = ShapeType.Point;
+				this.shapeType = ShapeType.Point;
 			else if (header[3] == 2)
-				this.X0VH6FpQPE = ShapeType.PolyLine;
+				this.shapeType = ShapeType.PolyLine;
 			else if (header[3] == 3)
-				this.X0VH6FpQPE = ShapeType.Polygon;
-			this.HCrUHU75wm = BitConverter.ToInt32(header, 4);
+				this.shapeType = ShapeType.Polygon;
+			this.entityCount = BitConverter.ToInt32(header, 4);
 			int fieldCount = BitConverter.ToInt32(header, 8);
 			string fieldName = "";
 			byte fieldType = 0;
@@ -555,52 +555,52 @@ namespace ZenroLor
 				// Reads characters until their encoded size reaches 50 bytes, mirroring the
 				// fixed-width padding used when writing.
 				while (Encoding.Default.GetByteCount(fieldName) < 50)
-					fieldName = fieldName + this.eFeH12koJX.ReadChar();
-				this.YjCHVfnnfL.Add(fieldName.Trim(' '));
-				this.MjiUALKuQL.Add(this.eFeH12koJX.ReadInt32());
-				fieldType = this.eFeH12koJX.ReadByte();
+					fieldName = fieldName + this.dataReader.ReadChar();
+				this.fieldNames.Add(fieldName.Trim(' '));
+				this.fieldLengths.Add(this.dataReader.ReadInt32());
+				fieldType = this.dataReader.ReadByte();
 				if (fieldType >= 1 && fieldType <= 8)
-					this.nGnHzZ0Ei7.Add((FieldType)fieldType);
+					this.fieldTypes.Add((FieldType)fieldType);
 			}
 			this.LoadEdgeBoxes();
-			this.r = this.EvYH518TvO[0];
-			this.PpkHTBEqYr = new FileStream(indexFileName, FileMode.Open, FileAccess.Read);
-			this.s = new BinaryReader(this.PpkHTBEqYr, Encoding.Default);
+			this.extent = this.edgeBoxes[0];
+			this.indexStream = new FileStream(indexFileName, FileMode.Open, FileAccess.Read);
+			this.indexReader = new BinaryReader(this.indexStream, Encoding.Default);
 		}
-		private void ReadLayerIndex(ref sGJc6LhMe9FXLWcbMa.SearchState state)
+		private void ReadLayerIndex(ref IndexData.LayerSettings state)
 		{
-			this.s.BaseStream.Seek(0, SeekOrigin.Begin);
-			byte[] buffer = this.s.ReadBytes(100);
-			int headerOffset = 12 * state.ce23rDaKU;
+			this.indexReader.BaseStream.Seek(0, SeekOrigin.Begin);
+			byte[] buffer = this.indexReader.ReadBytes(100);
+			int headerOffset = 12 * state.Depth;
 			int position = 0;
 			uint primaryOffset = BitConverter.ToUInt32(buffer, headerOffset);
 			uint primaryLength = BitConverter.ToUInt32(buffer, headerOffset + 4);
-			state.bs = (int)BitConverter.ToUInt32(buffer, headerOffset + 8);
-			uint secondaryOffset = BitConverter.ToUInt32(buffer, 60 + state.ce23rDaKU * 8);
-			uint secondaryLength = BitConverter.ToUInt32(buffer, 60 + state.ce23rDaKU * 8 + 4);
+			state.Revision = (int)BitConverter.ToUInt32(buffer, headerOffset + 8);
+			uint secondaryOffset = BitConverter.ToUInt32(buffer, 60 + state.Depth * 8);
+			uint secondaryLength = BitConverter.ToUInt32(buffer, 60 + state.Depth * 8 + 4);
 			//读取该层主索引
-			if (primaryOffset > this.PpkHTBEqYr.Length || primaryLength > this.PpkHTBEqYr.Length - primaryOffset)
+			if (primaryOffset > this.indexStream.Length || primaryLength > this.indexStream.Length - primaryOffset)
 				throw new InvalidDataException();
-			this.PpkHTBEqYr.Seek(primaryOffset, SeekOrigin.Begin);
-			buffer = this.s.ReadBytes((int)primaryLength);
+			this.indexStream.Seek(primaryOffset, SeekOrigin.Begin);
+			buffer = this.indexReader.ReadBytes((int)primaryLength);
 			int primaryCount = BitConverter.ToInt32(buffer, position);
 			position += 4;
 			// Each address is 4 bytes, so the count may not exceed the bytes remaining divided by
 			// 4.
 			if (primaryCount < 0 || primaryCount > (buffer.Length - position) / 4)
 				throw new InvalidDataException();
-			state.EcPliKOoY = new List<uint>();
+			state.Offsets = new List<uint>();
 			for (int i = 0; i < primaryCount; i++)
 			{
-				state.EcPliKOoY.Add(BitConverter.ToUInt32(buffer, position));
+				state.Offsets.Add(BitConverter.ToUInt32(buffer, position));
 				position += 4;
 			}
 			//读取该层二级索引
-			if (secondaryOffset > this.PpkHTBEqYr.Length || secondaryLength > this.PpkHTBEqYr.Length - secondaryOffset)
+			if (secondaryOffset > this.indexStream.Length || secondaryLength > this.indexStream.Length - secondaryOffset)
 				throw new InvalidDataException();
-			this.PpkHTBEqYr.Seek(secondaryOffset, SeekOrigin.Begin);
-			buffer = this.s.ReadBytes((int)secondaryLength);
-			state.bt = new List<int[]>();
+			this.indexStream.Seek(secondaryOffset, SeekOrigin.Begin);
+			buffer = this.indexReader.ReadBytes((int)secondaryLength);
+			state.Groups = new List<int[]>();
 			position = 0;
 			int cellCount = BitConverter.ToInt32(buffer, position);
 			position += 4;
@@ -612,84 +612,84 @@ namespace ZenroLor
 				position += 4;
 				if (entityCount < 0 || entityCount > (buffer.Length - position) / 4)
 					throw new InvalidDataException();
-				state.bt.Add(new int[entityCount]);
+				state.Groups.Add(new int[entityCount]);
 				for (int j = 0; j < entityCount; j++)
 				{
-					state.bt[i][j] = BitConverter.ToInt32(buffer, position);
+					state.Groups[i][j] = BitConverter.ToInt32(buffer, position);
 					position += 4;
 				}
 			}
 		}
 		private void UpdateViewExtent(EdgeBox viewExtent, Rectangle screenRect)
 		{
-			if (viewExtent.IsBeyond(this.r))
+			if (viewExtent.IsBeyond(this.extent))
 			{
-				this.tX4UuJ6Zga = viewExtent;
+				this.lastExtent = viewExtent;
 				return;
 			}
-			if (this.tX4UuJ6Zga.Equals(viewExtent) && this.ClcUC10hfN != null)
+			if (this.lastExtent.Equals(viewExtent) && this.primaryEntities != null)
 			{
-				this.tX4UuJ6Zga = viewExtent;
+				this.lastExtent = viewExtent;
 				return;
 			}
 			try
 			{
-				if (this.EKyUDLDbaq)
-					this.BlqUPMUukZ.Abort();
+				if (this.isLoading)
+					this.loadThread.Abort();
 			}
 			catch
 			{
 			}
-			byte lastLevel = this.v.ce23rDaKU;
-			this.v.ce23rDaKU = this.ComputeDetailLevel(viewExtent, screenRect);
-			if (lastLevel != this.v.ce23rDaKU)
+			byte lastLevel = this.settings.Depth;
+			this.settings.Depth = this.ComputeDetailLevel(viewExtent, screenRect);
+			if (lastLevel != this.settings.Depth)
 			{
 				// Three cached entity sets are kept for adjacent levels. A change of one or two
 				// levels shifts the caches so that one of them can be reused. A larger jump
 				// rebuilds all three.
-				if (this.v.ce23rDaKU - lastLevel == 1)
+				if (this.settings.Depth - lastLevel == 1)
 				{
-					if (this.EKyUDLDbaq)
-						this.BlqUPMUukZ.Abort();
-					this.ClcUC10hfN = this.cIDUMnoNXo;
-					this.cIDUMnoNXo = this.NewMyType();
+					if (this.isLoading)
+						this.loadThread.Abort();
+					this.primaryEntities = this.loadedEntities;
+					this.loadedEntities = this.NewMyType();
 				}
-				else if (lastLevel - this.v.ce23rDaKU == 1)
+				else if (lastLevel - this.settings.Depth == 1)
 				{
-					this.cIDUMnoNXo = this.ClcUC10hfN;
-					this.ClcUC10hfN = this.fGbU8fRSe3;
-					this.fGbU8fRSe3 = this.NewMyType();
+					this.loadedEntities = this.primaryEntities;
+					this.primaryEntities = this.entityCache;
+					this.entityCache = this.NewMyType();
 				}
-				else if (this.v.ce23rDaKU - lastLevel == 2)
+				else if (this.settings.Depth - lastLevel == 2)
 				{
-					this.ClcUC10hfN = this.NewMyType();
-					this.fGbU8fRSe3 = this.cIDUMnoNXo;
-					this.cIDUMnoNXo = this.NewMyType();
+					this.primaryEntities = this.NewMyType();
+					this.entityCache = this.loadedEntities;
+					this.loadedEntities = this.NewMyType();
 				}
-				else if (lastLevel - this.v.ce23rDaKU == 2)
+				else if (lastLevel - this.settings.Depth == 2)
 				{
-					this.ClcUC10hfN = this.NewMyType();
-					this.cIDUMnoNXo = this.fGbU8fRSe3;
-					this.fGbU8fRSe3 = this.NewMyType();
+					this.primaryEntities = this.NewMyType();
+					this.loadedEntities = this.entityCache;
+					this.entityCache = this.NewMyType();
 				}
 				else
 				{
-					this.ClcUC10hfN = this.NewMyType();
-					this.fGbU8fRSe3 = this.NewMyType();
-					this.cIDUMnoNXo = this.NewMyType();
+					this.primaryEntities = this.NewMyType();
+					this.entityCache = this.NewMyType();
+					this.loadedEntities = this.NewMyType();
 				}
-				this.ReadLayerIndex(ref this.v);
+				this.ReadLayerIndex(ref this.settings);
 			}
-			else if (this.tX4UuJ6Zga.IsContain(viewExtent))
+			else if (this.lastExtent.IsContain(viewExtent))
 			{
-				this.tX4UuJ6Zga = viewExtent;
+				this.lastExtent = viewExtent;
 				return;
 			}
-			this.CollectCandidates(this.v, ref this.ClcUC10hfN, viewExtent, lastLevel);
-			this.tX4UuJ6Zga = viewExtent;
+			this.CollectCandidates(this.settings, ref this.primaryEntities, viewExtent, lastLevel);
+			this.lastExtent = viewExtent;
 			GC.Collect();
-			if (this.X0VH6FpQPE == ShapeType.Point)
-				this.aa = (List<XPoint>)this.ClcUC10hfN;
+			if (this.shapeType == ShapeType.Point)
+				this.points = (List<XPoint>)this.primaryEntities;
 			this.StartWorker();
 		}
 		#endregion

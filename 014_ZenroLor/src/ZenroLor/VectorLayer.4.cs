@@ -7,6 +7,8 @@ using System.Data.SQLite;
 using System.Data;
 using System.Drawing;
 using System.Runtime.CompilerServices;
+using IndexData;
+using Triples;
 
 namespace ZenroLor
 {
@@ -57,13 +59,13 @@ namespace ZenroLor
         {
             List<int> ls = new List<int>();
             List<int> lst = new List<int>();
-            if (node.Level == 0)
+            if (node.Depth == 0)
             {
                 ls.Add(0);
             }
             else
             {
-                ushort mmi = Convert.ToUInt16(Math.Pow(2, node.Level));
+                ushort mmi = Convert.ToUInt16(Math.Pow(2, node.Depth));
                 ushort smi = mmi;
                 boundsPadX = (extent.Xmax - extent.Xmin) / mmi;
                 boundsPadY = (extent.Ymax - extent.Ymin) / smi;
@@ -85,11 +87,11 @@ namespace ZenroLor
                     }
                 }
             }
-            byte[] bIDs = new byte[node.Addresses.Count];              //用于获取显示数组 切记
+            byte[] bIDs = new byte[node.Offsets.Count];              //用于获取显示数组 切记
             for (int k = 0; k < ls.Count; k++)
             {
-                int num = QuadTreeGet_Id(node.Level, ls[k]);
-                int[] ary = node.CellIds[num];
+                int num = GetImplicitIndex(node.Depth, ls[k]);
+                int[] ary = node.Groups[num];
                 for (int i = 0; i < ary.Length; i++)
                     bIDs[ary[i]] = 0x1;
             }
@@ -127,8 +129,8 @@ namespace ZenroLor
         void QueryLevel(EdgeBox pedge, int filterlevel, ref IList pShps)
         {
             LayerSettings node = new LayerSettings();
-            node.Level = (byte)filterlevel;
-            GetQuadTreeNode(ref node);
+            node.Depth = (byte)filterlevel;
+            ReadLayerIndex(ref node);
             CollectCandidates(node, ref pShps, pedge, filterlevel - 0x1);
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -153,24 +155,24 @@ namespace ZenroLor
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void ReadRunShapes(List<int> showIDs, EdgeBox pSho, ref IList pShps, LayerSettings pCuN)
         {
-            List<AddressRun> blocks = GroupAddressRuns(showIDs, pCuN.Addresses);
+            List<AddressRun> blocks = GroupAddressRuns(showIDs, pCuN.Offsets);
             IList pShps1 = NewMyType();
             byte[] btShape = new byte[1];
             try
             {
                 btShape = new byte[1];
-                byte[] bIDs = new byte[pCuN.Addresses.Count];
+                byte[] bIDs = new byte[pCuN.Offsets.Count];
                 int blockpos = 0;                                                   // 当前part的偏移量
                 for (int i = 0; i < showIDs.Count; i++) bIDs[showIDs[i]] = 1;
                 int showidpos = showIDs[0];
-                int bodypos = pCuN.BodyLength;
-                int prvpos = blocks[0].position;
+                int bodypos = pCuN.Revision;
+                int prvpos = blocks[0].Row;
                 bool full = false;
                 for (int i = 0; i < blocks.Count && !full; i++)
                 {
                     int v = 0;
-                    blockpos = blocks[i].position;
-                    showidpos = blocks[i].showidstart;
+                    blockpos = blocks[i].Row;
+                    showidpos = blocks[i].Column;
                     dataStream.Seek(blockpos, SeekOrigin.Begin);
                     if (bodypos > blockSize)                           // .shp文件中body的MaxLength(测试) 合理选择的情况不会触发该if
                     {
@@ -184,7 +186,7 @@ namespace ZenroLor
                     }
                     while ((btShape.Length - v) > 0x4)
                     {
-                        if (showidpos > blocks[i].showidend) break;           // 切换到下一个part中
+                        if (showidpos > blocks[i].Value) break;           // 切换到下一个part中
                         if ((shapeType == ShapeType.Polygon || shapeType == ShapeType.PolyLine))
                         {
                             UInt32 uiLength1 = BitConverter.ToUInt32(btShape, v);
@@ -205,7 +207,7 @@ namespace ZenroLor
                                 {
                                     ReadPolyline(btShape, showidpos, ref v, pSho, ref pShps1);     // 线状元素
                                 }
-                                bodypos = (int)(pCuN.BodyLength - (dataStream.Position - prvpos));
+                                bodypos = (int)(pCuN.Revision - (dataStream.Position - prvpos));
                                 break;
                             }
                             int lastpos = v;
@@ -229,7 +231,7 @@ namespace ZenroLor
                             showidpos++;
                         }
                         if (pShps1.Count == showIDs.Count) { full = true; break; }
-                        bodypos = (int)(pCuN.BodyLength - (dataStream.Position - prvpos));
+                        bodypos = (int)(pCuN.Revision - (dataStream.Position - prvpos));
                     }
                 }
                 foreach (var geo in pShps1) pShps.Add(geo);
@@ -620,7 +622,7 @@ namespace ZenroLor
             string stringSQLCommand = "";
             for (int i = 0; i < liDTs.Count; i++)
             {
-                Trans = connection.BeginTransaction();
+                transaction = connection.BeginTransaction();
                 command.CommandText = liCreateText[i];
                 command.ExecuteNonQuery();
                 for (int j = 0; j < liDTs[i].Rows.Count; j++)
@@ -639,7 +641,7 @@ namespace ZenroLor
                     command.ExecuteNonQuery();
                 }
                 command.Parameters.Clear();
-                Trans.Commit();
+                transaction.Commit();
             }
             connection.Close();
             #endregion
@@ -653,7 +655,7 @@ namespace ZenroLor
             if (connection == null)            //若存在连接池的情况下还重新连接则会引发两次访问统一数据库的异常（数据库已经部分连接）
             {
                 connection = new SQLiteConnection();
-                connection.ConnectionString = @"data source=" + strFile + @";pooling=true;max pool size=32767;Synchronous=Off;busy_timeout=5000";           // 保持connection对象不为null 这样在close后 open的消耗会降到最低(所以尽量避免db的重复打开建立connection)
+                connection.ConnectionString = @"data source=" + auxFilePath + ".sfp" + @";pooling=true;max pool size=32767;Synchronous=Off;busy_timeout=5000";           // 保持connection对象不为null 这样在close后 open的消耗会降到最低(所以尽量避免db的重复打开建立connection)
                 connection.Open();
             }
             if (connection.State == ConnectionState.Broken || connection.State == ConnectionState.Closed)

@@ -21,7 +21,7 @@ namespace ZenroLor
             if (connection == null)
             {
                 connection = new SQLiteConnection();
-                connection.ConnectionString = "data source = " + sqliteFilePath + ";New=False;Version=3";
+                connection.ConnectionString = "data source = " + auxFilePath + ".sfp" + ";New=False;Version=3";
                 connection.Open();
             }
             if (connection.State == ConnectionState.Broken || connection.State == ConnectionState.Closed)
@@ -418,7 +418,7 @@ namespace ZenroLor
             if (connection == null)
             {
                 connection = new SQLiteConnection();
-                connection.ConnectionString = "data source = " + sqliteFilePath + ";New=False;Version=3";
+                connection.ConnectionString = "data source = " + auxFilePath + ".sfp" + ";New=False;Version=3";
                 connection.Open();
             }
             if (connection.State == ConnectionState.Broken || connection.State == ConnectionState.Closed)

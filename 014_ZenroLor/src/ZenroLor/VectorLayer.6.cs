@@ -22,7 +22,7 @@ namespace ZenroLor
                 // The connection string is the directory-plus-name prefix built in CreateLayer or
                 // OpenLayer wrapped by two fixed parts, so that prefix must be set before any
                 // query method runs.
-                this.connection.ConnectionString = Localization.ProcessMemoryHelper.DecryptString(0xae8) + this.ubFHcon5cN + Localization.ProcessMemoryHelper.DecryptString(0xb04);
+                this.connection.ConnectionString = Localization.ProcessMemoryHelper.DecryptString(0xae8) + this.auxFilePath + Localization.ProcessMemoryHelper.DecryptString(0xb04);
                 this.connection.Open();
             }
             // A connection left Closed by an earlier query is reopened here, because every reading
@@ -51,7 +51,7 @@ namespace ZenroLor
             if (this.connection == null)
             {
                 this.connection = new SQLiteConnection();
-                this.connection.ConnectionString = Localization.ProcessMemoryHelper.DecryptString(0xb44) + this.ubFHcon5cN + Localization.ProcessMemoryHelper.DecryptString(0xb60);
+                this.connection.ConnectionString = Localization.ProcessMemoryHelper.DecryptString(0xb44) + this.auxFilePath + Localization.ProcessMemoryHelper.DecryptString(0xb60);
                 this.connection.Open();
             }
             if (this.connection.State == ConnectionState.Broken || (this.connection.State == ConnectionState.Closed))
@@ -76,7 +76,7 @@ namespace ZenroLor
             if (this.connection == null)
             {
                 this.connection = new SQLiteConnection();
-                this.connection.ConnectionString = Localization.ProcessMemoryHelper.DecryptString(0xb6c) + this.ubFHcon5cN + Localization.ProcessMemoryHelper.DecryptString(0xb88);
+                this.connection.ConnectionString = Localization.ProcessMemoryHelper.DecryptString(0xb6c) + this.auxFilePath + Localization.ProcessMemoryHelper.DecryptString(0xb88);
                 this.connection.Open();
             }
             if (this.connection.State == ConnectionState.Broken || (this.connection.State == ConnectionState.Closed))
@@ -135,7 +135,7 @@ namespace ZenroLor
             if (this.connection == null)
             {
                 this.connection = new SQLiteConnection();
-                this.connection.ConnectionString = Localization.ProcessMemoryHelper.DecryptString(0xb94) + this.ubFHcon5cN + Localization.ProcessMemoryHelper.DecryptString(0xbb0);
+                this.connection.ConnectionString = Localization.ProcessMemoryHelper.DecryptString(0xb94) + this.auxFilePath + Localization.ProcessMemoryHelper.DecryptString(0xbb0);
                 this.connection.Open();
             }
             if (this.connection.State == ConnectionState.Broken || (this.connection.State == ConnectionState.Closed))
@@ -200,7 +200,7 @@ namespace ZenroLor
                 if (this.connection == null)
                 {
                     this.connection = new SQLiteConnection();
-                    this.connection.ConnectionString = Localization.ProcessMemoryHelper.DecryptString(0xc1c) + this.ubFHcon5cN + Localization.ProcessMemoryHelper.DecryptString(0xc38);
+                    this.connection.ConnectionString = Localization.ProcessMemoryHelper.DecryptString(0xc1c) + this.auxFilePath + Localization.ProcessMemoryHelper.DecryptString(0xc38);
                     this.connection.Open();
                 }
                 if (this.connection.State == ConnectionState.Broken || (this.connection.State == ConnectionState.Closed))
@@ -283,16 +283,16 @@ namespace ZenroLor
         {
             // GPS records are only ever appended, so each entity's record sits at the end of the
             // file at the time it is written.
-            this.oe9H7opphi.BaseStream.Seek(0L, SeekOrigin.End);
+            this.gpsWriter.BaseStream.Seek(0L, SeekOrigin.End);
             // The field order here must match WriteGpsRecords and WriteGpsRecordAt byte for byte,
             // because all of them write the same record layout.
-            this.oe9H7opphi.Write(h.AntannaHeight);
-            this.oe9H7opphi.Write(h.GPSData);
-            this.oe9H7opphi.Write(h.GPSTime);
-            this.oe9H7opphi.Write(h.HDOP);
-            this.oe9H7opphi.Write(h.RecordType);
-            this.oe9H7opphi.Write(h.SolType);
-            this.oe9H7opphi.Flush();
+            this.gpsWriter.Write(h.AntannaHeight);
+            this.gpsWriter.Write(h.GPSData);
+            this.gpsWriter.Write(h.GPSTime);
+            this.gpsWriter.Write(h.HDOP);
+            this.gpsWriter.Write(h.RecordType);
+            this.gpsWriter.Write(h.SolType);
+            this.gpsWriter.Flush();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -302,17 +302,17 @@ namespace ZenroLor
                 return;
             // The single seek before the loop is enough because each write moves the position
             // forward, so the records end up one after another.
-            this.oe9H7opphi.BaseStream.Seek(0L, SeekOrigin.End);
+            this.gpsWriter.BaseStream.Seek(0L, SeekOrigin.End);
             foreach (XGPSInfo info in gpsInfos)
             {
-                this.oe9H7opphi.Write(info.AntannaHeight);
-                this.oe9H7opphi.Write(info.GPSData);
-                this.oe9H7opphi.Write(info.GPSTime);
-                this.oe9H7opphi.Write(info.HDOP);
-                this.oe9H7opphi.Write(info.RecordType);
-                this.oe9H7opphi.Write(info.SolType);
+                this.gpsWriter.Write(info.AntannaHeight);
+                this.gpsWriter.Write(info.GPSData);
+                this.gpsWriter.Write(info.GPSTime);
+                this.gpsWriter.Write(info.HDOP);
+                this.gpsWriter.Write(info.RecordType);
+                this.gpsWriter.Write(info.SolType);
             }
-            this.oe9H7opphi.Flush();
+            this.gpsWriter.Flush();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -320,13 +320,13 @@ namespace ZenroLor
         {
             // The offset is relative to the current position, which moves the stream to absolute
             // position h. Unlike the other writers, this method does not flush.
-            this.oe9H7opphi.BaseStream.Seek((h - this.oe9H7opphi.BaseStream.Position), SeekOrigin.Current);
-            this.oe9H7opphi.Write(x.AntannaHeight);
-            this.oe9H7opphi.Write(x.GPSData);
-            this.oe9H7opphi.Write(x.GPSTime);
-            this.oe9H7opphi.Write(x.HDOP);
-            this.oe9H7opphi.Write(x.RecordType);
-            this.oe9H7opphi.Write(x.SolType);
+            this.gpsWriter.BaseStream.Seek((h - this.gpsWriter.BaseStream.Position), SeekOrigin.Current);
+            this.gpsWriter.Write(x.AntannaHeight);
+            this.gpsWriter.Write(x.GPSData);
+            this.gpsWriter.Write(x.GPSTime);
+            this.gpsWriter.Write(x.HDOP);
+            this.gpsWriter.Write(x.RecordType);
+            this.gpsWriter.Write(x.SolType);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -396,9 +396,9 @@ namespace ZenroLor
         {
             this.fileName = Path.GetFileNameWithoutExtension(h);
             this.shapeType = x;
-            this.ubFHcon5cN = Path.GetDirectoryName(h) + Localization.ProcessMemoryHelper.DecryptString(0xd88) + this.fileName;
-            spatialIndex = new ShapeStorage.QuadTreeStore(x, this.ubFHcon5cN, FileMode.Create, FileAccess.ReadWrite);
-            this.dataStream = new FileStream(this.ubFHcon5cN + Localization.ProcessMemoryHelper.DecryptString(0xd8e), FileMode.Create, FileAccess.ReadWrite);
+            this.auxFilePath = Path.GetDirectoryName(h) + Localization.ProcessMemoryHelper.DecryptString(0xd88) + this.fileName;
+            spatialIndex = new ShapeStorage.QuadTreeStore(x, this.auxFilePath, FileMode.Create, FileAccess.ReadWrite);
+            this.dataStream = new FileStream(this.auxFilePath + Localization.ProcessMemoryHelper.DecryptString(0xd8e), FileMode.Create, FileAccess.ReadWrite);
             this.dataReader = new BinaryReader(this.dataStream);
             this.coordWriter = new BinaryWriter(this.dataStream);
             // The three characters '1','0','1' are the version digits that OpenLayer reads back as
@@ -447,10 +447,10 @@ namespace ZenroLor
                 case ShapeType.Text:
                     break;
             }
-            this.gpsStream = new FileStream(this.ubFHcon5cN + Localization.ProcessMemoryHelper.DecryptString(0xda0), FileMode.Create, FileAccess.ReadWrite);
+            this.gpsStream = new FileStream(this.auxFilePath + Localization.ProcessMemoryHelper.DecryptString(0xda0), FileMode.Create, FileAccess.ReadWrite);
             this.gpsReader = new BinaryReader(this.gpsStream);
-            this.oe9H7opphi = new BinaryWriter(this.gpsStream);
-            this.indexStream = new FileStream(this.ubFHcon5cN + Localization.ProcessMemoryHelper.DecryptString(0xdac), FileMode.Create, FileAccess.ReadWrite);
+            this.gpsWriter = new BinaryWriter(this.gpsStream);
+            this.indexStream = new FileStream(this.auxFilePath + Localization.ProcessMemoryHelper.DecryptString(0xdac), FileMode.Create, FileAccess.ReadWrite);
             this.indexReader = new BinaryReader(this.indexStream);
             this.indexWriter = new BinaryWriter(this.indexStream);
             // The index file starts with two ints, the highest entity index (-1 for an empty
@@ -509,7 +509,7 @@ namespace ZenroLor
             this.dataReader = new BinaryReader(this.dataStream);
             this.coordWriter = new BinaryWriter(this.dataStream);
             this.fileName = Path.GetFileNameWithoutExtension(h);
-            this.ubFHcon5cN = Path.GetDirectoryName(h) + Localization.ProcessMemoryHelper.DecryptString(0xdb8) + this.fileName;
+            this.auxFilePath = Path.GetDirectoryName(h) + Localization.ProcessMemoryHelper.DecryptString(0xdb8) + this.fileName;
             // The 52-byte header matches what CreateLayer writes: 3 version digits, the type byte,
             // 4 doubles, 2 singles at offsets 36 and 40, then the field count at 48.
             byte[] buffer = this.dataReader.ReadBytes(0x34);
@@ -591,14 +591,14 @@ namespace ZenroLor
             }
             // Later coordinate writes append, so the writer is placed at the end of the data file.
             this.coordWriter.BaseStream.Seek(0L, SeekOrigin.End);
-            this.gpsStream = new FileStream(this.ubFHcon5cN + Localization.ProcessMemoryHelper.DecryptString(0xdbe), FileMode.Open, FileAccess.ReadWrite);
+            this.gpsStream = new FileStream(this.auxFilePath + Localization.ProcessMemoryHelper.DecryptString(0xdbe), FileMode.Open, FileAccess.ReadWrite);
             this.gpsReader = new BinaryReader(this.gpsStream);
-            this.oe9H7opphi = new BinaryWriter(this.gpsStream);
+            this.gpsWriter = new BinaryWriter(this.gpsStream);
             this.connection = new SQLiteConnection();
-            this.connection.ConnectionString = Localization.ProcessMemoryHelper.DecryptString(0xdca) + this.ubFHcon5cN + Localization.ProcessMemoryHelper.DecryptString(0xde6);
+            this.connection.ConnectionString = Localization.ProcessMemoryHelper.DecryptString(0xdca) + this.auxFilePath + Localization.ProcessMemoryHelper.DecryptString(0xde6);
             this.connection.Open();
             this.command = new SQLiteCommand();
-            this.indexStream = new FileStream(this.ubFHcon5cN + Localization.ProcessMemoryHelper.DecryptString(0xdf2), FileMode.Open, FileAccess.ReadWrite);
+            this.indexStream = new FileStream(this.auxFilePath + Localization.ProcessMemoryHelper.DecryptString(0xdf2), FileMode.Open, FileAccess.ReadWrite);
             this.indexReader = new BinaryReader(this.indexStream);
             this.indexWriter = new BinaryWriter(this.indexStream);
             // The stored first int is the highest entity index, so the count is that value plus
@@ -627,7 +627,7 @@ namespace ZenroLor
                 for (int k = 0; k < this.entityCount; k++)
                     this.entityFlags2.Add(0);
             }
-            this.spatialIndex = new ShapeStorage.QuadTreeStore(this.shapeType, this.ubFHcon5cN, FileMode.Open, FileAccess.ReadWrite);
+            this.spatialIndex = new ShapeStorage.QuadTreeStore(this.shapeType, this.auxFilePath, FileMode.Open, FileAccess.ReadWrite);
             // This must come after the spatial index is opened, because FinalizeLayer may export
             // its nodes and read offsets through it.
             this.FinalizeLayer(num);
@@ -659,7 +659,7 @@ namespace ZenroLor
             // creates a missing row later on demand.
             if (liProperties.Count != 0)
                 InsertEntity(h.EntityID, liProperties, 0.0, 0.0);
-            if (this.huPUeggs4o == null)
+            if (this.transaction == null)
             {
                 this.connection.Close();
                 this.command = null;

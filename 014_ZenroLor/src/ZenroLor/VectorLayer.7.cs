@@ -3,7 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System;
 using ShapeStorage;
-using bl6hYqOeseuhdggy1w;
+using Measurements;
 
 namespace ZenroLor
 {
@@ -150,10 +150,10 @@ namespace ZenroLor
             dataStream.Seek(0L, System.IO.SeekOrigin.End);
             EdgeBox edgeBox = WritePartCoords(ref saveLine);
             uint num4 = (uint)coordWriter.BaseStream.Position - num3;
-            EntryStore.IndexRecord record = new EntryStore.IndexRecord();
-            record.EntityId = saveLine.EntityID;
-            record.Offset = num3;
-            record.Length = num4;
+            EdgeRecords.IndexRecord record = new EdgeRecords.IndexRecord();
+            record.Ordinal = saveLine.EntityID;
+            record.StartOffset2 = num3;
+            record.EndOffset = num4;
             record.Bounds = edgeBox;
             // The header holds the entity count at offset 0 and the deleted count at offset 4,
             // which is why slots start at offset 8.
@@ -165,9 +165,9 @@ namespace ZenroLor
             // bound doubles (32), and GPS start and end (8). DeleteEntity and UpdateEntityCoord
             // locate a slot with ID * 53 + 8.
             indexWriter.Write((byte)1);
-            indexWriter.Write(record.EntityId);
-            indexWriter.Write(record.Offset);
-            indexWriter.Write(record.Length);
+            indexWriter.Write(record.Ordinal);
+            indexWriter.Write(record.StartOffset2);
+            indexWriter.Write(record.EndOffset);
             indexWriter.Write(record.Bounds.Xmin);
             indexWriter.Write(record.Bounds.Ymin);
             indexWriter.Write(record.Bounds.Xmax);
@@ -311,10 +311,10 @@ namespace ZenroLor
                 {
                     // This is a negated "less than" rather than ">=", so a NaN distance also
                     // counts as a kept vertex.
-                    if (!(Math.Abs(list[i].X - pointBlock.X) < onePixelDis[num].X) ||
-                        !(Math.Abs(list[i].Y - pointBlock.Y) < onePixelDis[num].Y))
+                    if (!(Math.Abs(list[i].Easting - pointBlock.Easting) < onePixelDis[num].X) ||
+                        !(Math.Abs(list[i].Northing - pointBlock.Northing) < onePixelDis[num].Y))
                     {
-                        list[i].Level = (byte)num;
+                        list[i].Quality = (byte)num;
                         // The comparison anchor carries over from the end of one pass to the start
                         // of the next; it is not reset to the first vertex.
                         pointBlock = list[i];
@@ -323,8 +323,8 @@ namespace ZenroLor
             }
             // Both ends of every ring or part are forced to level 0 so they are written at every
             // zoom level. This keeps parts connected and rings closed when vertices are thinned.
-            list[0].Level = 0;
-            list[list.Count - 1].Level = 0;
+            list[0].Quality = 0;
+            list[list.Count - 1].Quality = 0;
             foreach (RingVertex item in list)
             {
                 WriteCoord(item, centerX, centerY);
@@ -340,11 +340,11 @@ namespace ZenroLor
             // short gives 2<<5 + 8 = 72.
             byte b = 0;
             // The level must stay below 8, or the shift pushes it out of the byte.
-            b = (byte)(vertex.Level << 5);
+            b = (byte)(vertex.Quality << 5);
             // Deltas are taken from the centre of the part's or ring's bounding box, which keeps
             // them small enough for the short and int forms.
-            deltaX = vertex.X - centerX;
-            deltaY = vertex.Y - centerY;
+            deltaX = vertex.Easting - centerX;
+            deltaY = vertex.Northing - centerY;
             formatVersion = (byte)LeadingZeroCount(deltaX);
             formatFlags = (byte)LeadingZeroCount(deltaY);
             // The thresholds here must match the ones used for writing below. A reader relies on
@@ -390,7 +390,7 @@ namespace ZenroLor
             {
                 // In the widest form the absolute coordinate is written as a double, not the
                 // delta. A reader must not add the centre back for this case.
-                coordWriter.Write(vertex.X);
+                coordWriter.Write(vertex.Easting);
             }
             if (formatFlags > 6)
             {
@@ -402,11 +402,11 @@ namespace ZenroLor
             }
             else
             {
-                coordWriter.Write(vertex.Y);
+                coordWriter.Write(vertex.Northing);
             }
             // Height is written after both coordinates for every vertex, whatever encoding was
             // chosen.
-            coordWriter.Write(vertex.Height);
+            coordWriter.Write(vertex.Height2);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -451,18 +451,18 @@ namespace ZenroLor
             EdgeBox edgeBox = default(EdgeBox);
             edgeBox = WriteAreaCoords(ref saveArea);
             uint num4 = (uint)coordWriter.BaseStream.Position - num3;
-            EntryStore.IndexRecord record = new EntryStore.IndexRecord();
-            record.EntityId = saveArea.EntityID;
-            record.Offset = num3;
-            record.Length = num4;
+            EdgeRecords.IndexRecord record = new EdgeRecords.IndexRecord();
+            record.Ordinal = saveArea.EntityID;
+            record.StartOffset2 = num3;
+            record.EndOffset = num4;
             record.Bounds = edgeBox;
             indexStream.Seek(0L, System.IO.SeekOrigin.Begin);
             indexWriter.Write(entityCount);
             indexStream.Seek(0L, System.IO.SeekOrigin.End);
             indexWriter.Write((byte)1);
-            indexWriter.Write(record.EntityId);
-            indexWriter.Write(record.Offset);
-            indexWriter.Write(record.Length);
+            indexWriter.Write(record.Ordinal);
+            indexWriter.Write(record.StartOffset2);
+            indexWriter.Write(record.EndOffset);
             indexWriter.Write(record.Bounds.Xmin);
             indexWriter.Write(record.Bounds.Ymin);
             indexWriter.Write(record.Bounds.Xmax);
@@ -729,18 +729,18 @@ namespace ZenroLor
             WriteGpsRecords(liGPSinfo);
             uint num2 = (uint)gpsStream.Position;
             uint num3 = (uint)coordWriter.BaseStream.Position - position;
-            EntryStore.IndexRecord record = new EntryStore.IndexRecord();
-            record.EntityId = newArea.EntityID;
-            record.Offset = position;
-            record.Length = num3;
+            EdgeRecords.IndexRecord record = new EdgeRecords.IndexRecord();
+            record.Ordinal = newArea.EntityID;
+            record.StartOffset2 = position;
+            record.EndOffset = num3;
             record.Bounds = edgeBox;
             // The slot for this ID is overwritten in place at ID * 53 + 8, which also marks it as
             // live again.
             indexStream.Seek(newArea.EntityID * 53 + 8, System.IO.SeekOrigin.Begin);
             indexWriter.Write((byte)1);
-            indexWriter.Write(record.EntityId);
-            indexWriter.Write(record.Offset);
-            indexWriter.Write(record.Length);
+            indexWriter.Write(record.Ordinal);
+            indexWriter.Write(record.StartOffset2);
+            indexWriter.Write(record.EndOffset);
             indexWriter.Write(record.Bounds.Xmin);
             indexWriter.Write(record.Bounds.Ymin);
             indexWriter.Write(record.Bounds.Xmax);
@@ -816,16 +816,16 @@ namespace ZenroLor
             WriteGpsRecords(liGPSinfo);
             uint num2 = (uint)gpsStream.Position;
             uint num3 = (uint)coordWriter.BaseStream.Position - position;
-            EntryStore.IndexRecord record = new EntryStore.IndexRecord();
-            record.EntityId = newLine.EntityID;
-            record.Offset = position;
-            record.Length = num3;
+            EdgeRecords.IndexRecord record = new EdgeRecords.IndexRecord();
+            record.Ordinal = newLine.EntityID;
+            record.StartOffset2 = position;
+            record.EndOffset = num3;
             record.Bounds = edgeBox;
             indexStream.Seek(newLine.EntityID * 53 + 8, System.IO.SeekOrigin.Begin);
             indexWriter.Write((byte)1);
-            indexWriter.Write(record.EntityId);
-            indexWriter.Write(record.Offset);
-            indexWriter.Write(record.Length);
+            indexWriter.Write(record.Ordinal);
+            indexWriter.Write(record.StartOffset2);
+            indexWriter.Write(record.EndOffset);
             indexWriter.Write(record.Bounds.Xmin);
             indexWriter.Write(record.Bounds.Ymin);
             indexWriter.Write(record.Bounds.Xmax);

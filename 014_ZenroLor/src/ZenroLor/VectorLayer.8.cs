@@ -123,22 +123,22 @@ namespace ZenroLor
                 {
                     this.primaryEntities = NewMyType();
                 }
-                List<EntryStore.IndexRecord> records = this.spatialIndex.CollectEntries(box, ref this.entityFlags);
+                List<EdgeRecords.IndexRecord> records = this.spatialIndex.CollectEntries(box, ref this.entityFlags);
                 if (this.primaryEntities == null) this.primaryEntities = NewMyType();
                 // When buffered entities exist, their copies replace the disk reads for the same
                 // IDs.
                 if (this.bufferEntries != null && this.bufferEntries.Count != 0)
                 {
                     int index = -1;
-                    foreach (EntryStore.IndexRecord record in records)
+                    foreach (EdgeRecords.IndexRecord record in records)
                     {
-                        if ((index = FindEntityIndex(record.bo)) >= 0) this.primaryEntities.Add(GetEntityAt(index));
+                        if ((index = FindEntityIndex(record.Ordinal)) >= 0) this.primaryEntities.Add(GetEntityAt(index));
                         else CollectShape(record, box, rect, ref this.primaryEntities);
                     }
                 }
                 else
                 {
-                    foreach (EntryStore.IndexRecord record in records) CollectShape(record, box, rect, ref this.primaryEntities);
+                    foreach (EdgeRecords.IndexRecord record in records) CollectShape(record, box, rect, ref this.primaryEntities);
                 }
                 // The order of the background loads depends on the zoom direction.
                 if (zoomIn)
@@ -206,7 +206,7 @@ namespace ZenroLor
             if (this.connection == null)
             {
                 this.connection = new SQLiteConnection();
-                this.connection.ConnectionString = Localization.ProcessMemoryHelper.DecryptString(3582) + this.ubFHcon5cN + Localization.ProcessMemoryHelper.DecryptString(3610);
+                this.connection.ConnectionString = Localization.ProcessMemoryHelper.DecryptString(3582) + this.auxFilePath + Localization.ProcessMemoryHelper.DecryptString(3610);
                 this.connection.Open();
             }
             // A closed or broken connection is reopened. The connection is closed again at the
@@ -297,19 +297,19 @@ namespace ZenroLor
                     // and length just read, and the box follows them.
                     if (a2 < 6)
                     {
-                        EntryStore.IndexRecord tempIndex = this.spatialIndex.FindEntry(entityID);
+                        EdgeRecords.IndexRecord tempIndex = this.spatialIndex.FindEntry(entityID);
                         if (tempIndex != null)
                         {
-                            a1 = tempIndex.bp;
-                            a2 = tempIndex.ce23rDaKU;
-                            box = tempIndex.EcPliKOoY;
+                            a1 = tempIndex.StartOffset2;
+                            a2 = tempIndex.EndOffset;
+                            box = tempIndex.Bounds;
                             this.indexStream.Seek(-8, System.IO.SeekOrigin.Current);
-                            this.indexWriter.Write(tempIndex.bp);
-                            this.indexWriter.Write(tempIndex.ce23rDaKU);
-                            this.indexWriter.Write(tempIndex.EcPliKOoY.Xmin);
-                            this.indexWriter.Write(tempIndex.EcPliKOoY.Ymin);
-                            this.indexWriter.Write(tempIndex.EcPliKOoY.Xmax);
-                            this.indexWriter.Write(tempIndex.EcPliKOoY.Ymax);
+                            this.indexWriter.Write(tempIndex.StartOffset2);
+                            this.indexWriter.Write(tempIndex.EndOffset);
+                            this.indexWriter.Write(tempIndex.Bounds.Xmin);
+                            this.indexWriter.Write(tempIndex.Bounds.Ymin);
+                            this.indexWriter.Write(tempIndex.Bounds.Xmax);
+                            this.indexWriter.Write(tempIndex.Bounds.Ymax);
                         }
                     }
                     else
@@ -366,19 +366,19 @@ namespace ZenroLor
                 EdgeBox box = new EdgeBox();
                 if (a2 < 6)
                 {
-                    EntryStore.IndexRecord tempIndex = this.spatialIndex.FindEntry(entityID);
+                    EdgeRecords.IndexRecord tempIndex = this.spatialIndex.FindEntry(entityID);
                     if (tempIndex != null)
                     {
-                        a1 = tempIndex.bp;
-                        a2 = tempIndex.ce23rDaKU;
-                        box = tempIndex.EcPliKOoY;
+                        a1 = tempIndex.StartOffset2;
+                        a2 = tempIndex.EndOffset;
+                        box = tempIndex.Bounds;
                         this.indexStream.Seek(-8, System.IO.SeekOrigin.Current);
-                        this.indexWriter.Write(tempIndex.bp);
-                        this.indexWriter.Write(tempIndex.ce23rDaKU);
-                        this.indexWriter.Write(tempIndex.EcPliKOoY.Xmin);
-                        this.indexWriter.Write(tempIndex.EcPliKOoY.Ymin);
-                        this.indexWriter.Write(tempIndex.EcPliKOoY.Xmax);
-                        this.indexWriter.Write(tempIndex.EcPliKOoY.Ymax);
+                        this.indexWriter.Write(tempIndex.StartOffset2);
+                        this.indexWriter.Write(tempIndex.EndOffset);
+                        this.indexWriter.Write(tempIndex.Bounds.Xmin);
+                        this.indexWriter.Write(tempIndex.Bounds.Ymin);
+                        this.indexWriter.Write(tempIndex.Bounds.Xmax);
+                        this.indexWriter.Write(tempIndex.Bounds.Ymax);
                     }
                 }
                 else
@@ -506,32 +506,32 @@ namespace ZenroLor
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void CollectShape(EntryStore.IndexRecord record, EdgeBox box, System.Drawing.Rectangle rect, ref IList shapes)
+        private void CollectShape(EdgeRecords.IndexRecord record, EdgeBox box, System.Drawing.Rectangle rect, ref IList shapes)
         {
-            double width = record.EcPliKOoY.Width * rect.Width / box.Width;
-            double height = record.EcPliKOoY.Height * rect.Height / box.Height;
+            double width = record.Bounds.Width * rect.Width / box.Width;
+            double height = record.Bounds.Height * rect.Height / box.Height;
             if (this.shapeType == ZenroLor.ShapeType.Polygon)//计算缩放比，按图层索引类型分别处理，
             {
                 // Shapes under one pixel in both directions are not drawn at all.
                 if (width < 1 && height < 1) return;
                 if (width <= 4 && height <= 4)
                 {
-                    shapes.Add(new XArea(record.bo, record.EcPliKOoY, 4));
+                    shapes.Add(new XArea(record.Ordinal, record.Bounds, 4));
                     return;
                 }
                 int level = GetDetailLevel((int)System.Math.Min(width, height));
-                shapes.Add(ReadArea(record.bo, record.bp, record.ce23rDaKU, record.EcPliKOoY, level));
+                shapes.Add(ReadArea(record.Ordinal, record.StartOffset2, record.EndOffset, record.Bounds, level));
             }
-            else if (this.shapeType == ZenroLor.ShapeType.PolyLine && !box.IsBeyond(record.EcPliKOoY))
+            else if (this.shapeType == ZenroLor.ShapeType.PolyLine && !box.IsBeyond(record.Bounds))
             {
                 if (width < 1 && height < 1) return;
                 if (width <= 4 && height <= 4)
                 {
-                    shapes.Add(new XLine(record.bo, record.EcPliKOoY, true));
+                    shapes.Add(new XLine(record.Ordinal, record.Bounds, true));
                     return;
                 }
                 int level = GetDetailLevel((int)System.Math.Min(width, height));
-                shapes.Add(ReadLine(record.bo, record.bp, record.ce23rDaKU, record.EcPliKOoY, level));
+                shapes.Add(ReadLine(record.Ordinal, record.StartOffset2, record.EndOffset, record.Bounds, level));
             }
         }
         

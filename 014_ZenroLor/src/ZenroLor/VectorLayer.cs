@@ -8,7 +8,7 @@ using System.Threading;
 using App.Geometry;
 using Entities;
 using ShapeStorage;
-using sGJc6LhMe9FXLWcbMa;
+using IndexData;
 using ZenroLor;
 
 namespace ZenroLor
@@ -49,7 +49,7 @@ namespace ZenroLor
         {
             get
             {
-                return System.IO.Path.GetDirectoryName(ubFHcon5cN);
+                return System.IO.Path.GetDirectoryName(auxFilePath);
             }
         }
 
@@ -155,8 +155,8 @@ namespace ZenroLor
                 {
                     extent = edgeBoxes[0];
 
-                    if (settings.ce23rDaKU != 255)
-                        extent = edgeBoxes[(int)settings.ce23rDaKU];
+                    if (settings.Depth != 255)
+                        extent = edgeBoxes[(int)settings.Depth];
 
                     if (extent.IsEmpty())
                         extent = edgeBoxes[4];
@@ -354,7 +354,7 @@ namespace ZenroLor
             this.fileName = Path.GetFileNameWithoutExtension(savePath);
             // The base path without an extension; the attribute database and the layer files are
             // named from it.
-            this.ubFHcon5cN = Path.GetDirectoryName(savePath) + "\\" + fileName;
+            this.auxFilePath = Path.GetDirectoryName(savePath) + "\\" + fileName;
             //取字段信息
             fieldNames = liFieldName;
             fieldTypes = liFieldType;
@@ -372,7 +372,7 @@ namespace ZenroLor
             }
 
             //创建.sfp 文件
-            CreateDatabaseTable(this.ubFHcon5cN + ".sfp", fieldNames, fieldTypes, fieldLengths);
+            CreateDatabaseTable(this.auxFilePath + ".sfp", fieldNames, fieldTypes, fieldLengths);
 
             // A read-only layer opens its storage with the given box; an editable layer creates
             // new layer files.
@@ -479,7 +479,7 @@ namespace ZenroLor
         public void OpenFile(string savePath)
         {
             this.fileName = Path.GetFileNameWithoutExtension(savePath);
-            this.ubFHcon5cN = Path.GetDirectoryName(savePath) + "\\" + fileName;
+            this.auxFilePath = Path.GetDirectoryName(savePath) + "\\" + fileName;
 
             fieldNames = new List<string>();
             fieldTypes = new List<FieldType>();
@@ -494,7 +494,7 @@ namespace ZenroLor
                 {
                     coordFileType = CoordFileType.ReadOnly;
 
-                    ad2sEenig(savePath);
+                    OpenReadOnlyFile(savePath);
 
                 }
                 else if (fileExe == ".shp")
@@ -539,7 +539,7 @@ namespace ZenroLor
             //只读的文件(从图形文件中读数据)
             if (coordFileType == CoordFileType.ReadOnly)
             {
-                EcNMHAGdF(showBox, screenBox);
+                UpdateViewExtent(showBox, screenBox);
                 return;
             }
             //可读可写文件
@@ -1082,7 +1082,7 @@ namespace ZenroLor
             int i;
             for (i = 0; i < entityCount; i++)
             {
-                EntityFlags flags = new EntityFlags();
+                EntityFlags flags = new EntityFlags(false, false);
                 flags.isSelected = false;
                 flags.isHidden = false;
                 ceBox.Add(flags);
@@ -1090,7 +1090,7 @@ namespace ZenroLor
 
             // The search uses the layer extent, not the screen rectangle; the screen rectangle is
             // only applied when each shape is collected.
-            List<EntryStore.IndexRecord> records = spatialIndex.CollectEntries(extent, ref ceBox);
+            List<EdgeRecords.IndexRecord> records = spatialIndex.CollectEntries(extent, ref ceBox);
             IList result = NewMyType();
 
             foreach (var item in records)

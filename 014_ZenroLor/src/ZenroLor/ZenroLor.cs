@@ -22,7 +22,12 @@ namespace ZenroLor
 		PolyLine=2,
 		Polygon=3,
 		Text=4,
-		GPSPoint=5
+		GPSPoint=5,
+		//其他部件使用的同义名称
+		Dot=Point, POINT=Point, PointZ=Point,
+		Polyline=PolyLine, Line=PolyLine, LINE=PolyLine, ARC=PolyLine,
+		Area=Polygon, AREA=Polygon, POLYGON=Polygon, Region=Polygon,
+		Image=None//影像显示样式不带图形类型
 	}
 	//定义字段类型枚举变量，整型、双精度型、文本型、目录型和文件型
 	public enum FieldType:byte
@@ -37,7 +42,11 @@ namespace ZenroLor
 		File=5,
 		Date=6,
 		Time=7,
-		BlueTooth=8
+		BlueTooth=8,
+		Code=9,
+		Long=10,
+		Short=11,
+		Float=12
 	}
 	//设置坐标显示方式
 	public enum CoordStyle:byte
@@ -70,7 +79,9 @@ namespace ZenroLor
 		/// </summary>
 		None,
 		ReadOnly,
-		ReadWrite
+		ReadWrite,
+		//其他部件使用的同义名称：可编辑层；OLDXRW 为影像层，不可编辑
+		STmc=ReadWrite, CFT_HZD=ReadWrite, XG=ReadWrite, OLDXRW=ReadOnly
 	}
     /// <summary>
     /// 几何图形枚举变量
