@@ -567,7 +567,7 @@ namespace ZenroLor
             }
             if (command.Connection == null)
                 command.Connection = connection;
-            command.CommandText = @"SELECT sql FROM sqlite_master where type='table' ";
+            command.CommandText = @"SELECT name FROM sqlite_master where type='table' ";
             reader = command.ExecuteReader();
             string strTable = "";
             liTables = new List<DataTable>();

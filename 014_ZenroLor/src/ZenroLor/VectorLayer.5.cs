@@ -368,9 +368,7 @@ namespace ZenroLor
             SQLiteConnection.CreateFile(filePath);
             connection.ConnectionString = "data source = " + filePath;
             connection.Open();
-            string sqlstr = "create table if not exists QUADATIAProp (ID int unique,";
-            sqlstr += "PN varchar(80),";
-            sqlstr += "AL varchar(40),";
+            string sqlstr = "create table if not exists QUADATIAProp (ID int unique";
             for (int i = 0; i < names.Count; i++)
             {
                 sqlstr += "," + tableName + names[i];
@@ -561,7 +559,7 @@ namespace ZenroLor
             //数据库链接
             if (command.Connection == null) command.Connection = connection;
             string sqlstr = "";
-            sqlstr = "update QUADATIAProp set X=" + x.ToString() + ", Y=" + y.ToString();
+            sqlstr = "update QUADATIAProp set X=" + y.ToString() + ", Y=" + x.ToString();
             sqlstr += " where ID =" + entityID;
             command.CommandText = sqlstr;
             command.ExecuteNonQuery();

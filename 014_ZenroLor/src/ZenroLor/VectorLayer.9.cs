@@ -71,6 +71,11 @@ namespace ZenroLor {
 		{
 			// Point entries are saved with empty satellite info. Line and polygon entries pass
 			// null satellite lists, and the polygon also passes its stored Width and Height.
+			// 编辑中新加的对象按 BufferAddCoord 给出的编号写入
+			entityCount -= pendingAdds.Count;
+			foreach (object added in pendingAdds)
+				AddEntityByUnknowShape(added, null, null, 0.0, 0.0);
+			pendingAdds.Clear();
 			if (this.bufferEntries == null || this.bufferEntries.Count == 0) {
 				return;
 			}
@@ -101,7 +106,7 @@ namespace ZenroLor {
 		public List<XPoint> GetTheSameCoordPoint(XCoord tCoord, VectorLayer theVL)
 		{
 			if (theVL.ShapeType == ZenroLor.ShapeType.Point && theVL.LayerType == CoordFileType.ReadWrite) {
-				spatialIndex.FindPointsAt(tCoord, theVL);
+				return spatialIndex.FindPointsAt(tCoord, theVL);
 			}
 
 			return null;

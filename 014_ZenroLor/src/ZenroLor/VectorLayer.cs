@@ -354,7 +354,7 @@ namespace ZenroLor
             this.fileName = Path.GetFileNameWithoutExtension(savePath);
             // The base path without an extension; the attribute database and the layer files are
             // named from it.
-            this.auxFilePath = Path.GetDirectoryName(savePath) + "\\" + fileName;
+            this.auxFilePath = Path.Combine(Path.GetDirectoryName(savePath), fileName);
             //取字段信息
             fieldNames = liFieldName;
             fieldTypes = liFieldType;
@@ -396,6 +396,7 @@ namespace ZenroLor
             // Deleting closes the layer and builds it again empty at the same path, with the same
             // shape and the same fields.
             Close();
+            deletedCount = 0;
 
             CreateFile(indexPath, shapeType, coordFileType, new EdgeBox(), fieldNames, fieldTypes, fieldLengths);
         }
@@ -479,7 +480,7 @@ namespace ZenroLor
         public void OpenFile(string savePath)
         {
             this.fileName = Path.GetFileNameWithoutExtension(savePath);
-            this.auxFilePath = Path.GetDirectoryName(savePath) + "\\" + fileName;
+            this.auxFilePath = Path.Combine(Path.GetDirectoryName(savePath), fileName);
 
             fieldNames = new List<string>();
             fieldTypes = new List<FieldType>();
