@@ -50,6 +50,15 @@ namespace Tests
             return area;
         }
 
+        static XArea SquareWithHole()
+        {
+            var area = Square(0.5, 1.2, 0.1);
+            var hole = new XPart { Points = Ring(0.52, 1.22, 0.02) };
+            hole.GetMBR();
+            area.Islands[0].InRings.Add(hole);
+            return area;
+        }
+
         static XLine Line(params double[] xy)
         {
             var part = new XPart();
@@ -97,10 +106,7 @@ namespace Tests
         public void AddEntityGivesRunningIdsAndStoresGeometryGpsAndAttributes()
         {
             var areas = NewLayer("a", ShapeType.Area);
-            var first = Square(0.5, 1.2, 0.1);
-            var hole = new XPart { Points = Ring(0.52, 1.22, 0.02) };
-            hole.GetMBR();
-            first.Islands[0].InRings.Add(hole);
+            var first = SquareWithHole();
             first.Islands.Add(Square(0.7, 1.4, 0.05).Islands[0]);
             first.GetMBR();
             var gps = Enumerable.Range(0, 15).Select(i => new XGPSInfo(1f, 4, 1, 2f, 20240100 + i, i)).ToList();
@@ -304,11 +310,7 @@ namespace Tests
         public void SpatialQueriesFindEntitiesUnderABoxOrAPoint()
         {
             var areas = NewLayer("a", ShapeType.Polygon);
-            var withHole = Square(0.5, 1.2, 0.1);
-            var hole = new XPart { Points = Ring(0.52, 1.22, 0.02) };
-            hole.GetMBR();
-            withHole.Islands[0].InRings.Add(hole);
-            areas.AddEntity(withHole, null, null, 0, 0);
+            areas.AddEntity(SquareWithHole(), null, null, 0, 0);
             areas.AddEntity(Square(0.7, 1.4, 0.05), null, null, 0, 0);
 
             Assert.Equal(new List<int> { 1 }, areas.GetEntityIDsFromShowBox(new EdgeBox(0.72, 1.42, 0.8, 1.5)));
