@@ -1410,7 +1410,7 @@ namespace CoordSetCE
                 {
                     datumPar.HGridFile = cBHFixFile.SelectedItem.ToString();
                     //获得高程异常格网头文件信息
-                    DatumReader.GetHGridHead(SysPath, ref datumPar);
+                    DatumReader.GetHGridHead(GeoPath, ref datumPar);
                     //上面函数修改了值，更新参数显示
                     ShowHGridHead();
                     IsSaved = false;
