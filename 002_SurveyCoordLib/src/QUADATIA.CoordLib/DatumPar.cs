@@ -42,9 +42,9 @@ namespace QUADATIA.CoordLib
         /// </summary>
         public void DataTextOut(StreamWriter writer, StreamReader reader, bool bWrite)
         {
-            PPs.Add = Coord.ZoneNumber(this);
             if (bWrite)
             {
+                PPs.Add = Coord.ZoneNumber(this);
                 writer.WriteLine("[QUADATIA Datum]");
                 WriteFields(writer, "", this);
                 writer.Flush();

@@ -22,8 +22,8 @@ namespace QUADATIA.CoordLib
             List<Ellipse> list = new List<Ellipse>();
             foreach (string line in File.ReadAllLines(csvPath))
             {
-                string[] w = line.Split(',');
                 if (line.Trim() == "") continue;
+                string[] w = line.Split(',');
                 Ellipse e = new Ellipse();
                 e.Name = w[0].Trim();
                 e.A = double.Parse(w[1], CultureInfo.InvariantCulture);
