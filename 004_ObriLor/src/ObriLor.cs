@@ -4,7 +4,7 @@ using System.Data.OleDb;
 using System.Windows.Forms;
 using ZenroLor;
 using System.IO;
-using Excel;
+using Excel = Microsoft.Office.Interop.Excel;
 using System.Runtime.InteropServices;
 namespace ObriLor
 {
@@ -312,7 +312,7 @@ namespace ObriLor
                 // The Excel process is ended through its window handle rather than by calling
                 // Quit, which ensures no hidden instance stays running.
                 KillTargetExcleProcess(wExcel);
-                Marshal.ReleaseComObject(wExcel);
+                if (Marshal.IsComObject(wExcel)) Marshal.ReleaseComObject(wExcel);
                 wExcel = null;
                 GC.Collect();
                 if (this.m_CurrentState == CurrentState.ByTemplete)

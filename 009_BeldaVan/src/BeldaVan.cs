@@ -5,6 +5,7 @@ using System.Windows.Forms;
 using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 using System.Diagnostics;
+using Excel = Microsoft.Office.Interop.Excel;
 namespace BeldaVan
 {
     /// <summary>
@@ -803,7 +804,7 @@ namespace BeldaVan
                 // Closing the workbooks leaves the Excel process running, so its process is looked
                 // up from the window handle and ended before the COM object is released.
                 KillTargetExcleProcess(wExcel);
-                Marshal.ReleaseComObject(wExcel);
+                if (Marshal.IsComObject(wExcel)) Marshal.ReleaseComObject(wExcel);
                 wExcel = null;
                 GC.Collect();
                 // The temporary file is removed only after a template-based run.

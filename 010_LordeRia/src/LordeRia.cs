@@ -433,7 +433,7 @@ namespace LordeRia
             //2012年新农权模式下，委托人字段使用协议户1
             sql_Connection = new SQLiteConnection();
             string databasepath = theVL.FilePath;
-            databasepath += "\\" + theVL.LayerName + ".xpo";
+            databasepath = Path.Combine(databasepath, theVL.LayerName + ".xpo");
             sql_Connection.ConnectionString = "Data Source=" + databasepath;
             sql_Connection.Open();
             sql_Command = new SQLiteCommand();
@@ -463,7 +463,7 @@ namespace LordeRia
         {
             bool bExist = false;
             string databasepath = theVL.FilePath;
-            databasepath += "\\" + theVL.LayerName + ".xpo";
+            databasepath = Path.Combine(databasepath, theVL.LayerName + ".xpo");
             sql_Connection = new SQLiteConnection();
             sql_Connection.ConnectionString = "Data Source=" + databasepath;
             sql_Connection.Open();
@@ -498,7 +498,7 @@ namespace LordeRia
         private List<LHInfo> GetLHInfos(VectorLayer theVL, int id)
         {
             string databasepath = theVL.FilePath;
-            databasepath += "\\" + theVL.LayerName + ".xpo";
+            databasepath = Path.Combine(databasepath, theVL.LayerName + ".xpo");
             // This reuses sql_Connection and sql_Command created by CheckExistTable.
             // CheckExistTable must have run on this object before this call, or these fields are
             // null.
@@ -2032,12 +2032,12 @@ namespace LordeRia
             wWord.Application.Quit(ref missing, ref missing, ref missing);
             if (this.wDocument != null)
             {
-                System.Runtime.InteropServices.Marshal.ReleaseComObject(this.wDocument);
+                if (Marshal.IsComObject(this.wDocument)) Marshal.ReleaseComObject(this.wDocument);
                 this.wDocument = null;
             }
             if (this.wWord != null)
             {
-                System.Runtime.InteropServices.Marshal.ReleaseComObject(this.wWord);
+                if (Marshal.IsComObject(this.wWord)) Marshal.ReleaseComObject(this.wWord);
                 this.wWord = null;
             }
             // GC.Collect drives release of any remaining COM wrappers so that the Word process can
@@ -2658,7 +2658,7 @@ namespace LordeRia
 
                 //资源释放
                 KillTargetExcleProcess(wExcel);
-                System.Runtime.InteropServices.Marshal.ReleaseComObject(this.wExcel);
+                if (Marshal.IsComObject(this.wExcel)) Marshal.ReleaseComObject(this.wExcel);
                 this.wExcel = null;
                 GC.Collect();
 

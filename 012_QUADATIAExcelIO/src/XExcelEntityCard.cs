@@ -4,7 +4,8 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using System.Diagnostics;
 using System.Runtime.InteropServices;
-using Excel;
+using Excel = Microsoft.Office.Interop.Excel;
+using Microsoft.Office.Interop.Excel;
 using System.Reflection;
 
 namespace QUADATIA.ExcelIO
@@ -182,7 +183,8 @@ namespace QUADATIA.ExcelIO
                 //关闭Excel
                 this.KillTargetExcleProcess(wExcel);
 
-                System.Runtime.InteropServices.Marshal.ReleaseComObject
+                if (Marshal.IsComObject(wExcel))
+                    System.Runtime.InteropServices.Marshal.ReleaseComObject
                           (wExcel);
                 wExcel = null;
                 // Forces collection so that leftover COM wrappers release the Excel instance.
