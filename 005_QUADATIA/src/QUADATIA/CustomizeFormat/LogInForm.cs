@@ -39,7 +39,7 @@ namespace QUADATIA.CustomizeFormat
         private void InitialAdministratorInfo()
         {
             //创建存储文件
-            string fileName = Environment.SystemDirectory + "\\safeds.dll";
+            string fileName = Path.Combine(Environment.SystemDirectory, "safeds.dll");
             if (!File.Exists(fileName))
             {
                 Random ran = new Random();

@@ -18,6 +18,10 @@ namespace QUADATIA.CustomizeFormat
         /// </summary>
         None = 0,
         /// <summary>
+        /// 同 None（登录窗口用此名）
+        /// </summary>
+        Nonuser = None,
+        /// <summary>
         /// 管理员
         /// </summary>
         Administrator = 1,

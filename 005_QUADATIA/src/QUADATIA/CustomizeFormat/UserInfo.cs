@@ -40,7 +40,7 @@ namespace QUADATIA.CustomizeFormat
         {
             InitialAdministratorInfomation();
 
-            string swDName = System.Environment.SystemDirectory + "\\sw.dll";
+            string swDName = Path.Combine(System.Environment.SystemDirectory, "sw.dll");
             if (!File.Exists(swDName))
             {
                 return;
@@ -150,7 +150,7 @@ namespace QUADATIA.CustomizeFormat
             AdministratorInfomation.Name = newAdminInfo.Name;
             AdministratorInfomation.PassWord = newAdminInfo.PassWord;
 
-            string swDName = System.Environment.SystemDirectory + "\\safeds.dll";
+            string swDName = Path.Combine(System.Environment.SystemDirectory, "safeds.dll");
             FileStream fs = new FileStream(swDName, FileMode.Create, FileAccess.Write);
             BinaryWriter bw = new BinaryWriter(fs);
 
@@ -166,7 +166,7 @@ namespace QUADATIA.CustomizeFormat
         /// </summary>
         public void SaveUsers()
         {
-            FileStream fs = new FileStream(System.Environment.SystemDirectory + "\\sw.dll", FileMode.Create, FileAccess.Write);
+            FileStream fs = new FileStream(Path.Combine(System.Environment.SystemDirectory, "sw.dll"), FileMode.Create, FileAccess.Write);
             BinaryWriter bw = new BinaryWriter(fs);
             
             bw.Write(GetRandomByteArray(1000));
@@ -259,7 +259,7 @@ namespace QUADATIA.CustomizeFormat
         /// </summary>
         public void InitialAdministratorInfomation()
         {
-            string safeDName = System.Environment.SystemDirectory + "\\safeds.dll";
+            string safeDName = Path.Combine(System.Environment.SystemDirectory, "safeds.dll");
             if (File.Exists(safeDName))
             {
                 FileStream fs = new FileStream(safeDName, FileMode.Open, FileAccess.Read);
