@@ -6,7 +6,6 @@ using System.Linq;
 using System.Text;
 using System.Windows.Forms;
 using System.IO;
-using Magic_Library;
 using System.Threading;
 using QUADATIA.ImageProcess;
 using System.Drawing.Imaging;

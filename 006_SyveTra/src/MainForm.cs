@@ -1311,7 +1311,7 @@ namespace SyveTra
         }
         private void M_Data_ExportGXFile_Click(object sender, EventArgs e)
         {
-            ((PreviewForm)this.ActiveMdiChild).ExportGZPeltelinReport();
+            ((PreviewForm)this.ActiveMdiChild).ExportVelraTroReport();
         }
         private void M_Data_ExportNMGFile_Click(object sender, EventArgs e)
         {
@@ -1322,7 +1322,7 @@ namespace SyveTra
         #region VelveFen
         private void M_Tool_ExportVelveFenFile_Click(object sender, EventArgs e)
         {
-            if (this.ActiveMdiChild != null) ((PreviewForm)this.ActiveMdiChild).ExportVelveFenData();
+            if (this.ActiveMdiChild != null) ((PreviewForm)this.ActiveMdiChild).ExportNXPowerData();
         }
 
         private void M_Tool_ImportVelveFenData_Click(object sender, EventArgs e)
@@ -1336,7 +1336,7 @@ namespace SyveTra
 
         private void M_Data_ExportOBBEVIA_Click(object sender, EventArgs e)
         {
-            if (this.ActiveMdiChild != null) ((PreviewForm)this.ActiveMdiChild).ExportOBBEVIAData();
+            if (this.ActiveMdiChild != null) ((PreviewForm)this.ActiveMdiChild).ExportWHLQData();
         }
         #endregion
 

@@ -3,15 +3,12 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using System.Drawing;
 using System.IO;
-using RangeStatistic;
 using QUADATIA.GIS;
 using QUADATIA.CoordLib;
 using QUADATIA.ComponentsForm;
 using QUADATIA.ImageProcess;
 using QUADATIA_GIS_File;
-using QUADATIA_VectorDataIOPC;
 using ZenroLor;
-using QUADATIA_FileConvert;
 using Magic;
 using SyveTra.Properties;
 
@@ -134,7 +131,7 @@ namespace SyveTra
                 QUADATIA.ComponentsForm.SelectResultForm.LengthUnit = Resources.Str_Centimeter;
             else if (this.m_WorkOption.LenUnit == LengthUnit.Mllimeter)
                 QUADATIA.ComponentsForm.SelectResultForm.LengthUnit = Resources.Str_Millimeter;
-            if (this.m_WorkOption.AreaUnit == AreaUnit.SuqreMeter)
+            if (this.m_WorkOption.AreaUnit == AreaUnit.SquareMeter)
                 QUADATIA.ComponentsForm.SelectResultForm.AreaUnit = Resources.Str_SquareMeter;
             else if (this.m_WorkOption.AreaUnit == AreaUnit.SuqareKilometer)
                 QUADATIA.ComponentsForm.SelectResultForm.AreaUnit = Resources.Str_Squarekilometer;

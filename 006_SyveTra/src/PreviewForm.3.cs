@@ -743,8 +743,8 @@ namespace SyveTra
 
         public void ClosePrj()
         {
-            if (dTellFormClosePrj != null)
-                dTellFormClosePrj();
+            if (closeProjectHandler != null)
+                closeProjectHandler();
         }
 
         /// <summary>

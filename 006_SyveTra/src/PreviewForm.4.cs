@@ -9,10 +9,6 @@ using QUADATIA.GIS;
 using ZenroLor;
 using QUADATIA.CoordLib;
 using QUADATIA.ComponentsForm;
-using Win32GDIAPI;
-using MagicLibrary;
-using QUADATIAImageProcess;
-using QUADATIA.MathLib;
 
 namespace SyveTra
 {
@@ -569,8 +565,8 @@ namespace SyveTra
                     }
             } 
             //必要时执行附加手段，一些事件需要在地图之上进绘制
-            if (q != null)
-                q(g);
+            if (drawCanvasEndHandler != null)
+                drawCanvasEndHandler(g);
         }
 
         /// <summary>画布显示</summary>
@@ -590,8 +586,8 @@ namespace SyveTra
             g = Graphics.FromImage(m_CanvasImg);
             g.DrawImage(m_CanvasBufferImg, new Point(0, 0));
 
-            if (q != null)           //后自定义层
-                q(g);
+            if (drawCanvasEndHandler != null)           //后自定义层
+                drawCanvasEndHandler(g);
             m_DueNetReceivedData.Show(g, pn_Canvas.ClientRectangle);
             // XOR feedback for moving entities, moving vertices and adding coordinates is skipped
             // when the redraw comes from a mouse click.
@@ -853,6 +849,7 @@ namespace SyveTra
             }
         }
 
+#if false // 重复声明：视图堆栈用 PreviewForm.7.cs 的 ViewStrack
         /// <summary>视图堆栈</summary>
         public class ViewStrack
         {
@@ -861,5 +858,6 @@ namespace SyveTra
             /// <summary>比例尺</summary>
             public float ScaleF;
         }
+#endif
     }
 }

@@ -18,7 +18,6 @@ using ZenroLor;
 using QUADATIA_GIS_File;
 using System.Data.OleDb;
 using CalviRa;
-using QUADATIA.Data;
 
 namespace SyveTra
 {

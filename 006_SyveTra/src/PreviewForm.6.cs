@@ -10,15 +10,11 @@ using QUADATIA.ImageProcess;
 using QUADATIA.ComponentsForm;
 
 using ZenroLor;
-using QUADATIA.DataConvert;
 using QUADATIA.GIS;
-using QUADATIA.TaskData;
-using QUADATIA.TaskData.Linquan;
 using QUADATIA.ImageProcess.Alogrithm;
 using QUADATIA_GIS_File;
 
 using QUADATIA.CoordLib;
-using GZLinquan;
 using LordeRia;
 using WHLinquan;
 using BeldaVan;

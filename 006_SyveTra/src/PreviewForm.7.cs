@@ -7,7 +7,6 @@ using System.IO;
 using ZenroLor;
 using QUADATIA.GIS;
 using BeldaVan;
-using GZLinquan;
 using LordeRia;
 using NXPower;
 using WHLinquan;

@@ -27,6 +27,11 @@ namespace SyveTra
 
         VelveFen = 8,
 
-        WHLQ = 9
+        WHLQ = 9,
+
+        /// <summary>
+        /// 同 WHLQ（主窗口的版本菜单用此名）
+        /// </summary>
+        OBBEVIA = WHLQ
     }
 }

@@ -1,0 +1,21 @@
+using System.Windows.Forms;
+
+namespace SyveTra_FileConvert
+{
+    /// <summary>
+    /// 合并工程；合并完成发出 FinishedMeger（新工程文件）。合并工作在版本菜单的 issue 写
+    /// </summary>
+    public class FrmMegerPrj : Form
+    {
+        public delegate void FinishedMegerHandle(string newPrjPath);
+        /// <summary>合并完成</summary>
+        public event FinishedMegerHandle FinishedMeger;
+
+        public FrmMegerPrj()
+        {
+            this.Text = "合并工程";
+            this.StartPosition = FormStartPosition.CenterScreen;
+            this.ClientSize = new System.Drawing.Size(400, 200);
+        }
+    }
+}

@@ -1,0 +1,107 @@
+using System;
+using System.Drawing;
+using System.Drawing.Printing;
+using System.Windows.Forms;
+using QUADATIA.ComponentsForm;
+using ZenroLor;
+
+namespace SyveTra
+{
+    public partial class PreviewForm : Form
+    {
+        #region 画布与窗口事件
+        /// <summary>
+        /// 画布大小改变：按新大小重建三个缓冲图，保持当前视图范围重算参数并重画
+        /// </summary>
+        private void pn_Canvas_SizeChanged(object sender, EventArgs e)
+        {
+            // 缓冲图由 OpenFile 建立；此前及最小化（0 大小）时不动
+            if (m_CanvasImg == null || pn_Canvas.Width <= 0 || pn_Canvas.Height <= 0) return;
+            m_CanvasBufferImg = new Bitmap(pn_Canvas.Width, pn_Canvas.Height);
+            m_BufferMap = new Bitmap(pn_Canvas.Width, pn_Canvas.Height);
+            m_CanvasImg = new Bitmap(pn_Canvas.Width, pn_Canvas.Height);
+            if (!currentShowBox.IsEmpty())
+                VectorLayer.GetFullCanvasCParams(ref currentCParams, ref currentShowBox, pn_Canvas.ClientRectangle);
+            ReadAndDraw();
+        }
+
+        /// <summary>
+        /// 窗口激活：处理流动站数据；主窗口的可编辑图层、流动站名称与鸟瞰图改为本窗口的
+        /// </summary>
+        private void PreviewForm_Activated(object sender, EventArgs e)
+        {
+            beActived = true;
+            if (this.MdiParent is MainForm && liShowStyles != null)
+                ((MainForm)this.MdiParent).LayersShowStyle = liShowStyles;
+            if (this.MdiParent is MainForm)
+                SetMainFormActivedGISRoverNames(m_DueNetReceivedData.RoverStateNames);
+            SetBirdEyeImage(true);
+        }
+
+        /// <summary>
+        /// 关闭窗口：通知绑定的流动站工程已关闭，并关闭流动站数据
+        /// </summary>
+        private void PreviewForm_FormClosing(object sender, FormClosingEventArgs e)
+        {
+            ClosePrj();
+            CloseNet();
+        }
+
+        /// <summary>
+        /// 点击画布：点选、取点坐标、选编辑实体、编辑属性。在 issue 8 写
+        /// </summary>
+        private void pn_Canvas_MouseClick(object sender, MouseEventArgs e)
+        {
+            // issue 8
+        }
+
+        /// <summary>
+        /// 双击画布：画线、画面时结束当前实体（同右键菜单“完成”）
+        /// </summary>
+        private void pn_Canvas_MouseDoubleClick(object sender, MouseEventArgs e)
+        {
+            if ((currentTool == MyToolType.DrawPolyline || currentTool == MyToolType.DrawPolygon)
+                && CM_FinishedAddEntity.Visible && CM_FinishedAddEntity.Enabled)
+                CM_FinishedAddEntity_Click(sender, e);
+        }
+        #endregion
+
+        /// <summary>
+        /// 平移中的预览：当前画布图偏移 (dx, dy) 画出，露出的部分为白色；视图参数在松开鼠标时才改
+        /// </summary>
+        private void Paning(int dx, int dy)
+        {
+            if (m_CanvasImg == null) return;
+            using (Bitmap tmpImg = new Bitmap(m_CanvasImg.Width, m_CanvasImg.Height))
+            {
+                using (Graphics g = Graphics.FromImage(tmpImg))
+                {
+                    g.Clear(Color.White);
+                    g.DrawImage(m_CanvasImg, dx, dy);
+                }
+                using (Graphics g = pn_Canvas.CreateGraphics())
+                    g.DrawImage(tmpImg, 0, 0);
+            }
+        }
+
+        /// <summary>
+        /// 打印当前地图视图
+        /// </summary>
+        public void PrintMap()
+        {
+            if (m_CanvasImg == null) return;
+            PrintDocument doc = new PrintDocument();
+            doc.DocumentName = this.Text;
+            doc.PrintPage += delegate(object sender, PrintPageEventArgs e)
+            {
+                // 按纸张边距等比缩放
+                Rectangle r = e.MarginBounds;
+                float scale = Math.Min(r.Width * 1f / m_CanvasImg.Width, r.Height * 1f / m_CanvasImg.Height);
+                e.Graphics.DrawImage(m_CanvasImg, r.X, r.Y, m_CanvasImg.Width * scale, m_CanvasImg.Height * scale);
+            };
+            PrintDialog dlg = new PrintDialog();
+            dlg.Document = doc;
+            if (dlg.ShowDialog() == DialogResult.OK) doc.Print();
+        }
+    }
+}
