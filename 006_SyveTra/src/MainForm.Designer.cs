@@ -900,6 +900,7 @@ namespace SyveTra
             // 
             // imageList1
             // 
+#if false // imageList1 未被使用，其图像流不在 MainForm.resx 中
             this.imageList1.ImageStream = ((System.Windows.Forms.ImageListStreamer)(resources.GetObject("imageList1.ImageStream")));
             this.imageList1.TransparentColor = System.Drawing.Color.Transparent;
             this.imageList1.Images.SetKeyName(0, "Image0");
@@ -908,6 +909,7 @@ namespace SyveTra
             this.imageList1.Images.SetKeyName(3, "Image3");
             this.imageList1.Images.SetKeyName(4, "Image4");
             this.imageList1.Images.SetKeyName(5, "Image5");
+#endif
             // 
             // tbar_net
             // 

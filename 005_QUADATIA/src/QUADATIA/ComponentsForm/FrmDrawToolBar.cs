@@ -11,8 +11,8 @@ namespace QUADATIA.ComponentsForm
         public delegate void dToolChanged();
         public event dToolChanged ToolChanged;
 
-        private static readonly MyToolType[] Tools = { MyToolType.DrawPolyPoint, MyToolType.DrawPolyline, MyToolType.DrawPolygon,
-            MyToolType.EditEntity, MyToolType.EditProperty };
+        private static readonly MyToolType[] Tools = { MyToolType.DrawPolyPoint, MyToolType.DrawPolyline, MyToolType.DrawPolygon, MyToolType.EditEntity, MyToolType.EditProperty };
+        private static readonly string[] ToolTexts = { "添加点", "添加线", "添加面", "编辑坐标", "编辑属性" };
         private ToolStrip m_Strip = new ToolStrip();
         private MyToolType m_CurrentTools = MyToolType.Nothing;
         private bool m_CanClose = true;
@@ -25,10 +25,10 @@ namespace QUADATIA.ComponentsForm
             this.StartPosition = FormStartPosition.Manual;
             m_Strip.Dock = DockStyle.Fill;
             m_Strip.LayoutStyle = ToolStripLayoutStyle.VerticalStackWithOverflow;
-            foreach (MyToolType tool in Tools)
+            for (int i = 0; i < Tools.Length; i++)
             {
-                ToolStripButton btn = new ToolStripButton(tool.ToString());
-                btn.Tag = tool;
+                ToolStripButton btn = new ToolStripButton(ToolTexts[i]);
+                btn.Tag = Tools[i];
                 btn.Click += delegate(object sender, System.EventArgs e)
                 {
                     CurrentTools = (MyToolType)((ToolStripItem)sender).Tag;

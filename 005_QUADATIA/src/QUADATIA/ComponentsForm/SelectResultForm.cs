@@ -4,7 +4,7 @@ using System.Windows.Forms;
 namespace QUADATIA.ComponentsForm
 {
     /// <summary>
-    /// 选择结果列表。列表与选取（IndentifyEntityChanged）在 issue 8 写
+    /// 选择结果列表：每行一个实体（图层、ID），选中一行发出 IndentifyEntityChanged
     /// </summary>
     public class SelectResultForm : Form
     {
@@ -16,6 +16,7 @@ namespace QUADATIA.ComponentsForm
         public static string AreaUnit = "";
 
         private bool m_CanClose = true;
+        private ListView lv_Result = new ListView();
 
         public SelectResultForm()
         {
@@ -23,6 +24,14 @@ namespace QUADATIA.ComponentsForm
             this.FormBorderStyle = FormBorderStyle.SizableToolWindow;
             this.ShowInTaskbar = false;
             this.ClientSize = new Size(250, 300);
+            lv_Result.Dock = DockStyle.Fill;
+            lv_Result.View = View.Details;
+            lv_Result.FullRowSelect = true;
+            lv_Result.MultiSelect = false;
+            lv_Result.Columns.Add("图层", 150);
+            lv_Result.Columns.Add("ID", 80);
+            lv_Result.ItemSelectionChanged += new ListViewItemSelectionChangedEventHandler(lv_Result_ItemSelectionChanged);
+            this.Controls.Add(lv_Result);
         }
 
         /// <summary>false：用户关闭时只隐藏</summary>
@@ -36,6 +45,13 @@ namespace QUADATIA.ComponentsForm
         public bool IsCanSelect(string layer, bool visible, byte layerIndex)
         {
             return visible;
+        }
+
+        private void lv_Result_ItemSelectionChanged(object sender, ListViewItemSelectionChangedEventArgs e)
+        {
+            if (!e.IsSelected || IndentifyEntityChanged == null) return;
+            int id;
+            if (int.TryParse(e.Item.SubItems[1].Text, out id)) IndentifyEntityChanged(e.Item.Text, id);
         }
 
         protected override void OnFormClosing(FormClosingEventArgs e)

@@ -14,6 +14,7 @@ namespace QUADATIA.ComponentsForm
         private static readonly MyToolType[] Tools = { MyToolType.FullMap, MyToolType.LayerControl, MyToolType.PreviousView, MyToolType.NextView,
             MyToolType.ZoomIn, MyToolType.ZoomOut, MyToolType.Pan, MyToolType.Pointer, MyToolType.SelectByPoint, MyToolType.SelectByLine,
             MyToolType.SelectByRect, MyToolType.ShowVertex, MyToolType.FieldGrid, MyToolType.Projection };
+        private static readonly string[] ToolTexts = { "全图", "图层控制", "前一视图", "后一视图", "放大", "缩小", "平移", "指针", "点选", "线选", "框选", "显示折点", "属性表", "坐标系" };
         private ToolStrip m_Strip = new ToolStrip();
         private MyToolType m_CurrentTools = MyToolType.Nothing;
         private bool m_CanClose = true;
@@ -26,10 +27,10 @@ namespace QUADATIA.ComponentsForm
             this.StartPosition = FormStartPosition.Manual;
             m_Strip.Dock = DockStyle.Fill;
             m_Strip.LayoutStyle = ToolStripLayoutStyle.VerticalStackWithOverflow;
-            foreach (MyToolType tool in Tools)
+            for (int i = 0; i < Tools.Length; i++)
             {
-                ToolStripButton btn = new ToolStripButton(tool.ToString());
-                btn.Tag = tool;
+                ToolStripButton btn = new ToolStripButton(ToolTexts[i]);
+                btn.Tag = Tools[i];
                 btn.Click += delegate(object sender, System.EventArgs e)
                 {
                     CurrentTools = (MyToolType)((ToolStripItem)sender).Tag;
