@@ -1,10 +1,19 @@
-using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Xml;
+using QUADATIA.ComponentsForm;
+using QUADATIA.CoordLib;
 using QUADATIA.GIS;
+using QUADATIA.XmlIO;
+using ZenroLor;
 
 namespace QUADATIA_GIS_File
 {
     /// <summary>
-    /// 导入 LORDALIO 的 XML 设备文件为点图层。在 issue 16 写
+    /// 导入 LORDALIO 的 XML 设备文件：每个文件在数据文件夹中生成一个可编辑的点图层（文件名.xrw），
+    /// 每条记录一个点，属性为 XmlRead.GetNextEntity 的值（ID, DevType, NAME, Direction, State, WirePoleNO）。
+    /// 记录的第 3、4 个子节点（CoordX 东、CoordY 北）为数据文件夹中 .dam 所定坐标系的平面坐标，换成大地坐标（弧度）存入
     /// </summary>
     public class XmlIO
     {
@@ -15,7 +24,52 @@ namespace QUADATIA_GIS_File
         /// <summary>每个 XML 文件在 dataFolder 中生成一个 .xrw 点图层，字段取自 ess</summary>
         public void ImportLORDALIOFiles(string[] xmlFiles, string dataFolder, XEssential ess)
         {
-            throw new NotImplementedException("issue 16");
+            //坐标系参数：数据文件夹中的 .dam
+            string[] dams = Directory.GetFiles(dataFolder, "*.dam");
+            ProjectionForm proj = new ProjectionForm(dams.Length > 0 ? dams[0] : "");
+            QUADATIADatumPar datumPar = proj.DatumPar;
+            QUADATIATempPar tempPar = proj.TempPar;
+            proj.Dispose();
+
+            List<string> names = new List<string>();
+            List<FieldType> types = new List<FieldType>();
+            List<int> lengths = new List<int>();
+            foreach (XField field in ess.EssFields)
+            {
+                names.Add(field.NAME);
+                types.Add(field.TYPE);
+                lengths.Add(field.Length);
+            }
+
+            foreach (string file in xmlFiles)
+            {
+                XmlRead xmlRead = new XmlRead();
+                xmlRead.ReadLORDALIOXml(file);
+                //与 GetNextEntity 同序的记录：各设备类型组的子节点
+                XmlDocument doc = new XmlDocument();
+                doc.XmlResolver = null;
+                doc.Load(file);
+                List<XmlNode> records = new List<XmlNode>();
+                foreach (XmlNode group in doc.DocumentElement.ChildNodes)
+                    foreach (XmlNode record in group.ChildNodes) records.Add(record);
+
+                VectorLayer vl = new VectorLayer();
+                vl.CreateFile(Path.Combine(dataFolder, Path.GetFileNameWithoutExtension(file) + ".xrw"), ShapeType.Point,
+                    CoordFileType.ReadWrite, new EdgeBox(), names, types, lengths);
+                vl.StartTransaction();
+                List<string> values;
+                for (int i = 0; (values = xmlRead.GetNextEntity()) != null; i++)
+                {
+                    double east = double.Parse(records[i].ChildNodes[2].InnerText, CultureInfo.InvariantCulture);
+                    double north = double.Parse(records[i].ChildNodes[3].InnerText, CultureInfo.InvariantCulture);
+                    double B = 0, L = 0, H = 0;
+                    Coord.xyhtoBLH(datumPar, tempPar, north, east, 0, ref B, ref L, ref H);
+                    vl.AddEntity(new XPoint(B, L, (float)H), new XGPSInfo(), values);
+                    if (UpdateStated != null) UpdateStated((i + 1) * 100 / xmlRead.AllEntities, "正在导入: " + Path.GetFileName(file));
+                }
+                vl.EndTransaction();
+                vl.Close();
+            }
         }
     }
 }
