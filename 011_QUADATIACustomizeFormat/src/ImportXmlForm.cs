@@ -8,6 +8,9 @@ using QUADATIA_GIS_File;
 
 namespace QUADATIA.CustomizeFormat
 {
+    //013 的命名空间 QUADATIA.XmlIO 与此类同名
+    using XmlIO = QUADATIA_GIS_File.XmlIO;
+
     public partial class ImportXmlForm : Form
     {
         #region 界面相关
@@ -138,7 +141,7 @@ namespace QUADATIA.CustomizeFormat
             //投影带设置
             QUADATIA.ComponentsForm.ProjectionForm proj = new QUADATIA.ComponentsForm.ProjectionForm(damPath);
             damPath = lv_Files.Items[0].SubItems[1].Text;
-            damPath = tbox_save.Text + "\\" + Path.GetFileNameWithoutExtension(damPath) + ".dam";
+            damPath = Path.Combine(tbox_save.Text, Path.GetFileNameWithoutExtension(damPath) + ".dam");
             if (proj.ShowDialog() == DialogResult.Cancel)
             {
                 return;
@@ -147,7 +150,8 @@ namespace QUADATIA.CustomizeFormat
             // The projection settings are written once to a temporary .dam file. Merge mode moves
             // it into the single project. Separate mode copies it into each project and deletes it
             // at the end.
-            proj.SaveDam("C:\\tmp.dam");
+            string tmpDam = Path.Combine(Path.GetTempPath(), "tmp.dam");
+            proj.SaveDam(tmpDam);
 
             //加入file
             List<string> files = new List<string>(lv_Files.Items.Count);
@@ -172,15 +176,16 @@ namespace QUADATIA.CustomizeFormat
 
                 if (bMergePrj)
                 {
-                    savePath = savePath + "\\" + tbPrjName;
+                    savePath = Path.Combine(savePath, tbPrjName);
                     // Any existing project folder of the same name is deleted with all its
                     // contents, so the import always starts from an empty folder.
                     if (Directory.Exists(savePath)) Directory.Delete(savePath, true);
                     Directory.CreateDirectory(savePath);
-                    Directory.CreateDirectory(savePath + "\\Data");
-                    xmlIO.ImportLORDALIOFiles(files.ToArray(), savePath + "\\Data", liEsses[0]);
-                    damPath = savePath + "\\Data\\" + tbPrjName + ".dam";
-                    File.Move("C:\\tmp.dam", damPath);
+                    Directory.CreateDirectory(Path.Combine(savePath, "Data"));
+                    // The .dam is moved in before the import, which reads it from the data folder.
+                    damPath = Path.Combine(savePath, "Data", tbPrjName + ".dam");
+                    File.Move(tmpDam, damPath);
+                    xmlIO.ImportLORDALIOFiles(files.ToArray(), Path.Combine(savePath, "Data"), liEsses[0]);
 
                     // Every dictionary entry after the first is a copy of entry 0, renamed after
                     // its source file. For files a.xml and b.xml this gives two entries, named a
@@ -188,10 +193,10 @@ namespace QUADATIA.CustomizeFormat
                     liEsses[0].EssName = Path.GetFileNameWithoutExtension(files[0]);
                     for (int i = 1; i < files.Count; i++)
                     {
-                        liEsses.Add(liEsses[0]);
+                        liEsses.Insert(i, FileIO.ReadDictionary(dicPath)[0]);
                         liEsses[i].EssName = Path.GetFileNameWithoutExtension(files[i]);
                     }
-                    FileIO.SaveDictionary(savePath + "\\Data\\" + tbPrjName + ".dic", liEsses);
+                    FileIO.SaveDictionary(Path.Combine(savePath, "Data", tbPrjName + ".dic"), liEsses);
                     CreatePrj(files.ToArray(), savePath, tbPrjName);
                 }
                 else
@@ -202,8 +207,8 @@ namespace QUADATIA.CustomizeFormat
                         // Each file gets its own project folder under the save path, named after
                         // the file. For example, D:\out plus survey1.xml gives D:\out\survey1 with
                         // a Data subfolder.
-                        savePath = tbSavePath + "\\" + Path.GetFileNameWithoutExtension(file);
-                        damPath = savePath + @"\Data\" + Path.GetFileNameWithoutExtension(file) + ".dam";
+                        savePath = Path.Combine(tbSavePath, Path.GetFileNameWithoutExtension(file));
+                        damPath = Path.Combine(savePath, "Data", Path.GetFileNameWithoutExtension(file) + ".dam");
                         // If the source file's directory lies within the target project folder,
                         // that file is skipped with a message. Deleting the folder would otherwise
                         // remove the source file.
@@ -215,19 +220,19 @@ namespace QUADATIA.CustomizeFormat
                         {
                             if (Directory.Exists(savePath)) Directory.Delete(savePath, true);
                             Directory.CreateDirectory(savePath);
-                            Directory.CreateDirectory(savePath + @"\Data");
-                            File.Copy("C:\\tmp.dam", damPath);
+                            Directory.CreateDirectory(Path.Combine(savePath, "Data"));
+                            File.Copy(tmpDam, damPath);
                             liEsses[0].EssName = Path.GetFileNameWithoutExtension(file);
-                            FileIO.SaveDictionary(savePath + @"\Data\" + Path.GetFileNameWithoutExtension(file) + ".dic", liEsses);
+                            FileIO.SaveDictionary(Path.Combine(savePath, "Data", Path.GetFileNameWithoutExtension(file) + ".dic"), liEsses);
 
                             // A one-element array is reused, so that each import and project sees
                             // only the current file.
                             files1[0] = file;
-                            xmlIO.ImportLORDALIOFiles(files1, savePath + @"\Data", liEsses[0]);
+                            xmlIO.ImportLORDALIOFiles(files1, Path.Combine(savePath, "Data"), liEsses[0]);
                             CreatePrj(files1, savePath, Path.GetFileNameWithoutExtension(file));
                         }
                     }
-                    File.Delete("C:\\tmp.dam");
+                    File.Delete(tmpDam);
                 }
 
                 // EndImport is posted only after every file has been processed. It resets the bar

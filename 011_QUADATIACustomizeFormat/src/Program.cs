@@ -13,11 +13,11 @@ namespace QUADATIA.CustomizeFormat
         {  
             Application.EnableVisualStyles();
             Application.SetCompatibleTextRenderingDefault(false);
-            // No argument or "import" runs the import wizard, "export" the export wizard; any
-            // other argument exits without a window.
-            if (param.Length == 0 || param[0] == "import")
+            // No argument, "import" or "/import" (as the main program passes it) runs the import
+            // wizard, "export" or "/export" the export wizard; any other argument exits without a window.
+            if (param.Length == 0 || param[0].TrimStart('/') == "import")
             Application.Run(new ImportXmlForm());
-            else if (param[0] == "export")
+            else if (param[0].TrimStart('/') == "export")
             Application.Run(new ExportLORDALIOForm());
         }
     }

@@ -9,7 +9,7 @@ namespace QUADATIA.CustomizeFormat
     public class WHDicForm : Form
     {
         private IContainer components = null;
-        private string dicPath = "C:\\lordalio.dic";
+        private string dicPath = Path.Combine(Path.GetTempPath(), "lordalio.dic");
 
         private PictureBox pictureBox1;
         private Button btn_next;
@@ -200,7 +200,7 @@ namespace QUADATIA.CustomizeFormat
             // File.Copy will not overwrite, so the old copy is deleted first; each showing resets
             // the fixed path to the bundled dictionary, dropping earlier edits there.
             if (File.Exists(dicPath)) File.Delete(dicPath);
-            File.Copy(Application.StartupPath+"\\CustomerFiles\\LORDALIO.dic", dicPath);
+            File.Copy(Path.Combine(Application.StartupPath, "CustomerFiles", "LORDALIO.dic"), dicPath);
             
             lb_currentDic.Text = "当前数据字典:" + dicPath;
             // The editor opens at once on the fresh copy; a form shown with ShowDialog is not
