@@ -1,7 +1,7 @@
 namespace QUADATIA.GIS.Net
 {
     /// <summary>
-    /// 收到的一个 GPS 定位：移动站名与坐标（B、L 为弧度）。内容由接收器（issue 12）定
+    /// 收到的一个 GPS 定位：流动站名与坐标（X 为 B、Y 为 L，弧度）
     /// </summary>
     public class MyReceivedGPSCoordArg
     {
