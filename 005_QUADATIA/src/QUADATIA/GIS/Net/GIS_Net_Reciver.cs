@@ -133,7 +133,7 @@ namespace QUADATIA.GIS.Net
         /// </summary>
         internal void SaveProject(GISNetRover rover, BinaryReader reader)
         {
-            string prjFile = reader.ReadString();
+            string prjFile = SafeRelative(reader.ReadString());
             string folder = Path.Combine(NetPrjPath, Path.GetFileNameWithoutExtension(prjFile));
             int n = reader.ReadInt32();
             for (int i = 0; i < n; i++)
@@ -144,7 +144,7 @@ namespace QUADATIA.GIS.Net
                 Directory.CreateDirectory(Path.GetDirectoryName(file));
                 File.WriteAllBytes(file, data);
             }
-            string prjPath = Path.Combine(folder, SafeRelative(prjFile));
+            string prjPath = Path.Combine(folder, prjFile);
             Log(rover.RoverName + " 发来工程: " + prjPath);
             if (ReceivedProjectInfo != null)
                 ReceivedProjectInfo(prjPath, rover.RoverName, rover, new ServerDropRoverHandle(DropRover));
