@@ -13,16 +13,17 @@ namespace Tests
 {
     /// <summary>
     /// SQL Server 替代服务器（stubs/SqlServer）作为进程运行，服务一个自建的数据库“移动站监测”：
-    /// gpsA、gpsB 的 Info 列是逗号记录（2024-03-01 起每天一条，另有一条重复和一条无时间的），station 是别的表
+    /// gpsA 的 Info 列是逗号记录（2024-03-01 起每天一条，另有一条重复和一条无时间的），gpsB 是其中隔天的一半，
+    /// station 是别的表
     /// </summary>
-    public sealed class SqlServerStandIn : IDisposable
+    public class SqlServerStandIn : IDisposable
     {
         public const string Password = "secret";
         public readonly int Port;
         readonly Process server;
 
         /// <param name="port">0：任一空闲端口</param>
-        internal SqlServerStandIn(int port)
+        protected SqlServerStandIn(int port)
         {
             string dir = Path.Combine(Path.GetTempPath(), "sqlserver_" + port);
             if (Directory.Exists(dir)) Directory.Delete(dir, true);
@@ -32,7 +33,7 @@ namespace Tests
             {
                 db.Open();
                 new SQLiteCommand("CREATE TABLE gpsA(ID INTEGER, Info TEXT, Speed REAL); CREATE TABLE gpsB(Info TEXT); CREATE TABLE station(Name TEXT)", db).ExecuteNonQuery();
-                var insert = new SQLiteCommand("INSERT INTO gpsA VALUES(@id, @info, @speed); INSERT INTO gpsB VALUES(@info)", db);
+                var insert = new SQLiteCommand("INSERT INTO gpsA VALUES(@id, @info, @speed); INSERT INTO gpsB SELECT @info WHERE @id % 2 = 0", db);
                 for (int i = 0; i < 60; i++)
                 {
                     insert.Parameters.Clear();
@@ -53,7 +54,9 @@ namespace Tests
             Port = port;
             string exe = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "SqlServer.exe");
             server = Process.Start(new ProcessStartInfo("mono", "\"" + exe + "\" \"" + file + "\" " + Password + " " + port) { UseShellExecute = false, RedirectStandardOutput = true });
-            server.StandardOutput.ReadLine();// 开始监听后的第一行
+            // 开始监听后的第一行；端口被占用时进程退出，没有这一行
+            if (server.StandardOutput.ReadLine() == null)
+                throw new InvalidOperationException("port " + port + " is not free");
         }
 
         public SqlServerStandIn() : this(0) { }
@@ -76,9 +79,18 @@ namespace Tests
 
         public void Dispose()
         {
+            SqlConnection.ClearAllPools();
             server.Kill();
             server.WaitForExit();
         }
+    }
+
+    /// <summary>
+    /// 窗体不能指定端口：经窗体的测试用 1433 上的替代服务器
+    /// </summary>
+    public sealed class SqlServerStandIn1433 : SqlServerStandIn
+    {
+        public SqlServerStandIn1433() : base(1433) { }
     }
 
     public class SqlServerStandInTests : IClassFixture<SqlServerStandIn>

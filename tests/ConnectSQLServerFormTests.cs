@@ -1,0 +1,180 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using NPOI.HSSF.UserModel;
+using NPOI.SS.UserModel;
+using QUADATIA.CustomizeFormat;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>
+    /// ConnectSQLServerForm（接入SQL服务器）对 127.0.0.1:1433 上的替代服务器：连接、表列表、查看、按日期导出
+    /// </summary>
+    public class ConnectSQLServerFormTests : IClassFixture<SqlServerStandIn1433>
+    {
+        /// <summary>
+        /// 模态框由计时器作答：消息框记下文本并回答“否”，保存对话框填入 savePath 并保存
+        /// </summary>
+        readonly List<string> messages = new List<string>();
+        string savePath;
+
+        static T Find<T>(Control form, string name) where T : Control
+        {
+            return (T)form.Controls.Find(name, true)[0];
+        }
+
+        static string State(Form form)
+        {
+            return Find<StatusStrip>(form, "statusStrip1").Items["tsb_State"].Text;
+        }
+
+        /// <summary>
+        /// 处理消息直到条件成立
+        /// </summary>
+        static void Until(Func<bool> done)
+        {
+            for (int i = 0; i < 600 && !done(); i++)
+            {
+                Application.DoEvents();
+                Thread.Sleep(20);
+            }
+            Assert.True(done());
+        }
+
+        /// <summary>
+        /// 显示窗体，并开始由计时器回答其后的模态框
+        /// </summary>
+        ConnectSQLServerForm Shown()
+        {
+            var form = new ConnectSQLServerForm();
+            var timer = new System.Windows.Forms.Timer { Interval = 100 };
+            timer.Tick += (s, e) =>
+            {
+                foreach (Form f in Application.OpenForms.Cast<Form>().ToList())
+                {
+                    if (f.GetType().Name == "MessageBoxForm")
+                    {
+                        messages.Add((string)f.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(f));
+                        f.DialogResult = DialogResult.No;
+                    }
+                    else if (f.Text == "选择保存路径")
+                    {
+                        // 文件名框：可编辑的那个 ComboBox
+                        AllControls(f).OfType<ComboBox>().First(c => c.GetType() == typeof(ComboBox) && c.DropDownStyle == ComboBoxStyle.DropDown).Text = savePath;
+                        AllControls(f).OfType<Button>().First(b => b.Text.Contains("Save")).PerformClick();
+                    }
+                }
+            };
+            form.Disposed += (s, e) => timer.Dispose();
+            timer.Start();
+            form.Show();
+            return form;
+        }
+
+        static IEnumerable<Control> AllControls(Control parent)
+        {
+            foreach (Control c in parent.Controls)
+            {
+                yield return c;
+                foreach (Control d in AllControls(c))
+                    yield return d;
+            }
+        }
+
+        ConnectSQLServerForm Connected()
+        {
+            var form = Shown();
+            Find<TextBox>(form, "iptbox").Text = "127.0.0.1";
+            Find<TextBox>(form, "tbox_pwd").Text = SqlServerStandIn.Password;
+            Find<Button>(form, "btn_connect").PerformClick();
+            Until(() => Find<Button>(form, "btn_connect").Text == "断 开");
+            return form;
+        }
+
+        static void Disconnect(ConnectSQLServerForm form)
+        {
+            Find<Button>(form, "btn_connect").PerformClick();
+            form.Dispose();
+        }
+
+        [Fact]
+        public void ConnectRefusesEmptyIpAndWrongPasswordThenListsGpsTables()
+        {
+            var form = Shown();
+            var ip = Find<TextBox>(form, "iptbox");
+            var connect = Find<Button>(form, "btn_connect");
+            ip.Text = "";
+            connect.PerformClick();
+            Until(() => messages.Count == 1);
+            Assert.Equal("输入的IP地址不是有效的,请重新输入!", messages[0]);
+
+            ip.Text = "127.0.0.1";
+            Find<TextBox>(form, "tbox_pwd").Text = "wrong";
+            connect.PerformClick();
+            Until(() => messages.Count == 2 && form.Text == "服务器连接 - 未连接 ");
+            Assert.StartsWith("Login failed for user 'sa'.", messages[1]);
+            Assert.True(Find<GroupBox>(form, "gbox_connect").Enabled);
+
+            Find<TextBox>(form, "tbox_pwd").Text = SqlServerStandIn.Password;
+            connect.PerformClick();
+            Until(() => connect.Text == "断 开");
+            Assert.Equal("服务器连接 - 已连接 127.0.0.1", form.Text);
+            // station 不以 gps 开头，不列出
+            var tables = Find<ListView>(form, "lv_tables");
+            Assert.Equal(new[] { "gpsA", "gpsB" }, tables.Items.Cast<ListViewItem>().Select(i => i.SubItems[1].Text));
+            Assert.True(tables.Items[0].Selected);
+            Assert.Equal(2, messages.Count);
+            Disconnect(form);
+        }
+
+        [Fact]
+        public void PreviewShowsDistinctRowsNumberedWithWideLastColumn()
+        {
+            var form = Connected();
+            Find<ListView>(form, "lv_tables").Items[0].Selected = true;
+            Find<Button>(form, "btn_checkTable").PerformClick();
+            var grid = Find<DataGridView>(form, "dataGridView1");
+            Until(() => grid.Rows.Count >= 61);
+            Assert.Equal(new[] { "ID", "Info", "Speed" }, grid.Columns.Cast<DataGridViewColumn>().Select(c => c.Name));
+            Assert.Equal(500, grid.Columns[2].Width);
+            Assert.Equal("1", grid.Rows[0].HeaderCell.Value);
+            Assert.Contains(grid.Rows.Cast<DataGridViewRow>(), r => (string)r.Cells[1].Value == SqlServerStandIn.Record(30));
+            Assert.Equal("数据表内容 - gpsA :", Find<GroupBox>(form, "gbox_table").Text);
+            Disconnect(form);
+        }
+
+        [Fact]
+        public void ExportWritesTheDateRangeOfEachCheckedTableToItsSheet()
+        {
+            var form = Connected();
+            // 2024-03-10 至 2024-03-19：gpsA 10 条，gpsB 隔天 5 条
+            Find<DateTimePicker>(form, "dtp_start").Value = new DateTime(2024, 3, 10);
+            Find<DateTimePicker>(form, "dtp_end").Value = new DateTime(2024, 3, 19);
+            Assert.Equal("满足时间条件记录数: 10 条", State(form));
+
+            savePath = Path.Combine(Path.GetTempPath(), "sqlserver_export.xls");
+            File.Delete(savePath);
+            Find<CheckBox>(form, "chbox_selectall").Checked = true;
+            Find<Button>(form, "btn_download").PerformClick();
+            Until(() => messages.Contains("导出完毕,是否打开导出结果?") && State(form) == "就绪");
+
+            IWorkbook book = new HSSFWorkbook(new MemoryStream(File.ReadAllBytes(savePath)));
+            Assert.Equal(new[] { "gpsB", "gpsA" }, Enumerable.Range(0, book.NumberOfSheets).Select(i => book.GetSheetName(i)));
+            foreach (var table in new[] { new { Name = "gpsA", Days = Enumerable.Range(9, 10) }, new { Name = "gpsB", Days = Enumerable.Range(9, 10).Where(d => d % 2 == 0) } })
+            {
+                ISheet sheet = book.GetSheet(table.Name);
+                Assert.Equal("计算机代码,纳税人名称,实际占用面积,免税面积,应税面积,应纳税额,免税税额,上传日期", string.Join(",", sheet.GetRow(0).Cells.Select(c => c.StringCellValue)));
+                var rows = Enumerable.Range(1, sheet.LastRowNum).Select(r => string.Join(",", sheet.GetRow(r).Cells.Select(c => c.StringCellValue)));
+                // 每条记录去掉第 2 个字段；无时间的记录未勾选导出
+                var expected = table.Days.Select(d => SqlServerStandIn.Record(d).Split(',')).Select(f => string.Join(",", f.Take(1).Concat(f.Skip(2))));
+                Assert.Equal(expected.OrderBy(x => x), rows.OrderBy(x => x));
+            }
+            Disconnect(form);
+        }
+    }
+}
