@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
-using System.Windows.Forms;
 using QUADATIA.ExcelIO;
 using ZenroLor;
 
@@ -25,7 +24,8 @@ namespace QUADATIA_GIS_File
             try
             {
                 XExcelEntityCard card = new XExcelEntityCard();
-                card.AppPath = Application.StartupPath;
+                //程序所在文件夹（程序中即 Application.StartupPath），其下 CustomerFiles 中有名片模板
+                card.AppPath = AppDomain.CurrentDomain.BaseDirectory.TrimEnd(Path.DirectorySeparatorChar);
                 card.CreateXExcel(savePath);
                 for (int i = 0; i < areas.Count; i++)
                 {

@@ -26,6 +26,7 @@ namespace QUADATIA.ComponentsForm
             this.StartPosition = FormStartPosition.CenterParent;
             this.ClientSize = new Size(420, 416);
             coordSet.Dock = DockStyle.Top;
+            btn_OK.Name = "btn_OK";
             btn_OK.Text = "确定";
             btn_OK.Location = new Point(250, 386);
             btn_OK.Click += new EventHandler(btn_OK_Click);
@@ -38,10 +39,11 @@ namespace QUADATIA.ComponentsForm
             this.AcceptButton = btn_OK;
             this.CancelButton = btn_Cancel;
 
-            //椭球表随程序放在启动目录；参数文件夹为 damPath 所在文件夹，否则为启动目录下的 Datum
+            //椭球表随程序放在程序所在文件夹（程序中即 Application.StartupPath）；参数文件夹为 damPath 所在文件夹，否则为程序文件夹下的 Datum
+            string appPath = AppDomain.CurrentDomain.BaseDirectory.TrimEnd(Path.DirectorySeparatorChar);
             bool hasDam = damPath != "" && File.Exists(damPath);
-            coordSet.SysPath = Application.StartupPath;
-            coordSet.GeoPath = hasDam ? Path.GetDirectoryName(Path.GetFullPath(damPath)) : Path.Combine(Application.StartupPath, "Datum");
+            coordSet.SysPath = appPath;
+            coordSet.GeoPath = hasDam ? Path.GetDirectoryName(Path.GetFullPath(damPath)) : Path.Combine(appPath, "Datum");
             coordSet.InitControl();
             if (hasDam)
             {

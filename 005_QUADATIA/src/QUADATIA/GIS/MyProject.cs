@@ -19,7 +19,7 @@ namespace QUADATIA.GIS
     /// Vector=1,a.xrw               （显示标志 1/0，文件名相对数据文件夹；每个矢量图层一行）
     /// Image=0,b.zmp                （每个影像一行）
     /// </code>
-    /// 打开时 PrjPath 取下列第一个含有所列文件的文件夹：工程文件夹/DataFolder、工程文件夹/Data、工程文件夹/Name、工程文件夹。
+    /// 打开时 PrjPath 取下列第一个含有所列文件的文件夹：工程文件夹/DataFolder、工程文件夹/Data、工程文件夹/工程名（不带扩展名）、工程文件夹。
     /// </summary>
     public class MyProject
     {
@@ -87,7 +87,7 @@ namespace QUADATIA.GIS
                 Name = Path.GetFileName(prjFile);
                 string dir = Path.GetDirectoryName(m_PrjFile);
                 PrjPath = Path.Combine(dir, folder);
-                foreach (string candidate in new string[] { PrjPath, Path.Combine(dir, "Data"), Path.Combine(dir, Name), dir })
+                foreach (string candidate in new string[] { PrjPath, Path.Combine(dir, "Data"), Path.Combine(dir, Path.GetFileNameWithoutExtension(Name)), dir })
                     if (HoldsFiles(candidate))
                     {
                         PrjPath = candidate;
