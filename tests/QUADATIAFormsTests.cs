@@ -175,6 +175,7 @@ namespace Tests
                 select(0);
                 click("M_Operation_State");
                 Assert.Equal("停用", users.Items[0].SubItems[2].Text);
+                Assert.Equal("启用", Field<ToolStripMenuItem>(pm, "M_Operation_State").Text);
                 select(1);
                 Assert.Equal(new[] { "修改成功" }, Run(Input(null, "789"), () => click("M_Operation_Fix")));
                 Assert.Equal(new[] { "旧管理员密码输入错误，修改失败！" }, Run(Input("boss", "pw", "bad"), () => click("M_Operation_FixAdmin")));

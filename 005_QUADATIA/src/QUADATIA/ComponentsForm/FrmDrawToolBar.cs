@@ -1,71 +1,13 @@
-using System.Drawing;
-using System.Windows.Forms;
-
 namespace QUADATIA.ComponentsForm
 {
     /// <summary>
     /// 绘图工具条：点一个工具即设 CurrentTools 并发出 ToolChanged
     /// </summary>
-    public class FrmDrawToolBar : Form
+    public class FrmDrawToolBar : ToolBarForm
     {
-        public delegate void dToolChanged();
-        public event dToolChanged ToolChanged;
-
-        private static readonly MyToolType[] Tools = { MyToolType.DrawPolyPoint, MyToolType.DrawPolyline, MyToolType.DrawPolygon,
-            MyToolType.EditEntity, MyToolType.EditProperty };
-        private ToolStrip m_Strip = new ToolStrip();
-        private MyToolType m_CurrentTools = MyToolType.Nothing;
-        private bool m_CanClose = true;
-
-        public FrmDrawToolBar()
+        public FrmDrawToolBar() : base("绘图", new MyToolType[] { MyToolType.DrawPolyPoint, MyToolType.DrawPolyline, MyToolType.DrawPolygon,
+            MyToolType.EditEntity, MyToolType.EditProperty })
         {
-            this.Text = "绘图";
-            this.FormBorderStyle = FormBorderStyle.FixedToolWindow;
-            this.ShowInTaskbar = false;
-            this.StartPosition = FormStartPosition.Manual;
-            m_Strip.Dock = DockStyle.Fill;
-            m_Strip.LayoutStyle = ToolStripLayoutStyle.VerticalStackWithOverflow;
-            foreach (MyToolType tool in Tools)
-            {
-                ToolStripButton btn = new ToolStripButton(tool.ToString());
-                btn.Tag = tool;
-                btn.Click += delegate(object sender, System.EventArgs e)
-                {
-                    CurrentTools = (MyToolType)((ToolStripItem)sender).Tag;
-                    if (ToolChanged != null) ToolChanged();
-                };
-                m_Strip.Items.Add(btn);
-            }
-            this.Controls.Add(m_Strip);
-            this.ClientSize = new Size(100, Tools.Length * 25);
-        }
-
-        /// <summary>当前工具；设置时只显示，不发出 ToolChanged</summary>
-        public MyToolType CurrentTools
-        {
-            get { return m_CurrentTools; }
-            set
-            {
-                m_CurrentTools = value;
-                foreach (ToolStripButton btn in m_Strip.Items) btn.Checked = (MyToolType)btn.Tag == value;
-            }
-        }
-
-        /// <summary>false：用户关闭时只隐藏</summary>
-        public bool CanClose
-        {
-            get { return m_CanClose; }
-            set { m_CanClose = value; }
-        }
-
-        protected override void OnFormClosing(FormClosingEventArgs e)
-        {
-            if (!m_CanClose)
-            {
-                e.Cancel = true;
-                Hide();
-            }
-            base.OnFormClosing(e);
         }
     }
 }

@@ -11,22 +11,27 @@ namespace QUADATIA.ComponentsForm
         public delegate void dToolChanged();
         public event dToolChanged ToolChanged;
 
-        private static readonly MyToolType[] Tools = { MyToolType.FullMap, MyToolType.LayerControl, MyToolType.PreviousView, MyToolType.NextView,
+        private static readonly MyToolType[] MapTools = { MyToolType.FullMap, MyToolType.LayerControl, MyToolType.PreviousView, MyToolType.NextView,
             MyToolType.ZoomIn, MyToolType.ZoomOut, MyToolType.Pan, MyToolType.Pointer, MyToolType.SelectByPoint, MyToolType.SelectByLine,
             MyToolType.SelectByRect, MyToolType.ShowVertex, MyToolType.FieldGrid, MyToolType.Projection };
         private ToolStrip m_Strip = new ToolStrip();
         private MyToolType m_CurrentTools = MyToolType.Nothing;
         private bool m_CanClose = true;
 
-        public ToolBarForm()
+        public ToolBarForm() : this("工具", MapTools)
         {
-            this.Text = "工具";
+        }
+
+        /// <summary>标题与所列工具</summary>
+        protected ToolBarForm(string title, MyToolType[] tools)
+        {
+            this.Text = title;
             this.FormBorderStyle = FormBorderStyle.FixedToolWindow;
             this.ShowInTaskbar = false;
             this.StartPosition = FormStartPosition.Manual;
             m_Strip.Dock = DockStyle.Fill;
             m_Strip.LayoutStyle = ToolStripLayoutStyle.VerticalStackWithOverflow;
-            foreach (MyToolType tool in Tools)
+            foreach (MyToolType tool in tools)
             {
                 ToolStripButton btn = new ToolStripButton(tool.ToString());
                 btn.Tag = tool;
@@ -38,7 +43,7 @@ namespace QUADATIA.ComponentsForm
                 m_Strip.Items.Add(btn);
             }
             this.Controls.Add(m_Strip);
-            this.ClientSize = new Size(100, Tools.Length * 25);
+            this.ClientSize = new Size(130, tools.Length * 25);
         }
 
         /// <summary>当前工具；设置时只显示，不发出 ToolChanged</summary>

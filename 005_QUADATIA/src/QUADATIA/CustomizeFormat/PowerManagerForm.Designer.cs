@@ -143,13 +143,13 @@ namespace QUADATIA.CustomizeFormat
             // columnHeader3
             // 
             this.columnHeader3.DisplayIndex = 2;
-            this.columnHeader3.Text = "状态";
+            this.columnHeader3.Text = "权限";
             this.columnHeader3.Width = 71;
             // 
             // columnHeader2
             // 
             this.columnHeader2.DisplayIndex = 1;
-            this.columnHeader2.Text = "权限";
+            this.columnHeader2.Text = "状态";
             this.columnHeader2.Width = 65;
             // 
             // contextMenuStrip1

@@ -143,15 +143,15 @@ namespace QUADATIA.CustomizeFormat
             if (state == 1)
             {
                 m_SWUserInfo.liUsers[lv_users.SelectedIndices[0]].State = 0;
-                CM_State.Text = "停用";
-                M_Operation_State.Text = "停用";
+                CM_State.Text = "启用";
+                M_Operation_State.Text = "启用";
                 lv_users.SelectedItems[0].SubItems[2].Text = "停用";
             }
             else
             {
                 m_SWUserInfo.liUsers[lv_users.SelectedIndices[0]].State = 1;
-                CM_State.Text = "启用";
-                M_Operation_State.Text = "启用";
+                CM_State.Text = "停用";
+                M_Operation_State.Text = "停用";
                 lv_users.SelectedItems[0].SubItems[2].Text = "启用";
             }
 
