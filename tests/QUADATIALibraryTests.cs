@@ -109,6 +109,17 @@ namespace Tests
             Assert.Equal(0.2, read.WorkArea.Ymin);
         }
 
+        [Fact]
+        public void FileCountsAsOpenedOnlyWhileAnotherHolderHasIt()
+        {
+            string path = Path.Combine(CoordLibTests.TempDir(), "a.shp");
+            File.WriteAllText(path, "x");
+            Assert.False(FileIO.FileIsOpened(path));
+            using (new FileStream(path, FileMode.Open, FileAccess.ReadWrite, FileShare.Read))
+                Assert.True(FileIO.FileIsOpened(path));
+            Assert.False(FileIO.FileIsOpened(path + ".none"));
+        }
+
         [Theory]
         [InlineData(30.2586111, "30°15′31.00″")]
         [InlineData(-0.5, "-0°30′00.00″")]
