@@ -509,7 +509,7 @@ namespace TelteDex
                 File.Copy(m_PrjPath, thePath + @"\" + Path.GetFileNameWithoutExtension(m_PrjPath) + ".prj");
                 MyProject proj = new MyProject();
                 proj.Open(m_PrjPath);
-                thePath = thePath + @"\" + proj.Name;
+                thePath = thePath + @"\" + Path.GetFileNameWithoutExtension(proj.Name);
                 Directory.CreateDirectory(thePath);
                 File.Copy(proj.PrjPath + @"\" + proj.DicName, thePath + @"\" + proj.DicName);
                 File.Copy(proj.PrjPath + @"\" + proj.DamName, thePath + @"\" + proj.DamName);

@@ -210,15 +210,15 @@ namespace TelteDex
                         str = GetString(buffers, pInfo.EntityID, pInfo.TxtIndex);
                     else
                     {
-                        str += gpsConvertPoint.EntityID.ToString() + "<txt_lgt>";
-                        str += pInfo.GPSDate + "<txt_lgt>";
-                        str += pInfo.GPSTime + "<txt_lgt>";
-                        str += gpsConvertPoint.Coord.X + "<txt_lgt>";
-                        str += gpsConvertPoint.Coord.Y + "<txt_lgt>";
-                        str += gpsConvertPoint.Coord.H + "<txt_lgt>";
-                        str += xpoint.Coord.X + "<txt_lgt>";
-                        str += xpoint.Coord.Y + "<txt_lgt>";
-                        str += xpoint.Coord.H + "<txt_lgt>";
+                        str += gpsConvertPoint.EntityID.ToString() + ",";
+                        str += pInfo.GPSDate + ",";
+                        str += pInfo.GPSTime + ",";
+                        str += gpsConvertPoint.Coord.X + ",";
+                        str += gpsConvertPoint.Coord.Y + ",";
+                        str += gpsConvertPoint.Coord.H + ",";
+                        str += xpoint.Coord.X + ",";
+                        str += xpoint.Coord.Y + ",";
+                        str += xpoint.Coord.H + ",";
                     }
                     returnValues.Add(str);
                     returnID++;
@@ -255,15 +255,15 @@ namespace TelteDex
                         }
                         else//此时刻却GPS点,取xrw里的GPS坐标
                         {
-                            str += la.entityID.ToString() + "<txt_lgt>";
-                            str += info.GPSDate + "<txt_lgt>";
-                            str += info.GPSTime + "<txt_lgt>";
-                            str += liCoords[id].X + "<txt_lgt>";
-                            str += liCoords[id].Y + "<txt_lgt>";
-                            str += liCoords[id].H + "<txt_lgt>";
-                            str += liNcoords[id].X + "<txt_lgt>";
-                            str += liNcoords[id].Y + "<txt_lgt>";
-                            str += liNcoords[id].H + "<txt_lgt>";
+                            str += la.entityID.ToString() + ",";
+                            str += info.GPSDate + ",";
+                            str += info.GPSTime + ",";
+                            str += liCoords[id].X + ",";
+                            str += liCoords[id].Y + ",";
+                            str += liCoords[id].H + ",";
+                            str += liNcoords[id].X + ",";
+                            str += liNcoords[id].Y + ",";
+                            str += liNcoords[id].H + ",";
                         }
                         returnValues.Add(str);
                         id++;
@@ -302,15 +302,15 @@ namespace TelteDex
                         }
                         else
                         {
-                            str += la.entityID.ToString() + "<txt_lgt>";
-                            str += info.GPSDate + "<txt_lgt>";
-                            str += info.GPSTime + "<txt_lgt>";
-                            str += liCoords[id].X + "<txt_lgt>";
-                            str += liCoords[id].Y + "<txt_lgt>";
-                            str += liCoords[id].H + "<txt_lgt>";
-                            str += liNcoords[id].X + "<txt_lgt>";
-                            str += liNcoords[id].Y + "<txt_lgt>";
-                            str += liNcoords[id].H + "<txt_lgt>";
+                            str += la.entityID.ToString() + ",";
+                            str += info.GPSDate + ",";
+                            str += info.GPSTime + ",";
+                            str += liCoords[id].X + ",";
+                            str += liCoords[id].Y + ",";
+                            str += liCoords[id].H + ",";
+                            str += liNcoords[id].X + ",";
+                            str += liNcoords[id].Y + ",";
+                            str += liNcoords[id].H + ",";
                         }
                         returnValues.Add(str);
                         id++;
@@ -402,7 +402,7 @@ namespace TelteDex
             str = "";
             for (int j = 0; j < 10; j++)
             {
-                str += items[j].Trim(' ') + "<txt_lgt>";
+                str += items[j].Trim(' ') + ",";
             }
             return str;
         }
@@ -414,7 +414,7 @@ namespace TelteDex
         {
             // Resets the GetNextCoord cursor so the first call returns entity 0.
             returnID = 0;
-            string newFile = savePath + Path.GetFileNameWithoutExtension(filePath);
+            string newFile = Path.Combine(savePath, Path.GetFileNameWithoutExtension(filePath));
             VectorLayer newLayer = new VectorLayer();
             newLayer.CreateFile(newFile, vectorLayer.ShapeType, CoordFileType.XG, new EdgeBox(), vectorLayer.FieldName,
                                                 vectorLayer.FieldTypes, vectorLayer.FieldLens);
