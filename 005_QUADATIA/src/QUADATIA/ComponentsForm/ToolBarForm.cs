@@ -11,26 +11,32 @@ namespace QUADATIA.ComponentsForm
         public delegate void dToolChanged();
         public event dToolChanged ToolChanged;
 
-        private static readonly MyToolType[] Tools = { MyToolType.FullMap, MyToolType.LayerControl, MyToolType.PreviousView, MyToolType.NextView,
+        private static readonly MyToolType[] MapTools = { MyToolType.FullMap, MyToolType.LayerControl, MyToolType.PreviousView, MyToolType.NextView,
             MyToolType.ZoomIn, MyToolType.ZoomOut, MyToolType.Pan, MyToolType.Pointer, MyToolType.SelectByPoint, MyToolType.SelectByLine,
             MyToolType.SelectByRect, MyToolType.ShowVertex, MyToolType.FieldGrid, MyToolType.Projection };
-        private static readonly string[] ToolTexts = { "全图", "图层控制", "前一视图", "后一视图", "放大", "缩小", "平移", "指针", "点选", "线选", "框选", "显示折点", "属性表", "坐标系" };
+        private static readonly string[] MapToolTexts = { "全图", "图层控制", "前一视图", "后一视图", "放大", "缩小", "平移", "指针", "点选",
+            "线选", "框选", "显示折点", "属性表", "坐标系" };
         private ToolStrip m_Strip = new ToolStrip();
         private MyToolType m_CurrentTools = MyToolType.Nothing;
         private bool m_CanClose = true;
 
-        public ToolBarForm()
+        public ToolBarForm() : this("工具", MapTools, MapToolTexts)
         {
-            this.Text = "工具";
+        }
+
+        /// <summary>标题、所列工具及其按钮文字</summary>
+        protected ToolBarForm(string title, MyToolType[] tools, string[] texts)
+        {
+            this.Text = title;
             this.FormBorderStyle = FormBorderStyle.FixedToolWindow;
             this.ShowInTaskbar = false;
             this.StartPosition = FormStartPosition.Manual;
             m_Strip.Dock = DockStyle.Fill;
             m_Strip.LayoutStyle = ToolStripLayoutStyle.VerticalStackWithOverflow;
-            for (int i = 0; i < Tools.Length; i++)
+            for (int i = 0; i < tools.Length; i++)
             {
-                ToolStripButton btn = new ToolStripButton(ToolTexts[i]);
-                btn.Tag = Tools[i];
+                ToolStripButton btn = new ToolStripButton(texts[i]);
+                btn.Tag = tools[i];
                 btn.Click += delegate(object sender, System.EventArgs e)
                 {
                     CurrentTools = (MyToolType)((ToolStripItem)sender).Tag;
@@ -39,7 +45,7 @@ namespace QUADATIA.ComponentsForm
                 m_Strip.Items.Add(btn);
             }
             this.Controls.Add(m_Strip);
-            this.ClientSize = new Size(100, Tools.Length * 25);
+            this.ClientSize = new Size(130, tools.Length * 25);
         }
 
         /// <summary>当前工具；设置时只显示，不发出 ToolChanged</summary>
