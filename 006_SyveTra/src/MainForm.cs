@@ -115,7 +115,7 @@ namespace SyveTra
             // PreviewForm built afterwards.
             FOR_WHAT_USER = forWho;
 
-            Directory.CreateDirectory(Application.StartupPath + QUADATIA.GIS.CommonParametersSave.m_RelativeHistoryFile);
+            Directory.CreateDirectory(Path.GetDirectoryName(Application.StartupPath + QUADATIA.GIS.CommonParametersSave.m_RelativeHistoryFile));
             SetLastestFileMenus(LoadLastestFiles());
             this.WindowState = FormWindowState.Maximized;
             // LengthUnit is static and applies to all SelectResultForm instances.
@@ -1593,6 +1593,7 @@ namespace SyveTra
 
         }
         
+        private bool m_Exiting;
         protected override void OnClosing(CancelEventArgs e)
         {
             try
@@ -1621,8 +1622,13 @@ namespace SyveTra
                     frmSelResult.CanClose = true;
                     frmSelResult.Close();
                 }
-                // All errors above are swallowed, so base.OnClosing always runs.
-                Application.Exit();
+                // All errors above are swallowed, so base.OnClosing always runs. Application.Exit
+                // closes this form again (under Mono it raises OnClosing again), so it runs once.
+                if (!m_Exiting)
+                {
+                    m_Exiting = true;
+                    Application.Exit();
+                }
 
             }
             catch

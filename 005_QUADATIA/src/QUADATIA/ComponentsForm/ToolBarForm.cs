@@ -45,7 +45,7 @@ namespace QUADATIA.ComponentsForm
                 m_Strip.Items.Add(btn);
             }
             this.Controls.Add(m_Strip);
-            this.ClientSize = new Size(130, tools.Length * 25);
+            this.ClientSize = new Size(130, tools.Length * 27 + 10);
         }
 
         /// <summary>当前工具；设置时只显示，不发出 ToolChanged</summary>
