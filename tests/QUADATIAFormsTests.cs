@@ -24,7 +24,7 @@ namespace Tests
         /// <summary>
         /// 执行 action；其间本线程上出现的消息框记下文字后关掉，其他窗体交 onForm（返回 true 即已处理）
         /// </summary>
-        static List<string> Run(Func<Form, bool> onForm, Action action)
+        internal static List<string> Run(Func<Form, bool> onForm, Action action)
         {
             var messages = new List<string>();
             var handled = new HashSet<Form>();
@@ -49,7 +49,7 @@ namespace Tests
             return messages;
         }
 
-        static T Find<T>(Control parent, string name) where T : Control
+        internal static T Find<T>(Control parent, string name) where T : Control
         {
             return (T)parent.Controls.Find(name, true)[0];
         }
@@ -83,26 +83,34 @@ namespace Tests
         /// <summary>
         /// 用户存储（sw.dll、safeds.dll）与 users.tmp 在当前目录（Mono 下 SystemDirectory 为空）：从头开始
         /// </summary>
-        static void FreshStore()
+        internal static void FreshStore()
         {
             foreach (string f in new[] { "sw.dll", "safeds.dll", "users.tmp" })
                 File.Delete(Path.Combine(Environment.SystemDirectory, f));
+        }
+
+        /// <summary>
+        /// 程序的登录（LogInSystem）：在登录窗口填入用户名、密码后按登录
+        /// </summary>
+        internal static LogOnUserType LogIn(string name, string password)
+        {
+            LogOnUserType result = LogOnUserType.None;
+            Run(f =>
+            {
+                if (!(f is LogInForm)) return false;
+                Find<ComboBox>(f, "cbox_user").Text = name;
+                Find<TextBox>(f, "tbox_password").Text = password;
+                f.BeginInvoke(new Action(Find<Button>(f, "btn_logon").PerformClick));
+                return true;
+            }, () => result = LogInSystem.ConfirmUserInfomation());
+            return result;
         }
 
         [Fact]
         public void FirstLoginCreatesTheAdministratorAdminAdmin()
         {
             FreshStore();
-            LogOnUserType result = LogOnUserType.None;
-            Run(f =>
-            {
-                if (!(f is LogInForm)) return false;
-                Find<ComboBox>(f, "cbox_user").Text = "admin";
-                Find<TextBox>(f, "tbox_password").Text = "admin";
-                f.BeginInvoke(new Action(Find<Button>(f, "btn_logon").PerformClick));
-                return true;
-            }, () => result = LogInSystem.ConfirmUserInfomation());
-            Assert.Equal(LogOnUserType.Administrator, result);
+            Assert.Equal(LogOnUserType.Administrator, LogIn("admin", "admin"));
             Assert.True(File.Exists("safeds.dll"));
             Assert.Equal("admin", File.ReadAllLines("users.tmp")[0]);
         }

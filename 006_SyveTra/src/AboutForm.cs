@@ -11,14 +11,10 @@ namespace SyveTra
     {
         public AboutForm()
         {
+            FormLayout.SetUpPlain(this, "关于");
             AssemblyName name = Assembly.GetExecutingAssembly().GetName();
-            this.Text = "关于";
-            this.FormBorderStyle = FormBorderStyle.FixedDialog;
-            this.MaximizeBox = this.MinimizeBox = false;
-            this.StartPosition = FormStartPosition.CenterScreen;
-            this.ClientSize = new Size(300, 100);
             Label label = new Label();
-            label.Dock = DockStyle.Fill;
+            label.SetBounds(10, 10, 380, 140);
             label.TextAlign = ContentAlignment.MiddleCenter;
             label.Text = name.Name + "\nBuild " + name.Version;
             this.Controls.Add(label);

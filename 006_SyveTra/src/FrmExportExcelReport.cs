@@ -15,9 +15,7 @@ namespace SyveTra
         {
             m_Layers = layers;
             m_Folder = folder;
-            this.Text = "导出Excel成果表";
-            this.StartPosition = FormStartPosition.CenterParent;
-            this.ClientSize = new System.Drawing.Size(400, 200);
+            SyveTra.FormLayout.SetUpPlain(this, "导出Excel成果表");
         }
     }
 }

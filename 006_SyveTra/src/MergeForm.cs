@@ -12,9 +12,7 @@ namespace SyveTra
 
         public MergeForm()
         {
-            this.Text = "整合整理工程文件";
-            this.StartPosition = FormStartPosition.CenterParent;
-            this.ClientSize = new System.Drawing.Size(400, 200);
+            SyveTra.FormLayout.SetUpPlain(this, "整合整理工程文件");
         }
     }
 }

@@ -15,9 +15,7 @@ namespace NXPower
         {
             m_Layers = layers;
             m_XmlPath = xmlPath;
-            this.Text = "导出银川电力服务器数据";
-            this.StartPosition = FormStartPosition.CenterParent;
-            this.ClientSize = new System.Drawing.Size(400, 200);
+            SyveTra.FormLayout.SetUpPlain(this, "导出银川电力服务器数据");
         }
     }
 }

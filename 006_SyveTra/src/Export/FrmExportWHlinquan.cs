@@ -15,9 +15,7 @@ namespace WHLinquan
         {
             m_TxtPath = txtPath;
             m_Layer = layer;
-            this.Text = "导出巡检报告";
-            this.StartPosition = FormStartPosition.CenterParent;
-            this.ClientSize = new System.Drawing.Size(400, 200);
+            SyveTra.FormLayout.SetUpPlain(this, "导出巡检报告");
         }
     }
 }

@@ -9,9 +9,7 @@ namespace VelveFen
     {
         public FrmVelveFenExcelImport()
         {
-            this.Text = "导入银川电力数据";
-            this.StartPosition = FormStartPosition.CenterParent;
-            this.ClientSize = new System.Drawing.Size(400, 200);
+            SyveTra.FormLayout.SetUpPlain(this, "导入银川电力数据");
         }
     }
 }

@@ -21,9 +21,7 @@ namespace SyveTra_FileConvert
         public FrmExport(bool bAll)
         {
             m_bAll = bAll;
-            this.Text = "导出数据";
-            this.StartPosition = FormStartPosition.CenterParent;
-            this.ClientSize = new System.Drawing.Size(400, 200);
+            SyveTra.FormLayout.SetUpPlain(this, "导出数据");
         }
 
         /// <summary>要导出的要素</summary>

@@ -13,9 +13,7 @@ namespace SyveTra_FileConvert
 
         public FrmMegerPrj()
         {
-            this.Text = "合并工程";
-            this.StartPosition = FormStartPosition.CenterScreen;
-            this.ClientSize = new System.Drawing.Size(400, 200);
+            SyveTra.FormLayout.SetUpPlain(this, "合并工程");
         }
     }
 }

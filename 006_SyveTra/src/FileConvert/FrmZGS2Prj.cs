@@ -12,9 +12,7 @@ namespace SyveTra_FileConvert
 
         public FrmZGS2Prj()
         {
-            this.Text = "ZGS转换为工程";
-            this.StartPosition = FormStartPosition.CenterParent;
-            this.ClientSize = new System.Drawing.Size(400, 200);
+            SyveTra.FormLayout.SetUpPlain(this, "ZGS转换为工程");
         }
     }
 }

@@ -19,6 +19,11 @@ namespace QUADATIA.CustomizeFormat
             m_Layer = layer;
             this.Text = "修改实体属性";
             this.ClientSize = new System.Drawing.Size(400, 300);
+            Button btn_close = new Button();
+            btn_close.Text = "关闭";
+            btn_close.SetBounds(315, 265, 75, 25);
+            btn_close.Click += delegate { Close(); };
+            this.Controls.Add(btn_close);
         }
     }
 }
