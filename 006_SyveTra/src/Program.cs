@@ -28,8 +28,8 @@ namespace SyveTra
                 Array.Copy(args, 1, startInfos, 0, startInfos.Length);
             }
 
-            Startup.OnceNotice.ShowOnce();
             new SplashWin(forWho).Show();
+            Startup.OnceNotice.ShowOnce();
             Application.Run(new MainForm(startInfos, forWho));
         }
 
