@@ -1650,9 +1650,9 @@ namespace SyveTra
             if (Directory.Exists(GIS_Net_Reciver.NetPrjPath)) frmDialog.SelectedPath = GIS_Net_Reciver.NetPrjPath;
             if (frmDialog.ShowDialog() != DialogResult.Cancel)
             {
-                // A trailing backslash is appended. The file keeps this single line, which the
+                // A trailing separator is appended. The file keeps this single line, which the
                 // constructor reads back on the next start.
-                GIS_Net_Reciver.NetPrjPath = frmDialog.SelectedPath + "\\";
+                GIS_Net_Reciver.NetPrjPath = frmDialog.SelectedPath + Path.DirectorySeparatorChar;
                 StreamWriter write = new StreamWriter(Application.StartupPath + QUADATIA.GIS.CommonParametersSave.m_RealtivePortPathFile);
                 write.WriteLine(GIS_Net_Reciver.NetPrjPath);
                 write.Close();
