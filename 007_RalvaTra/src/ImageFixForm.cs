@@ -1183,7 +1183,8 @@ namespace RalvaTra
         {
             // Writes the segment [format byte][unit byte][temp.dam bytes]. A stored position of 0
             // means no segment yet, so the segment is appended at the end of the file. Otherwise
-            // it overwrites in place at the old position.
+            // it overwrites in place at the old position, unless it is longer than the old one
+            // (it would overrun the point segment behind it): then it is appended too.
             FileStream fs = new FileStream(imgPath, FileMode.Open, FileAccess.ReadWrite);
             BinaryWriter bw = new BinaryWriter(fs);
             BinaryReader br = new BinaryReader(fs);
@@ -1195,8 +1196,9 @@ namespace RalvaTra
             fs_dam.Close();
             fs.Seek(DamAddress, SeekOrigin.Begin);
             long pos = br.ReadInt64();  //dam data位置
+            uint oldLength = br.ReadUInt32();
             long begin = 0; //写数据段的起始位置
-            if (pos == 0)    //追加数据在文件尾
+            if (pos == 0 || bytes.Length + 2 > oldLength)    //追加数据在文件尾
             {
                 fs.Seek(0, SeekOrigin.End);
                 begin = fs.Length;
@@ -1487,10 +1489,10 @@ namespace RalvaTra
                 Coord.xtox(curFourPar, ref resultX, ref resultY);
                 slb_Map.Text = Resources.Str_MapCoord + resultX.ToString("F3");
                 if (ctrlPtsCoordFormat == SourceFormat.BLH)
-                    slb_Map.Text += resultX > 0 ? "E" : "W";
+                    slb_Map.Text += resultX > 0 ? "N" : "S";
                 slb_Map.Text += ',' + resultY.ToString("F3");
                 if (ctrlPtsCoordFormat == SourceFormat.BLH)
-                    slb_Map.Text += resultY > 0 ? "N" : "S";
+                    slb_Map.Text += resultY > 0 ? "E" : "W";
             }
             else
                 slb_Map.Text = "";

@@ -34,4 +34,16 @@ namespace RalvaTra
 		public double DeltaY;
 		public double Scale;
 	}
+
+	/// <summary>
+	/// 影像窗口的当前工具
+	/// </summary>
+	public enum MyToolType
+	{
+		None,
+		ZoomIn,        //放大
+		ZoomOut,       //缩小
+		Pan,           //平移
+		GetCoord,      //采集控制点
+	}
 }

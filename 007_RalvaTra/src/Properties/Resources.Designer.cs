@@ -101,6 +101,8 @@ namespace RalvaTra.Properties
 
         internal static string Str_Over => ResourceManager.GetString("Str_Over", resourceCulture);
 
+        internal static string Str_PointName => ResourceManager.GetString("Str_PointName", resourceCulture);
+
         internal static string Str_RemovePts => ResourceManager.GetString("Str_RemovePts", resourceCulture);
 
         internal static string Str_RightBottom => ResourceManager.GetString("Str_RightBottom", resourceCulture);
