@@ -157,7 +157,7 @@ namespace RalvaTra
             if (System.IO.Path.GetExtension(fileToConvert).ToLower() != ".bmp")
             {
                 needToDelete = true;
-                fileToConvert = Application.StartupPath + Settings.Default.imgDamSubDir + @"\" + Path.GetFileNameWithoutExtension(imgPath) + @"_test.bmp";
+                fileToConvert = Path.Combine(Application.StartupPath + Settings.Default.imgDamSubDir, Path.GetFileNameWithoutExtension(imgPath) + @"_test.bmp");
                 (Image.FromFile(openFileDialog1.FileName)).Save(fileToConvert, System.Drawing.Imaging.ImageFormat.Bmp);
             }
 
@@ -1280,6 +1280,7 @@ namespace RalvaTra
         /// <summary>
         /// The give-up flag and the style byte are always written at CtrlPtsAddress + 8. The points
         /// follow only if the flag is false.
+        /// A list longer than the stored one is appended at the file end instead of in place.
         /// </summary>
         private void WriteCtrlPoints(bool isGiveUpFix)
         {
@@ -1303,6 +1304,12 @@ namespace RalvaTra
                 return;
             }
 
+            //点比原来多时原处放不下（会盖住后面的段），也追加在文件尾
+            if (pos != 0)
+            {
+                fs.Seek(pos, SeekOrigin.Begin);
+                if (br.ReadInt32() < liCorrectedPoint.Count) pos = 0;
+            }
             if (pos == 0)    //追加数据在文件尾
                 fs.Seek(0, SeekOrigin.End);
             else //修改数据
