@@ -6,7 +6,7 @@ namespace QUADATIA.ComponentsForm
     public class FrmDrawToolBar : ToolBarForm
     {
         public FrmDrawToolBar() : base("绘图", new MyToolType[] { MyToolType.DrawPolyPoint, MyToolType.DrawPolyline, MyToolType.DrawPolygon,
-            MyToolType.EditEntity, MyToolType.EditProperty })
+            MyToolType.EditEntity, MyToolType.EditProperty }, new string[] { "添加点", "添加线", "添加面", "编辑坐标", "编辑属性" })
         {
         }
     }
