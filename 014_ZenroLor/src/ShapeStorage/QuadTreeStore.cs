@@ -161,7 +161,8 @@ namespace ShapeStorage
 			{
 				if (!nodes[i].WorldExtent.IsBeyond(box))
 				{
-					if (nodes[i].Entries.Count == 0)
+					// 空节点没有索引块（IndexOffset 为 -1），不读
+					if (nodes[i].Entries.Count == 0 && nodes[i].EntryCount > 0)
 					{
 						nodes[i].LoadEntries(shapeType, treeReader);
 					}

@@ -19,7 +19,6 @@ namespace ZenroLor
         #region 私有变量
         public static long VERSION = 200907201113;
         private List<EdgeBoxState> bufferEntries = new List<EdgeBoxState>();
-        private List<object> pendingAdds = new List<object>();
         private string tableName = "";
         private bool changed = true;
         private bool isOpen = true;

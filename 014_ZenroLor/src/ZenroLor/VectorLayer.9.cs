@@ -71,11 +71,6 @@ namespace ZenroLor {
 		{
 			// Point entries are saved with empty satellite info. Line and polygon entries pass
 			// null satellite lists, and the polygon also passes its stored Width and Height.
-			// 编辑中新加的对象按 BufferAddCoord 给出的编号写入
-			entityCount -= pendingAdds.Count;
-			foreach (object added in pendingAdds)
-				AddEntityByUnknowShape(added, null, null, 0.0, 0.0);
-			pendingAdds.Clear();
 			if (this.bufferEntries == null || this.bufferEntries.Count == 0) {
 				return;
 			}

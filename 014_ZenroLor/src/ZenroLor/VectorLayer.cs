@@ -706,31 +706,9 @@ namespace ZenroLor
         /// </summary>
         public void BufferAddCoord(object newEntityCoord, List<string> properties, double area, double length)
         {
-
-            // A negative count is reset to zero, so the first new entity gets id 0.
-            if (entityCount < 0)
-                entityCount = 0;
-
-            if (shapeType == ShapeType.Polygon)
-            {
-                XArea item = (XArea)newEntityCoord;
-                // Ids are given out in sequence from the entity count, which makes each new
-                // entity's id one more than the highest used.
-                item.EntityID = entityCount++;
-            }
-            else if (shapeType == ShapeType.PolyLine)
-            {
-                XLine item = (XLine)newEntityCoord;
-                item.EntityID = entityCount++;
-            }
-            else if (shapeType == ShapeType.Point)
-            {
-                XPoint item = (XPoint)newEntityCoord;
-                item.EntityID = entityCount++;
-            }
-
-            // New entities are held in the pending list and are not written to the files here.
-            pendingAdds.Add(newEntityCoord);
+            // 新对象当即写入图层，编号为图层的计数（同 AddEntity）：计数与各实体表一起增加，重画时才不越界；
+            // 只有坐标的修改（BufferUpdateCoord）留在缓冲中到 SaveBufferCoord
+            AddEntityByUnknowShape(newEntityCoord, null, properties, area, length);
         }
 
         /// <summary>
