@@ -420,6 +420,16 @@ namespace SyveTra
     public class MyPanel : Panel
     {
         /// <summary>
+        /// 画布的 Graphics：告诉 XOR 画法（GDI32）它画在这个窗口上
+        /// </summary>
+        public new Graphics CreateGraphics()
+        {
+            Graphics g = base.CreateGraphics();
+            GDI32.GDI32.BindGraphics(g, this);
+            return g;
+        }
+
+        /// <summary>
         /// This is left empty because the panel draws only through OnPaintBackground.
         /// </summary>
         protected override void OnPaint(PaintEventArgs e)//重写后为空

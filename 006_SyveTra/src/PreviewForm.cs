@@ -148,6 +148,8 @@ namespace SyveTra
 
             this.m_EditEntityManager.EditProperties += new QUADATIA_GIS_File.EditEntityManger.EditPropertiesHandle(m_EditEntityManager_EditProperties);
             this.m_EditEntityManager.AddEntityFinished += new QUADATIA_GIS_File.EditEntityManger.AddEntityFinishedHandle(m_EditEntityManager_AddEntityFinished);
+            // 橡皮框、捕捉方块与顶点橡皮线（XOR 画法）画在画布上
+            this.m_Gdi32byImage.Canvas = this.m_Gdi32byCavans.Canvas = this.pn_Canvas;
 
             // These are plain delegate fields rather than events, and each is bound to exactly one
             // handler here.
