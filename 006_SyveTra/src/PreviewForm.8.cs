@@ -52,16 +52,27 @@ namespace SyveTra
         /// </summary>
         private void pn_Canvas_MouseClick(object sender, MouseEventArgs e)
         {
+            // 编辑坐标：点到的实体成为编辑实体（拖动顶点、实体后松开不算点击）；编辑属性：打开点到的实体的属性
+            if (e.Button == MouseButtons.Left && m_EditEntityManager.editingVL != null &&
+                (currentTool == MyToolType.EditEntity || currentTool == MyToolType.EditProperty))
+            {
+                if (Math.Abs(e.X - first_ZP_ClientPoint.X) > 3 || Math.Abs(e.Y - first_ZP_ClientPoint.Y) > 3) return;
+                PointD pd = VectorLayer.ScreenToClient(currentCParams, e.X, e.Y);
+                m_EditEntityManager.SelectEditEntity(new XCoord(pd.X, pd.Y), currentCParams, m_WorkOption.SelectSense,
+                    currentTool == MyToolType.EditProperty);
+                DrawCanvas(DrawCanvasExecutor.FromMouseClick);
+                return;
+            }
             // issue 8
         }
 
         /// <summary>
-        /// 双击画布：画线、画面时结束当前实体（同右键菜单“完成”）
+        /// 双击画布：画线、画面时结束当前实体（同右键菜单“完成”）。菜单未打开时其项的 Visible 为 false，故看 Available
         /// </summary>
         private void pn_Canvas_MouseDoubleClick(object sender, MouseEventArgs e)
         {
             if ((currentTool == MyToolType.DrawPolyline || currentTool == MyToolType.DrawPolygon)
-                && CM_FinishedAddEntity.Visible && CM_FinishedAddEntity.Enabled)
+                && CM_FinishedAddEntity.Available && CM_FinishedAddEntity.Enabled)
                 CM_FinishedAddEntity_Click(sender, e);
         }
         #endregion
