@@ -253,17 +253,19 @@ namespace Tests
         }
 
         [Fact]
-        public void DeletedEntityIsGoneFromTheLayerAndTheMap()
+        public void DeletedEntityIsGoneFromTheLayerAndTheMapEvenAfterAnUnsavedMove()
         {
             Open(true);
             ChooseLayer("地块");
             Tool("editTBar_editCoord");
             Point inside = Screen(new XCoord(0.52355 + 0.000015, 2.04200 + 0.000015));
             Click(inside);
+            Drag(inside, new Point(inside.X + 5, inside.Y + 5));
             Tool("editTBar_RemoveEntity");
             Tool("editTBar_Save");
 
             Assert.Equal(0, layers["地块"].EntitesCounts);
+            Assert.Null(layers["地块"].GetCoord(0));
             Assert.Null(layers["地块"].SearchByLocation(new XCoord(0.52355 + 0.000015, 2.04200 + 0.000015), 0));
         }
 

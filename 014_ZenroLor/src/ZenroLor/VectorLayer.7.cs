@@ -591,6 +591,8 @@ namespace ZenroLor
 
             changed = true;
             deletedCount++;
+            // 缓冲中此实体未保存的坐标修改作废：保存时再写它会把删除的实体写回（点层则出错）
+            bufferEntries.RemoveAll(entry => entry.Index == entityID);
             // Deletion only clears the slot's live flag and increases the deleted count at offset
             // 4. The slot and its coordinate bytes stay in the files, so IDs remain valid.
             indexStream.Seek(4L, System.IO.SeekOrigin.Begin);
