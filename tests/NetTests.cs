@@ -17,8 +17,8 @@ using ZenroLor;
 
 namespace Tests
 {
-    /// 005 网络接收器的作业：流动站替代件（stubs/Rover）连到 127.0.0.1 上的接收器，按接收器的帧格式发送；
-    /// 事件像主窗体那样在收到工程时绑定
+    /// 005 网络接收器与流动站数据的规则：流动站替代件（stubs/Rover）连到 127.0.0.1 上的接收器，按接收器的帧格式发送；
+    /// 事件像主窗体那样在收到工程时绑定（各项工作经主窗口的测试见 SyveTraNetTests）
     public class NetTests : IDisposable
     {
         readonly string root = Path.Combine(Path.GetTempPath(), "net" + Guid.NewGuid().ToString("N"));
@@ -26,12 +26,10 @@ namespace Tests
         readonly GIS_Net_Reciver reciver;
         readonly List<Rover> rovers = new List<Rover>();
         readonly List<VectorLayer> layers = new List<VectorLayer>();
-        readonly BlockingCollection<string> tips = new BlockingCollection<string>();
         readonly BlockingCollection<object[]> projects = new BlockingCollection<object[]>();
         readonly BlockingCollection<MyReceivedGPSCoordArg> fixes = new BlockingCollection<MyReceivedGPSCoordArg>();
         readonly BlockingCollection<MyReceivedGISEntityArg> entities = new BlockingCollection<MyReceivedGISEntityArg>();
         readonly BlockingCollection<string> broken = new BlockingCollection<string>();
-        readonly BlockingCollection<string> closed = new BlockingCollection<string>();
 
         public NetTests()
         {
@@ -39,13 +37,11 @@ namespace Tests
             GIS_Net_Reciver.NetPrjPath = root + Path.DirectorySeparatorChar;
             reciver = new GIS_Net_Reciver(port);
             Assert.True(reciver.Start());
-            reciver.ShowNetRoverState += tip => tips.Add(tip);
             reciver.ReceivedProjectInfo += (path, user, rover, drop) =>
             {
                 rover.evReceivedGPSCoord += e => fixes.Add(e);
                 rover.evReceivedObjectInfo += e => entities.Add(e);
                 rover.evConnectionBroken += name => broken.Add(name);
-                rover.evReceivedProjectCloseInfo += (name, r) => closed.Add(name);
                 projects.Add(new object[] { path, user, rover, drop });
             };
         }
@@ -58,7 +54,7 @@ namespace Tests
             Directory.Delete(root, true);
         }
 
-        static int FreePort()
+        internal static int FreePort()
         {
             var l = new TcpListener(IPAddress.Loopback, 0);
             l.Start();
@@ -82,30 +78,35 @@ namespace Tests
             return rover;
         }
 
-        /// 工程（像 011 那样：工程文件在文件夹中，图层、字典在 Data 中）由项目自己的写法生成
-        string MakeProject()
+        /// 工程（像 011 那样：工程文件在文件夹中，图层、字典在 Data 中）由项目自己的写法生成；显示范围在 31.8°N、117.2°E 附近
+        internal static string MakeProject(string root)
         {
             string folder = Path.Combine(root, "src", "t"), data = Path.Combine(folder, "Data");
-            Directory.CreateDirectory(data);
-            var layer = NewLayer(Path.Combine(data, "pts.shp"), ShapeType.Point);
-            layer.Close();
-            layers.Remove(layer);
+            if (Directory.Exists(folder)) return folder;
+            NewLayer(Path.Combine(data, "pts.shp"), ShapeType.Point).Close();
             var ess = new XEssential { EssName = "pts", EssType = ShapeType.Point };
             FileIO.SaveDictionary(Path.Combine(data, "t.dic"), new List<XEssential> { ess });
             File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Datum", "CGCS2000_117E.dam"), Path.Combine(data, "t.dam"), true);
             var prj = new MyProject { Name = "t.xprj", PrjPath = folder, DicName = "t.dic", DamName = "t.dam" };
+            prj.WorkArea = new EdgeBox(Rad(31.797), Rad(117.197), Rad(31.804), Rad(117.204));
             prj.VectoLayers.Add(new ProjectFileState { FileName = "pts.shp", Visiable = true });
             prj.Save();
             return folder;
         }
 
-        VectorLayer NewLayer(string path, ShapeType shape)
+        internal static VectorLayer NewLayer(string path, ShapeType shape)
         {
             Directory.CreateDirectory(Path.GetDirectoryName(path));
             var layer = new VectorLayer();
-            layers.Add(layer);
             layer.CreateFile(path, shape, CoordFileType.ReadWrite, new EdgeBox(),
                 new List<string> { "NAME", "CODE" }, new List<FieldType> { FieldType.Text, FieldType.Integer }, new List<int> { 10, 4 });
+            return layer;
+        }
+
+        VectorLayer Layer(string path, ShapeType shape)
+        {
+            var layer = NewLayer(path, shape);
+            layers.Add(layer);
             return layer;
         }
 
@@ -113,7 +114,7 @@ namespace Tests
         Rover Bind(string name, out object[] project)
         {
             var rover = Logon(name);
-            rover.SendProject(MakeProject(), "t.xprj");
+            rover.SendProject(MakeProject(root), "t.xprj");
             project = Take(projects);
             return rover;
         }
@@ -121,54 +122,6 @@ namespace Tests
         static double Rad(double deg)
         {
             return deg * Math.PI / 180;
-        }
-
-        [Fact]
-        public void StartListensOnAFreePortAndFailsOnATakenOrOutOfRangePort()
-        {
-            using (var client = new TcpClient("127.0.0.1", port))
-                Assert.True(client.Connected);
-
-            var other = new TcpListener(IPAddress.Any, FreePort());
-            other.Start();
-            try
-            {
-                Assert.False(new GIS_Net_Reciver(((IPEndPoint)other.LocalEndpoint).Port).Start());
-            }
-            finally { other.Stop(); }
-            // 主窗体只查是否为数字，70000 由 Start 拒绝
-            Assert.False(new GIS_Net_Reciver(70000).Start());
-        }
-
-        [Fact]
-        public void LogonShowsATipAndWritesTheLog()
-        {
-            Logon("张三");
-            string tip = Take(tips);
-            Assert.Contains("张三", tip);
-            Assert.Contains("127.0.0.1", tip);
-            string log = File.ReadAllText(Application.StartupPath + CommonParametersSave.m_RelativeNetLogFile);
-            Assert.Contains(tip, log);
-        }
-
-        [Fact]
-        public void ReceivedProjectIsSavedWhereMyProjectOpensIt()
-        {
-            object[] project;
-            Bind("rover1", out project);
-            string path = (string)project[0];
-            Assert.Equal(Path.Combine(root, "t", "t.xprj"), path);
-            Assert.Equal("rover1", project[1]);
-
-            var prj = new MyProject();
-            Assert.True(prj.Open(path));
-            Assert.Equal("t.xprj", prj.Name);
-            Assert.Equal(Path.Combine(root, "t", "Data"), prj.PrjPath);
-            Assert.Equal("pts", prj.Essentials[0].EssName);
-            // 每个文件按相对路径存下（图层的文件名由 014 的隐藏字符串给出）
-            string src = Path.Combine(root, "src", "t");
-            foreach (string file in Directory.GetFiles(src, "*", SearchOption.AllDirectories))
-                Assert.Equal(File.ReadAllBytes(file), File.ReadAllBytes(Path.Combine(root, "t", file.Substring(src.Length + 1))));
         }
 
         [Fact]
@@ -224,8 +177,8 @@ namespace Tests
         {
             object[] project;
             var rover = Bind("rover1", out project);
-            var pts = NewLayer(Path.Combine(root, "l", "pts.shp"), ShapeType.Point);
-            var areas = NewLayer(Path.Combine(root, "l", "areas.shp"), ShapeType.Polygon);
+            var pts = Layer(Path.Combine(root, "l", "pts.shp"), ShapeType.Point);
+            var areas = Layer(Path.Combine(root, "l", "areas.shp"), ShapeType.Polygon);
             var data = new DueNetReceivedData();
             data.AddReceivedRover("rover1", Path.Combine(root, "t", "Data"), new CoordConvertParams(), new EdgeBox());
 
@@ -263,44 +216,6 @@ namespace Tests
             areas.StartReadAPPointPropertiesWithSQL("select * from QUADATIAProp", true);
             string[] row = areas.GetNextProperties(true);
             Assert.InRange(double.Parse(row[row.Length - 1], System.Globalization.CultureInfo.InvariantCulture), 10300, 10900);
-        }
-
-        [Fact]
-        public void UploadIsSavedAndReported()
-        {
-            var uploads = new BlockingCollection<string[]>();
-            reciver.evUploadFinished += (name, path) => uploads.Add(new[] { name, path });
-            string src = Path.Combine(root, "src", "up");
-            Directory.CreateDirectory(src);
-            File.WriteAllText(Path.Combine(src, "a.txt"), "a");
-            string zip = Path.Combine(root, "src", "field.zip");
-            ZipFile.CreateFromDirectory(src, zip);
-
-            Logon("rover1").Upload(zip);
-            string[] upload = Take(uploads);
-            Assert.Equal("rover1", upload[0]);
-            Assert.Equal(Path.Combine(root, "field.zip"), upload[1]);
-            Assert.Equal(File.ReadAllBytes(zip), File.ReadAllBytes(upload[1]));
-        }
-
-        [Fact]
-        public void RoverClosingItsProjectIsReportedAndMarked()
-        {
-            object[] project;
-            var rover = Bind("rover1", out project);
-            rover.CloseProject();
-            Assert.Equal("rover1", Take(closed));
-
-            var data = new DueNetReceivedData();
-            data.AddReceivedRover("rover1", Path.Combine(root, "t", "Data"), new CoordConvertParams(), new EdgeBox());
-            data.RoverDropProject("rover1");
-            Assert.Equal(new[] { "rover1(已退出工程)" }, data.RoverStateNames);
-            data.RoverDropConnect("rover1");
-            Assert.Equal(new[] { "rover1(已断开)" }, data.RoverStateNames);
-            data.AddReceivedRover("rover1", Path.Combine(root, "t", "Data"), new CoordConvertParams(), new EdgeBox());
-            Assert.Equal(new[] { "rover1(在线)" }, data.RoverStateNames);
-            data.RemoveRover("rover1");
-            Assert.Empty(data.RoverNames);
         }
 
         [Fact]

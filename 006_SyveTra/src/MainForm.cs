@@ -180,8 +180,6 @@ namespace SyveTra
                   // false, so the next click tries again.
                   if (m_NetReceiver.Start())
                    {
-                      MessageBox.Show(SyveTra.Properties.Resources.Str_PrjSaveIn + "\n" + GIS_Net_Reciver.NetPrjPath + "\n" + SyveTra.Properties.Resources.Str_ChangePrjPath, SyveTra.Properties.Resources.Str_MsgInfomation, MessageBoxButtons.OK, MessageBoxIcon.Information);
-
                        m_NetReceiver.ShowNetRoverState += new GIS_Net_Reciver.ShowNetRoverStateHandle(m_NetReceiver_LogonNetRover);
                        m_NetReceiver.ReceivedProjectInfo += new GIS_Net_Reciver.ReceivedProjectInfoHandle(m_NetReceiver_ReceivedProjectInfo);
                        m_NetReceiver.evUploadFinished+=new GIS_Net_Reciver.UploadFinishedHandle(m_NetReceiver_evUploadFinished);
@@ -191,6 +189,7 @@ namespace SyveTra
                        tbox_port.Enabled = false;
                        btn_Net_Start_Stop_net.Text = SyveTra.Properties.Resources.Str_ColseMoniter;
                        btn_Net_Start_Stop_net.Image = SyveTra.Properties.Resources.rover_stop;
+                      MessageBox.Show(SyveTra.Properties.Resources.Str_PrjSaveIn + "\n" + GIS_Net_Reciver.NetPrjPath + "\n" + SyveTra.Properties.Resources.Str_ChangePrjPath, SyveTra.Properties.Resources.Str_MsgInfomation, MessageBoxButtons.OK, MessageBoxIcon.Information);
 
                    }
                   else

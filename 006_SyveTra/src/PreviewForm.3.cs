@@ -524,6 +524,7 @@ namespace SyveTra
         public void CloseNet()
         {
             m_DueNetReceivedData.Close();
+            ShowNetRoverState();
         }
 
         /// <summary>
