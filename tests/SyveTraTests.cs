@@ -234,6 +234,82 @@ namespace Tests
             finally { Stop(main); }
         }
 
+        [Theory]
+        [InlineData("", true, true, "请输入工程名称!")]
+        [InlineData("p2", false, true, "请选择保存位置!")]
+        [InlineData("p2", true, false, "字典文件不存在!")]
+        [InlineData("demo", true, true, "该工程已经存在!")]
+        public void NewProjectWizardRefusesIncompleteInputAndAnExistingProject(string name, bool folderExists, bool dicExists, string message)
+        {
+            string folder = CoordLibTests.TempDir();
+            string dic = Dictionary(folder);
+            Directory.CreateDirectory(Path.Combine(folder, "demo"));
+            File.WriteAllText(Path.Combine(folder, "demo", "demo.xprj"), "");
+            using (var wizard = new QUADATIA.ComponentsForm.PrjWizarForm())
+            {
+                wizard.Show();
+                Get<TextBox>(wizard, "tbox_name").Text = name;
+                Get<TextBox>(wizard, "tbox_folder").Text = folderExists ? folder : Path.Combine(folder, "none");
+                Get<TextBox>(wizard, "tbox_dic").Text = dicExists ? dic : Path.Combine(folder, "none.dic");
+                Assert.Equal(new[] { message }, Run(f => false, Get<Button>(wizard, "btn_OK").PerformClick));
+                Assert.Equal(DialogResult.None, wizard.DialogResult);
+                Assert.Equal("", wizard.NewProjectPath);
+            }
+        }
+
+        [Fact]
+        public void PaletteClickRaisesToolChangedButSettingTheToolDoesNot()
+        {
+            using (var bar = new QUADATIA.ComponentsForm.ToolBarForm())
+            {
+                bar.Show();
+                int raised = 0;
+                bar.ToolChanged += () => raised++;
+                // 主窗口在 ToolChanged 的处理中再设 CurrentTools：设值只显示，不再发出事件
+                bar.CurrentTools = QUADATIA.ComponentsForm.MyToolType.Pan;
+                Assert.Equal(0, raised);
+                var items = Get<ToolStrip>(bar, "m_Strip").Items.Cast<ToolStripButton>().ToArray();
+                Assert.True(items.Single(b => b.Text == "平移").Checked);
+                items.Single(b => b.Text == "放大").PerformClick();
+                Assert.Equal(1, raised);
+                Assert.Equal(QUADATIA.ComponentsForm.MyToolType.ZoomIn, bar.CurrentTools);
+                Assert.False(items.Single(b => b.Text == "平移").Checked);
+            }
+        }
+
+        [Fact]
+        public void DraggingTheBirdEyeFramePansByTheOldPositionLessTheNew()
+        {
+            using (var host = new Form())
+            using (var eye = new QUADATIA.ComponentsForm.BirdEyeForm())
+            {
+                eye.Show();
+                eye.ClientSize = new System.Drawing.Size(200, 200);
+                // X 向北、Y 向东；全图 100×100 充满 200×200 的窗口：一个像素 0.5
+                eye.AllBound = new ZenroLor.EdgeBox(0, 0, 100, 100);
+                eye.SeeBound = new ZenroLor.EdgeBox(40, 40, 60, 60);
+                eye.FocusFrm = host;
+                var events = new System.Collections.Generic.List<string>();
+                eye.ViewBoundStartChange += f => events.Add("start");
+                eye.ViewBoundChanging += (f, x, y) => events.Add("changing " + x + " " + y);
+                eye.ViewBoundChanged += (f, x, y) => { Assert.Same(host, f); events.Add("changed " + x + " " + y); };
+                Mouse(eye, "OnMouseDown", 100, 100);
+                Mouse(eye, "OnMouseMove", 110, 104);
+                Mouse(eye, "OnMouseUp", 120, 90);
+                // 拖动中：右 10、下 4 像素 = X +2，Y −5；松开：右 20、上 10 像素 = X −5，Y −10（原位置减新位置）
+                Assert.Equal(new[] { "start", "changing 2 -5", "changed -5 -10" }, events);
+                // 框外按下不是拖动
+                Mouse(eye, "OnMouseDown", 5, 5);
+                Mouse(eye, "OnMouseUp", 50, 50);
+                Assert.Equal(3, events.Count);
+            }
+        }
+
+        static void Mouse(Form form, string method, int x, int y)
+        {
+            typeof(Control).GetMethod(method, Any).Invoke(form, new object[] { new MouseEventArgs(MouseButtons.Left, 1, x, y, 0) });
+        }
+
         static System.Collections.Generic.IEnumerable<Control> All(Control parent)
         {
             foreach (Control c in parent.Controls)
