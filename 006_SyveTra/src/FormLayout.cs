@@ -4,7 +4,7 @@ using System.Windows.Forms;
 namespace SyveTra
 {
     /// <summary>
-    /// 工作尚未写出的窗口的布局：标题、大小和“关闭”按钮
+    /// 简单窗口的布局：标题、大小和“关闭”按钮
     /// </summary>
     internal static class FormLayout
     {

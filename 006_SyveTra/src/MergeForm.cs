@@ -1,18 +1,17 @@
-using System.Windows.Forms;
-
 namespace SyveTra
 {
     /// <summary>
-    /// 整合整理工程文件（DORTERIO）：合并后的工程为 newPrjPath。合并工作在版本菜单的 issue 写
+    /// 整合整理工程文件（DORTERIO）：即合并工程（FrmMegerPrj），模态显示，合并得到的工程为 newPrjPath
     /// </summary>
-    public class MergeForm : Form
+    public class MergeForm : SyveTra_FileConvert.FrmMegerPrj
     {
         /// <summary>合并得到的工程文件</summary>
         public string newPrjPath = "";
 
         public MergeForm()
         {
-            SyveTra.FormLayout.SetUpPlain(this, "整合整理工程文件");
+            this.Text = "整合整理工程文件";
+            this.FinishedMeger += delegate(string path) { newPrjPath = path; };
         }
     }
 }

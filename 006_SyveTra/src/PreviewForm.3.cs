@@ -922,7 +922,7 @@ namespace SyveTra
             frmExport.DatumPar = datumPar;
             frmExport.TempPar = tempPar;
             if (m_MyProject != null)
-                frmExport.PrjDamPath = m_MyProject.PrjPath + "\\" + m_MyProject.DamName;
+                frmExport.PrjDamPath = Path.Combine(m_MyProject.PrjPath, m_MyProject.DamName);
             frmExport.ShowDialog();
         }
         
