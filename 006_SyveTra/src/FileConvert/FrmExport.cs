@@ -27,36 +27,13 @@ namespace SyveTra_FileConvert
         /// <param name="bAll">图层是否全部预先选中</param>
         public FrmExport(bool bAll)
         {
-            this.Text = "导出数据";
-            this.StartPosition = FormStartPosition.CenterParent;
-            this.FormBorderStyle = FormBorderStyle.FixedDialog;
-            this.MaximizeBox = this.MinimizeBox = false;
-            this.ClientSize = new System.Drawing.Size(400, 300);
-
-            Label lb_layers = new Label();
-            lb_layers.Text = "导出的图层:";
-            lb_layers.SetBounds(10, 10, 380, 16);
-            clb_layers.SetBounds(10, 30, 380, 180);
+            FormLayout.SetUpDialog(this, "导出数据", 300, "导出", new EventHandler(btn_export_Click));
+            FormLayout.AddLabel(this, "导出的图层:", 10, 10, 380);
+            FormLayout.Add(this, clb_layers, 10, 30, 380, 180);
             clb_layers.CheckOnClick = true;
-            Label lb_folder = new Label();
-            lb_folder.Text = "保存到文件夹:";
-            lb_folder.SetBounds(10, 220, 380, 16);
-            tbox_folder.SetBounds(10, 240, 300, 21);
-            Button btn_browse = new Button();
-            btn_browse.Text = "浏览...";
-            btn_browse.SetBounds(315, 239, 75, 23);
-            btn_browse.Click += new EventHandler(btn_browse_Click);
-            Button btn_export = new Button();
-            btn_export.Text = "导出";
-            btn_export.SetBounds(235, 270, 75, 23);
-            btn_export.Click += new EventHandler(btn_export_Click);
-            Button btn_cancel = new Button();
-            btn_cancel.Text = "取消";
-            btn_cancel.DialogResult = DialogResult.Cancel;
-            btn_cancel.SetBounds(315, 270, 75, 23);
-            this.Controls.AddRange(new Control[] { lb_layers, clb_layers, lb_folder, tbox_folder, btn_browse, btn_export, btn_cancel });
-            this.AcceptButton = btn_export;
-            this.CancelButton = btn_cancel;
+            FormLayout.AddLabel(this, "保存到文件夹:", 10, 220, 380);
+            FormLayout.Add(this, tbox_folder, 10, 240, 300, 21);
+            FormLayout.AddButton(this, "浏览...", 315, 239, new EventHandler(btn_browse_Click));
 
             this.Load += delegate
             {

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Windows.Forms;
 using QUADATIA.GIS;
+using SyveTra;
 
 namespace SyveTra_FileConvert
 {
@@ -21,44 +22,14 @@ namespace SyveTra_FileConvert
 
         public FrmMegerPrj()
         {
-            this.Text = "合并工程";
-            this.StartPosition = FormStartPosition.CenterParent;
-            this.FormBorderStyle = FormBorderStyle.FixedDialog;
-            this.MaximizeBox = this.MinimizeBox = false;
-            this.ClientSize = new System.Drawing.Size(400, 280);
-
-            Label lb1 = new Label();
-            lb1.Text = "要合并的工程:";
-            lb1.SetBounds(10, 10, 300, 16);
-            lb_prjs.SetBounds(10, 30, 300, 160);
-            Button btn_add = new Button();
-            btn_add.Text = "添加...";
-            btn_add.SetBounds(315, 30, 75, 23);
-            btn_add.Click += new EventHandler(btn_add_Click);
-            Button btn_remove = new Button();
-            btn_remove.Text = "移除";
-            btn_remove.SetBounds(315, 58, 75, 23);
-            btn_remove.Click += delegate { if (lb_prjs.SelectedIndex >= 0) lb_prjs.Items.RemoveAt(lb_prjs.SelectedIndex); };
-            Label lb2 = new Label();
-            lb2.Text = "新工程文件:";
-            lb2.SetBounds(10, 200, 300, 16);
-            tbox_save.SetBounds(10, 218, 300, 21);
-            Button btn_save = new Button();
-            btn_save.Text = "浏览...";
-            btn_save.SetBounds(315, 217, 75, 23);
-            btn_save.Click += new EventHandler(btn_save_Click);
-            Button btn_merge = new Button();
-            btn_merge.Text = "合并";
-            btn_merge.SetBounds(235, 250, 75, 23);
-            btn_merge.Click += new EventHandler(btn_merge_Click);
-            Button btn_cancel = new Button();
-            btn_cancel.Text = "取消";
-            btn_cancel.DialogResult = DialogResult.Cancel;
-            btn_cancel.SetBounds(315, 250, 75, 23);
-            btn_cancel.Click += delegate { Close(); };
-            this.Controls.AddRange(new Control[] { lb1, lb_prjs, btn_add, btn_remove, lb2, tbox_save, btn_save, btn_merge, btn_cancel });
-            this.AcceptButton = btn_merge;
-            this.CancelButton = btn_cancel;
+            FormLayout.SetUpDialog(this, "合并工程", 280, "合并", new EventHandler(btn_merge_Click));
+            FormLayout.AddLabel(this, "要合并的工程:", 10, 10, 300);
+            FormLayout.Add(this, lb_prjs, 10, 30, 300, 160);
+            FormLayout.AddButton(this, "添加...", 315, 30, new EventHandler(btn_add_Click));
+            FormLayout.AddButton(this, "移除", 315, 58, delegate { if (lb_prjs.SelectedIndex >= 0) lb_prjs.Items.RemoveAt(lb_prjs.SelectedIndex); });
+            FormLayout.AddLabel(this, "新工程文件:", 10, 200, 300);
+            FormLayout.Add(this, tbox_save, 10, 218, 300, 21);
+            FormLayout.AddButton(this, "浏览...", 315, 217, new EventHandler(btn_save_Click));
         }
 
         void btn_add_Click(object sender, EventArgs e)

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Windows.Forms;
 using QUADATIA.GIS;
+using SyveTra;
 
 namespace SyveTra_FileConvert
 {
@@ -20,35 +21,12 @@ namespace SyveTra_FileConvert
 
         public FrmZGS2Prj()
         {
-            this.Text = "ZGS转换为工程";
-            this.StartPosition = FormStartPosition.CenterParent;
-            this.FormBorderStyle = FormBorderStyle.FixedDialog;
-            this.MaximizeBox = this.MinimizeBox = false;
-            this.ClientSize = new System.Drawing.Size(400, 260);
-
-            Label lb1 = new Label();
-            lb1.Text = "ZGS文件:";
-            lb1.SetBounds(10, 10, 300, 16);
-            lb_files.SetBounds(10, 30, 300, 150);
-            Button btn_add = new Button();
-            btn_add.Text = "添加...";
-            btn_add.SetBounds(315, 30, 75, 23);
-            btn_add.Click += new EventHandler(btn_add_Click);
-            Label lb2 = new Label();
-            lb2.Text = "工程名称:";
-            lb2.SetBounds(10, 192, 70, 16);
-            tbox_name.SetBounds(80, 189, 230, 21);
-            Button btn_ok = new Button();
-            btn_ok.Text = "确定";
-            btn_ok.SetBounds(235, 228, 75, 23);
-            btn_ok.Click += new EventHandler(btn_ok_Click);
-            Button btn_cancel = new Button();
-            btn_cancel.Text = "取消";
-            btn_cancel.DialogResult = DialogResult.Cancel;
-            btn_cancel.SetBounds(315, 228, 75, 23);
-            this.Controls.AddRange(new Control[] { lb1, lb_files, btn_add, lb2, tbox_name, btn_ok, btn_cancel });
-            this.AcceptButton = btn_ok;
-            this.CancelButton = btn_cancel;
+            FormLayout.SetUpDialog(this, "ZGS转换为工程", 260, "确定", new EventHandler(btn_ok_Click));
+            FormLayout.AddLabel(this, "ZGS文件:", 10, 10, 300);
+            FormLayout.Add(this, lb_files, 10, 30, 300, 150);
+            FormLayout.AddButton(this, "添加...", 315, 30, new EventHandler(btn_add_Click));
+            FormLayout.AddLabel(this, "工程名称:", 10, 192, 70);
+            FormLayout.Add(this, tbox_name, 80, 189, 230, 21);
         }
 
         void btn_add_Click(object sender, EventArgs e)
