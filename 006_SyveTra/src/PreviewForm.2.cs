@@ -494,6 +494,7 @@ namespace SyveTra
             if (this.frmTable != null)
                 this.frmTable.CancelAll();
             this.DrawCanvas(DrawCanvasExecutor.FromSelectChanged);
+            this.frmSelResult.SetSelectedEntities(this.liSelectedEntities);
         }
         /// <summary>
         /// Polyline and polygon drawing start collecting coordinates through bAddingCoord. The

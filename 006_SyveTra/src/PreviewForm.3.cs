@@ -510,6 +510,7 @@ namespace SyveTra
                 liSelectedCoords.Clear();
             liSelectedEntities = selectedEntities;
             DrawCanvas(DrawCanvasExecutor.FromSelectChanged);
+            frmSelResult.SetSelectedEntities(liSelectedEntities);
         }
 
         void frmTable_Disposed(object sender, EventArgs e)
@@ -878,7 +879,9 @@ namespace SyveTra
                 int yOffset = (int)(panY / theOnePixCoord.Y);
                 int xOffset = (int)(panX / theOnePixCoord.X);
 
-                Paning(-yOffset, -xOffset);
+                // Same pixel shift as the commit in frmBEF_ViewBoundChanged (DeltaY += yOffset,
+                // DeltaX -= xOffset), so the preview moves the way the view will.
+                Paning(yOffset, -xOffset);
             }
         }
 

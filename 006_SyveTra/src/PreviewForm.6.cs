@@ -465,6 +465,7 @@ namespace SyveTra
                     }
                 }
                 DrawCanvas(DrawCanvasExecutor.FromMouseUp);
+                frmSelResult.SetSelectedEntities(liSelectedEntities);
             }
 
             this.first_ZP_ClientPoint = new Point();

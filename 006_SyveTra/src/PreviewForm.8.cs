@@ -3,6 +3,7 @@ using System.Drawing;
 using System.Drawing.Printing;
 using System.Windows.Forms;
 using QUADATIA.ComponentsForm;
+using QUADATIA.GIS;
 using ZenroLor;
 
 namespace SyveTra
@@ -48,11 +49,32 @@ namespace SyveTra
         }
 
         /// <summary>
-        /// 点击画布：点选、取点坐标、选编辑实体、编辑属性。在 issue 8 写
+        /// 点击画布：点选、取点坐标、选编辑实体、编辑属性
         /// </summary>
         private void pn_Canvas_MouseClick(object sender, MouseEventArgs e)
         {
-            // issue 8
+            // 点选：按图层顺序（上层在前）找可选图层中点到的第一个实体，与悬停提示的查找相同
+            if (e.Button != MouseButtons.Left || currentTool != MyToolType.SelectByPoint || liVectorLayers == null) return;
+            liSelectedEntities.Clear();
+            if (liSelectedCoords != null) liSelectedCoords.Clear();
+            PointD pd = VectorLayer.ScreenToClient(currentCParams, e.X, e.Y);
+            double oneDis = VectorLayer.OnePixelDistance(currentCParams).X;
+            foreach (ShowStyle showStyle in liShowStyles)
+            {
+                VectorLayer layer;
+                if (!showStyle.Selectable || !VL_and_name.TryGetValue(showStyle.LayerName, out layer)) continue;
+                if (!frmSelResult.IsCanSelect(showStyle.LayerName, showStyle.Visiable, showStyle.LayerIndex)) continue;
+                if (layer.SearchByLocation(new XCoord(pd.X, pd.Y), oneDis * m_WorkOption.SelectSense) == null) continue;
+                SelectedEntity se = new SelectedEntity();
+                se.LayerName = layer.LayerName;
+                se.ShapeType = layer.ShapeType;
+                se.EntityID = layer.SelectedID;
+                liSelectedEntities.Add(se);
+                break;
+            }
+            if (m_NeedShowVertex) ShowSelectedVertex();
+            DrawCanvas(DrawCanvasExecutor.FromMouseClick);
+            frmSelResult.SetSelectedEntities(liSelectedEntities);
         }
 
         /// <summary>
@@ -85,7 +107,7 @@ namespace SyveTra
         }
 
         /// <summary>
-        /// 打印当前地图视图
+        /// 打印当前地图视图：打印预览窗口（可从中送打印机）
         /// </summary>
         public void PrintMap()
         {
@@ -99,9 +121,12 @@ namespace SyveTra
                 float scale = Math.Min(r.Width * 1f / m_CanvasImg.Width, r.Height * 1f / m_CanvasImg.Height);
                 e.Graphics.DrawImage(m_CanvasImg, r.X, r.Y, m_CanvasImg.Width * scale, m_CanvasImg.Height * scale);
             };
-            PrintDialog dlg = new PrintDialog();
+            PrintPreviewDialog dlg = new PrintPreviewDialog();
             dlg.Document = doc;
-            if (dlg.ShowDialog() == DialogResult.OK) doc.Print();
+            dlg.ClientSize = new Size(600, 700);
+            dlg.ShowDialog();
+            dlg.Dispose();
+            doc.Dispose();
         }
     }
 }

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
 
@@ -45,6 +46,17 @@ namespace QUADATIA.ComponentsForm
         public bool IsCanSelect(string layer, bool visible, byte layerIndex)
         {
             return visible;
+        }
+
+        /// <summary>列出选中的实体（图层、ID）；有实体时显示窗口</summary>
+        public void SetSelectedEntities(List<SelectedEntity> entities)
+        {
+            lv_Result.BeginUpdate();
+            lv_Result.Items.Clear();
+            foreach (SelectedEntity se in entities)
+                lv_Result.Items.Add(new ListViewItem(new string[] { se.LayerName, se.EntityID.ToString() }));
+            lv_Result.EndUpdate();
+            if (entities.Count > 0 && !Visible) Show();
         }
 
         private void lv_Result_ItemSelectionChanged(object sender, ListViewItemSelectionChangedEventArgs e)
