@@ -24,7 +24,7 @@ namespace Tests
         /// <summary>
         /// 执行 action；其间本线程上出现的消息框记下文字后关掉，其他窗体交 onForm（返回 true 即已处理）
         /// </summary>
-        static List<string> Run(Func<Form, bool> onForm, Action action)
+        internal static List<string> Run(Func<Form, bool> onForm, Action action)
         {
             var messages = new List<string>();
             var handled = new HashSet<Form>();
@@ -49,12 +49,12 @@ namespace Tests
             return messages;
         }
 
-        static T Find<T>(Control parent, string name) where T : Control
+        internal static T Find<T>(Control parent, string name) where T : Control
         {
             return (T)parent.Controls.Find(name, true)[0];
         }
 
-        static T Field<T>(object form, string name)
+        internal static T Field<T>(object form, string name)
         {
             return (T)form.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
         }
@@ -83,7 +83,7 @@ namespace Tests
         /// <summary>
         /// 用户存储（sw.dll、safeds.dll）与 users.tmp 在当前目录（Mono 下 SystemDirectory 为空）：从头开始
         /// </summary>
-        static void FreshStore()
+        internal static void FreshStore()
         {
             foreach (string f in new[] { "sw.dll", "safeds.dll", "users.tmp" })
                 File.Delete(Path.Combine(Environment.SystemDirectory, f));
