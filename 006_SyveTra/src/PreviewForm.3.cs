@@ -525,6 +525,7 @@ namespace SyveTra
         public void CloseNet()
         {
             m_DueNetReceivedData.Close();
+            ShowNetRoverState();
         }
 
         /// <summary>
