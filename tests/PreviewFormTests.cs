@@ -40,17 +40,7 @@ namespace Tests
                 File.Copy(cur, Path.Combine(cursors, Path.GetFileName(cur)), true);
             prjFile = MakeProject();
             // 程序的登录：缺省账户 admin/admin
-            FreshStore();
-            LogOnUserType user = LogOnUserType.None;
-            Run(f =>
-            {
-                if (!(f is LogInForm)) return false;
-                Find<ComboBox>(f, "cbox_user").Text = "admin";
-                Find<TextBox>(f, "tbox_password").Text = "admin";
-                f.BeginInvoke(new Action(Find<Button>(f, "btn_logon").PerformClick));
-                return true;
-            }, () => user = LogInSystem.ConfirmUserInfomation());
-            Assert.Equal(LogOnUserType.Administrator, user);
+            Assert.Equal(LogOnUserType.Administrator, LogInAsAdmin());
             main = new MainForm(new[] { prjFile }, SetUpUser.SyveTra);
             main.Show();
             preview = (PreviewForm)main.MdiChildren.Single();

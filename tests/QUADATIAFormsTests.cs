@@ -89,8 +89,10 @@ namespace Tests
                 File.Delete(Path.Combine(Environment.SystemDirectory, f));
         }
 
-        [Fact]
-        public void FirstLoginCreatesTheAdministratorAdminAdmin()
+        /// <summary>
+        /// 用户存储从头开始，经登录窗口以缺省账户 admin/admin 登录（首次登录时程序自己建立它）
+        /// </summary>
+        internal static LogOnUserType LogInAsAdmin()
         {
             FreshStore();
             LogOnUserType result = LogOnUserType.None;
@@ -102,7 +104,13 @@ namespace Tests
                 f.BeginInvoke(new Action(Find<Button>(f, "btn_logon").PerformClick));
                 return true;
             }, () => result = LogInSystem.ConfirmUserInfomation());
-            Assert.Equal(LogOnUserType.Administrator, result);
+            return result;
+        }
+
+        [Fact]
+        public void FirstLoginCreatesTheAdministratorAdminAdmin()
+        {
+            Assert.Equal(LogOnUserType.Administrator, LogInAsAdmin());
             Assert.True(File.Exists("safeds.dll"));
             Assert.Equal("admin", File.ReadAllLines("users.tmp")[0]);
         }
