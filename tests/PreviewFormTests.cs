@@ -319,6 +319,9 @@ namespace Tests
             Drag(new Point(a.X - 10, a.Y - 10), new Point(b.X + 10, b.Y + 10));
             Assert.Equal(new[] { "pts|0", "pts|1" }, Results());
             AssertColor(Color.Cyan, Canvas(new Point(b.X + 5, b.Y)));
+            // 显示折点：选中实体的顶点加蓝框
+            Menu("M_Operation_RectSel");
+            AssertColor(Color.Blue, Canvas(new Point(b.X - 3, b.Y)));
             Call(preview, "CM_CancelSelectedNone_Click", null, EventArgs.Empty);
             Assert.Empty(Results());
         }
