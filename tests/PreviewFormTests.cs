@@ -247,6 +247,15 @@ namespace Tests
             AssertColor(Color.Yellow, OnScreen(b.X + 5, b.Y + 5));
             Mouse("pn_Canvas_MouseUp", b.X, b.Y);
             Assert.Equal(start, Map(b.X, b.Y));
+
+            // 中键拖动：临时平移，松开后回到原来的工具
+            Menu("M_Operation_ZoomIn");
+            start = Map(b.X, b.Y);
+            Mouse("pn_Canvas_MouseDown", b.X, b.Y, MouseButtons.Middle);
+            Mouse("pn_Canvas_MouseMove", b.X + 20, b.Y, MouseButtons.Middle);
+            Mouse("pn_Canvas_MouseUp", b.X + 20, b.Y, MouseButtons.Middle);
+            Assert.Equal(start, Map(b.X + 20, b.Y));
+            Assert.Equal(MyToolType.ZoomIn, Get<MyToolType>(preview, "currentTool"));
         }
 
         [Fact]
