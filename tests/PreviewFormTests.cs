@@ -192,6 +192,11 @@ namespace Tests
             BirdEyeForm birdEye = Get<BirdEyeForm>(main, "frmBirdEye");
             Bitmap thumb = (Bitmap)birdEye.ShowImage;
             AssertColor(Color.Blue, thumb.GetPixel(thumb.Width / 2 - 10, thumb.Height / 2 + 10));
+            // 窗口变大：画布按新大小重画
+            preview.Size = new Size(preview.Width + 200, preview.Height + 100);
+            Application.DoEvents();
+            Assert.Equal(preview.pn_Canvas.ClientSize, Get<Image>(preview, "m_CanvasImg").Size);
+            AssertColor(Color.Yellow, Canvas(Screen(30.0015, 117.006)));
         }
 
         [Fact]
