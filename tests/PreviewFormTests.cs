@@ -466,16 +466,20 @@ namespace Tests
         [Fact]
         public void PrintShowsAPreviewOfThePageWithTheMap()
         {
-            Bitmap page = new Bitmap(850, 1100);
+            Bitmap page = null;
             Rectangle margins = new Rectangle(100, 100, 650, 900);
             Run(f =>
             {
                 if (!(f is PrintPreviewDialog)) return false;
-                // 预览页：用文档自己的打印页处理画
-                using (Graphics g = Graphics.FromImage(page))
-                    Call(((PrintPreviewDialog)f).Document, "OnPrintPage", new PrintPageEventArgs(g, margins, new Rectangle(0, 0, 850, 1100), new PageSettings()));
+                // 预览页：用文档自己的打印页处理画。没有打印机时预览窗口先报错，关闭要等报错框关掉，所以每次都再关一次
+                if (page == null)
+                {
+                    page = new Bitmap(850, 1100);
+                    using (Graphics g = Graphics.FromImage(page))
+                        Call(((PrintPreviewDialog)f).Document, "OnPrintPage", new PrintPageEventArgs(g, margins, new Rectangle(0, 0, 850, 1100), new PageSettings()));
+                }
                 f.BeginInvoke(new Action(f.Close));
-                return true;
+                return false;
             }, () => Menu("M_File_Print"));
             float scale = 650f / preview.pn_Canvas.Width;
             Point p = Screen(30.0015, 117.006);
