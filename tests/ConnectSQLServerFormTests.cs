@@ -8,6 +8,7 @@ using System.Windows.Forms;
 using NPOI.HSSF.UserModel;
 using NPOI.SS.UserModel;
 using QUADATIA.CustomizeFormat;
+using SyveTra;
 using Xunit;
 
 namespace Tests
@@ -46,12 +47,20 @@ namespace Tests
             Assert.True(done());
         }
 
+        MainForm main;
+
         /// <summary>
-        /// 显示窗体，并开始由计时器回答其后的模态框
+        /// 如程序那样打开窗体：登录后 DORTERIO 主窗口的 工具 › 接入SQL服务器；并开始由计时器回答其后的模态框
         /// </summary>
         ConnectSQLServerForm Shown()
         {
-            var form = new ConnectSQLServerForm();
+            QUADATIAFormsTests.FreshStore();
+            Assert.Equal(LogOnUserType.Administrator, QUADATIAFormsTests.LogIn("admin", "admin"));
+            main = new MainForm(new string[0], SetUpUser.DORTERIO);
+            main.Show();
+            var tools = (ToolStripMenuItem)typeof(MainForm).GetField("M_Tool", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(main);
+            tools.DropDownItems.Cast<ToolStripItem>().Single(i => i.Text == "接入SQL服务器").PerformClick();
+            var form = main.OwnedForms.OfType<ConnectSQLServerForm>().Single();
             var timer = new System.Windows.Forms.Timer { Interval = 100 };
             timer.Tick += (s, e) =>
             {
@@ -72,7 +81,6 @@ namespace Tests
             };
             form.Disposed += (s, e) => timer.Dispose();
             timer.Start();
-            form.Show();
             return form;
         }
 
@@ -96,10 +104,11 @@ namespace Tests
             return form;
         }
 
-        static void Disconnect(ConnectSQLServerForm form)
+        void Disconnect(ConnectSQLServerForm form)
         {
             Find<Button>(form, "btn_connect").PerformClick();
             form.Dispose();
+            main.Dispose();
         }
 
         [Fact]
