@@ -40,7 +40,8 @@ namespace Tests
                 File.Copy(cur, Path.Combine(cursors, Path.GetFileName(cur)), true);
             prjFile = MakeProject();
             // 程序的登录：缺省账户 admin/admin
-            Assert.Equal(LogOnUserType.Administrator, LogInAsAdmin());
+            FreshStore();
+            Assert.Equal(LogOnUserType.Administrator, LogIn("admin", "admin"));
             main = new MainForm(new[] { prjFile }, SetUpUser.SyveTra);
             main.Show();
             preview = (PreviewForm)main.MdiChildren.Single();
@@ -173,7 +174,7 @@ namespace Tests
 
         string[] Results()
         {
-            ListView lv = Field<ListView>(Get<SelectResultForm>(main, "frmSelResult"), "lv_Result");
+            ListView lv = Get<ListView>(Get<SelectResultForm>(main, "frmSelResult"), "lv_Result");
             return lv.Items.Cast<ListViewItem>().Select(i => i.Text + "|" + i.SubItems[1].Text).ToArray();
         }
 
@@ -418,7 +419,7 @@ namespace Tests
             {
                 if (f is QUADATIA.ComponentsForm.Dictionary.DictionaryForm)
                 {
-                    Field<TextBox>(f, "tbox_Name").Text = "well";
+                    Get<TextBox>(f, "tbox_Name").Text = "well";
                     f.BeginInvoke(new Action(((QUADATIA.ComponentsForm.Dictionary.DictionaryForm)f).M_File_Exit.PerformClick));
                     return true;
                 }
@@ -458,7 +459,7 @@ namespace Tests
             }, () => Menu("M_Operation_Projection"));
             Assert.Equal("117", shown.DatumPar.PPs.szLo);
             // 只读：参数框不可改
-            Control c = Field<CoordSetCE.CoordSetCE>(shown, "coordSet");
+            Control c = Get<CoordSetCE.CoordSetCE>(shown, "coordSet");
             while (!(c is TextBox)) c = c.Controls.Cast<Control>().First(x => x is TextBox || x.Controls.Count > 0);
             Assert.False(c.Enabled);
         }

@@ -54,7 +54,7 @@ namespace Tests
             return (T)parent.Controls.Find(name, true)[0];
         }
 
-        internal static T Field<T>(object form, string name)
+        static T Field<T>(object form, string name)
         {
             return (T)form.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
         }
@@ -90,17 +90,16 @@ namespace Tests
         }
 
         /// <summary>
-        /// 用户存储从头开始，经登录窗口以缺省账户 admin/admin 登录（首次登录时程序自己建立它）
+        /// 程序的登录（LogInSystem）：在登录窗口填入用户名、密码后按登录
         /// </summary>
-        internal static LogOnUserType LogInAsAdmin()
+        internal static LogOnUserType LogIn(string name, string password)
         {
-            FreshStore();
             LogOnUserType result = LogOnUserType.None;
             Run(f =>
             {
                 if (!(f is LogInForm)) return false;
-                Find<ComboBox>(f, "cbox_user").Text = "admin";
-                Find<TextBox>(f, "tbox_password").Text = "admin";
+                Find<ComboBox>(f, "cbox_user").Text = name;
+                Find<TextBox>(f, "tbox_password").Text = password;
                 f.BeginInvoke(new Action(Find<Button>(f, "btn_logon").PerformClick));
                 return true;
             }, () => result = LogInSystem.ConfirmUserInfomation());
@@ -110,7 +109,8 @@ namespace Tests
         [Fact]
         public void FirstLoginCreatesTheAdministratorAdminAdmin()
         {
-            Assert.Equal(LogOnUserType.Administrator, LogInAsAdmin());
+            FreshStore();
+            Assert.Equal(LogOnUserType.Administrator, LogIn("admin", "admin"));
             Assert.True(File.Exists("safeds.dll"));
             Assert.Equal("admin", File.ReadAllLines("users.tmp")[0]);
         }
