@@ -241,14 +241,14 @@ namespace SyveTra
             int x, index = 0;
             for (int i = 1; i < col; i++)
             {
-                x = pnRect.Width / col * i + panX;
+                x = pnRect.Width / col * i + 30 + panX / 2;
                 index = liX.IndexOf(x);
                 if (index >= 0) liX.RemoveAt(index);
             }
             col = (int)num_col.Value;
             for (int i = 1; i < col; i++)
             {
-                x = pnRect.Width / col * i + panX;
+                x = pnRect.Width / col * i + 30 + panX / 2;
                 InsertCoord(x, ref liX);
             }
             SetShowImg();
@@ -345,7 +345,6 @@ namespace SyveTra
                     var p = ZenroLor.VectorLayer.ClientToScreen(zCPs, showMBR.Xmax, showMBR.Ymin);
                     zCPs.DeltaY -= p.X;
                     var cPs = zCPs;
-                    var cPs0 = ZenroLor.VectorLayer.GetConvertParams(mapMBR, new ZenroLor.EdgeBox(0, 0, pnRect.Width, pnRect.Height));
                     for (int i = 0; i < liCoordX.Count - 1; i++)
                     {
                         int w = (int)((liCoordX[i + 1] - liCoordX[i]) * temp);
@@ -378,17 +377,17 @@ namespace SyveTra
                             {
                                 // Tiles are named column_row, so 2_0 is the third column of the
                                 // first row.
-                                bmpPath = savePath + "\\" + i + "_" + j + ".bmp";
+                                bmpPath = Path.Combine(savePath, i + "_" + j + ".bmp");
 
                                 ZenroLor.EdgeBox zShowBox = new ZenroLor.EdgeBox();
-                                // The top-left screen corner of a cell maps to (Xmax, Ymin) and
-                                // the bottom-right to (Xmin, Ymax). Map X runs down the canvas and
-                                // map Y across it. The positions are canvas pixels measured from
-                                // the grid origin, which is why cPs0 is built on the canvas-sized
-                                // box.
-                                var maxP = ZenroLor.VectorLayer.ScreenToClient(cPs0, liCoordX[i] - liCoordX[0], liCoordY[j] - liCoordY[0]);
+                                // The top-left corner of a tile maps to (Xmax, Ymin) and the
+                                // bottom-right to (Xmin, Ymax). Map X runs down the canvas and map
+                                // Y across it. The box is the tile's own extent under zCPs, the one
+                                // ExportAnArea writes into the zmp, so images drawn from the box
+                                // land where the tile says.
+                                var maxP = ZenroLor.VectorLayer.ScreenToClient(zCPs, 0, 0);
                                 zShowBox.Xmax = maxP.X; zShowBox.Ymin = maxP.Y;
-                                var minP = ZenroLor.VectorLayer.ScreenToClient(cPs0, liCoordX[i + 1] - liCoordX[0], liCoordY[j + 1] - liCoordY[0]);
+                                var minP = ZenroLor.VectorLayer.ScreenToClient(zCPs, w, h);
                                 zShowBox.Xmin = minP.X; zShowBox.Ymax = minP.Y;
                                 ExportAnArea(zCPs, zShowBox, bsavezmp, bsaveimg, w, h, bmpPath);
                                 var rect = new Rectangle(liCoordX[i], liCoordY[j], liCoordX[i + 1] - liCoordX[i], liCoordY[j + 1] - liCoordY[j]);
@@ -587,14 +586,16 @@ namespace SyveTra
         void WriteProjection(string zmpPath)
         {
             // Header slot at 86: an Int64 start offset, then a UInt32 block length. Together they
-            // fill bytes 86 to 97 and end exactly where the control-point slot at 98 begins. With
-            // a 300-byte projection buffer, the length written is 4 + 1 + 300 = 305.
+            // fill bytes 86 to 97 and end exactly where the control-point slot at 98 begins. The
+            // block starts with the two flag bytes the readers skip or read: 1 = BLH, 1 = degree
+            // (the control points are stored in degrees). With a 300-byte projection buffer, the
+            // length written is 1 + 1 + 300 = 302.
             long Offset = 86;
             FileStream file = new FileStream(zmpPath, FileMode.Open, FileAccess.Write);
             BinaryWriter writer = new BinaryWriter(file);
             long Offset_Layer = file.Length;
             file.Seek(0, SeekOrigin.End);
-            writer.Write((int)1);
+            writer.Write((Byte)1);
             writer.Write((Byte)1);
             writer.Write(m_damBuffers);
             long length = file.Position - Offset_Layer;
@@ -946,7 +947,7 @@ namespace SyveTra
                         if (j != 0) zCPs.DeltaX -= (int)((liCoordY[j] - liCoordY[j - 1]) * temp1);
                         if (liCoordY[j + 1] >= m_MousePos.Y)
                         {
-                            bmpPath = tbox_save.Text + "\\" + i + "_" + j + ".bmp";
+                            bmpPath = Path.Combine(tbox_save.Text, i + "_" + j + ".bmp");
                             ZenroLor.EdgeBox zShowBox = new ZenroLor.EdgeBox();
                             // Unlike btn_OK, the corners are converted in output pixels with cPs
                             // rather than in canvas pixels.

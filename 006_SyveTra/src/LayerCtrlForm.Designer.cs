@@ -708,7 +708,7 @@ namespace SyveTra{
 							{
 								if(ss.LayerFullPath==s)
 								{
-									if(System.IO.Path.GetExtension(s).ToLower()==".img")
+									if(GridImageData.IsImageFile(s))
 									{
 										m_ShowStyles.Add(new QUADATIA.GIS.ShowStyle(ss));
 										m_ShowStyles[m_ShowStyles.Count-1].LayerIndex=(byte)(m_ShowStyles.Count);
@@ -725,7 +725,7 @@ namespace SyveTra{
 							//当该文件不在本项目列表中时，需要打开这个文件以获得它的信息
 							if(b==false)
 							{
-                                if (System.IO.Path.GetExtension(s).ToLower() == ".grd")
+                                if (GridImageData.IsImageFile(s))
                                 {
                                     GridImageData gif = new GridImageData();
                                     if (!gif.OpenFile(s))

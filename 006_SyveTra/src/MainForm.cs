@@ -133,9 +133,9 @@ namespace SyveTra
                 string[] files = new string[1];
                 files[0] = str;
                 string extName = Path.GetExtension(str).ToLower();
-                // Each path opens in its own preview window. Extensions other than .zgs, .dat and
-                // the project extension are ignored silently.
-                if (extName == ".zgs" || extName == ".dat") OpenFiles(files, null);
+                // Each path opens in its own preview window. Extensions other than the layer files
+                // PreviewForm.OpenFile opens and the project extension are ignored silently.
+                if (extName == ".shp" || extName == ".cmf" || GridImageData.IsImageFile(str)) OpenFiles(files, null);
                 else if (extName == "." + QUADATIA.GIS.CommonParametersSave.ProjectExt) OpenPrj(str);
             }
             // This file holds one line: the folder where received network projects are saved. On

@@ -197,7 +197,7 @@ namespace SyveTra
                         m_DataFiles++;
                         if (liShowStyles == null) liShowStyles = new List<ShowStyle>();
                         ShowStyle theStyle;
-                        if (Path.GetExtension(sFile).ToLower() == ".whj")       //影像
+                        if (GridImageData.IsImageFile(sFile))       //影像
                         {
                             GridImageData img = new GridImageData();
                             if (!img.OpenFile(sFile))

@@ -616,7 +616,7 @@ namespace SyveTra
 
                     // The extension check ignores case. One file of any other type rejects the
                     // whole drop.
-                    if (strFileType !=".zhv" && strFileType !=".img"&&strFileType != ".xts")
+                    if (strFileType != ".shp" && strFileType != ".cmf" && !GridImageData.IsImageFile(strFileName))
                     {
                         bFlag = false;
                         break;

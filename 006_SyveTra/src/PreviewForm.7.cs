@@ -206,6 +206,14 @@ namespace SyveTra
         private EdgeBox m_LayerBound = new EdgeBox();
         private string zmpPath = "";
 
+        /// <summary>
+        /// 是否栅格图层文件：这些扩展名都按 zmp 格式读（FrmV2G 和 RalvaTra 写 .zmp）
+        /// </summary>
+        public static bool IsImageFile(string file)
+        {
+            return Array.IndexOf(new string[] { ".zmp", ".whj", ".img", ".grd" }, Path.GetExtension(file).ToLower()) >= 0;
+        }
+
         public EdgeBox LayerBound
         {
             // The bound is read lazily from the file and is read again on each access while it is
