@@ -711,7 +711,7 @@ namespace SyveTra{
 									if(GridImageData.IsImageFile(s))
 									{
 										m_ShowStyles.Add(new QUADATIA.GIS.ShowStyle(ss));
-										m_ShowStyles[m_ShowStyles.Count-1].LayerIndex=(byte)(m_ShowStyles.Count);
+										m_ShowStyles[m_ShowStyles.Count-1].LayerIndex=(byte)(m_ShowStyles.Count-1);
 									}
 									else
 									{
