@@ -297,6 +297,14 @@ namespace Tests
             }
         }
 
+        /// “度°分′秒″” 加半球字母，换成度
+        static double Dms(string text, char hemisphere)
+        {
+            Assert.Equal(hemisphere, text[text.Length - 1]);
+            string[] p = text.TrimEnd(hemisphere, '″').Split('°', '′');
+            return int.Parse(p[0]) + int.Parse(p[1]) / 60.0 + double.Parse(p[2], System.Globalization.CultureInfo.InvariantCulture) / 3600;
+        }
+
         static Size PixSize(string zmp)
         {
             using (var read = new ZMPRead(zmp, 0)) return read.GetImagePixSize();
@@ -310,11 +318,20 @@ namespace Tests
             Directory.CreateDirectory(tiles);
             MainForm main = Start(zmp);
             bool clicked = false;
+            string readB = null, readL = null;
             onModal = f =>
             {
                 if (!(f is FrmV2G)) return false;
                 if (!clicked)
                 {
+                    // 从标尺角上拉出横竖两条线，停在地图点 B 30.015°、L 120.0075° 上：两个标签读出它（松开在标尺上，线不留下）
+                    Point at = VectorLayer.ClientToScreen((CoordConvertParams)Get(f, "cParams"), Rad(30.015), Rad(120.0075));
+                    at.Offset((int)Get(f, "lEdge"), (int)Get(f, "tEdge"));
+                    Call(f, "pn_canvas_MouseDown", null, new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0));
+                    Call(f, "pn_canvas_MouseMove", null, new MouseEventArgs(MouseButtons.Left, 0, at.X, at.Y, 0));
+                    readL = ((Control)Get(f, "lb_y")).Text;
+                    readB = (string)Get(f, "lb_x").GetType().GetProperty("Value").GetValue(Get(f, "lb_x"), null);
+                    Call(f, "pn_canvas_MouseUp", null, new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0));
                     ((NumericUpDown)Get(f, "num_row")).Value = 2;
                     ((NumericUpDown)Get(f, "num_col")).Value = 2;
                     ((NumericUpDown)Get(f, "num_width")).Value = 1000;
@@ -328,6 +345,8 @@ namespace Tests
                 return true;
             };
             View(main).VectorToGrid();
+            Assert.Equal(30.015, Dms(readB, 'N'), 4);
+            Assert.Equal(120.0075, Dms(readL, 'E'), 4);
 
             string[] names = { "0_0", "1_0", "0_1", "1_1" };
             foreach (string n in names)

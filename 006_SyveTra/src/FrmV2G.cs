@@ -658,11 +658,10 @@ namespace SyveTra
                 //更新座标
                 if (e.X > lEdge && e.Y > tEdge && e.X < rEdge && e.Y < bEdge)
                 {
-                    clientPos.X = (e.X - panX) * 1.0 / pnRect.Width * showMBR.Width + showMBR.Ymin;
-                    clientPos.Y = (e.Y - 30) * 1.0 / pnRect.Height * showMBR.Height + showMBR.Xmin;
+                    clientPos = ZenroLor.VectorLayer.ScreenToClient(cParams, e.X - lEdge, e.Y - tEdge);
                     GetClientPos(clientPos, ref clientPosStrX, ref clientPosStrY);
-                    lb_y.Text = clientPosStrX;
-                    lb_x.Value = clientPosStrY;
+                    lb_y.Text = clientPosStrY;
+                    lb_x.Value = clientPosStrX;
                     lb_y.Left = e.X + pn_canvas.Left - 30;
                     lb_x.Top = e.Y + pn_canvas.Top - 100;
                 }
