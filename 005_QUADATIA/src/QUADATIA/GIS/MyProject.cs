@@ -41,7 +41,7 @@ namespace QUADATIA.GIS
         private string m_PrjFile = null;
 
         /// <summary>影像文件的扩展名，其他文件为矢量图层</summary>
-        private static readonly string[] ImageExts = { ".whj", ".zmp" };
+        private static readonly string[] ImageExts = { ".zmp", ".whj", ".img", ".grd" };
 
         public bool Changed
         {
