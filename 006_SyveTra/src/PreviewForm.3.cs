@@ -197,7 +197,7 @@ namespace SyveTra
                         m_DataFiles++;
                         if (liShowStyles == null) liShowStyles = new List<ShowStyle>();
                         ShowStyle theStyle;
-                        if (Path.GetExtension(sFile).ToLower() == ".whj")       //影像
+                        if (GridImageData.IsImageFile(sFile))       //影像
                         {
                             GridImageData img = new GridImageData();
                             if (!img.OpenFile(sFile))
@@ -510,6 +510,7 @@ namespace SyveTra
                 liSelectedCoords.Clear();
             liSelectedEntities = selectedEntities;
             DrawCanvas(DrawCanvasExecutor.FromSelectChanged);
+            frmSelResult.SetSelectedEntities(liSelectedEntities);
         }
 
         void frmTable_Disposed(object sender, EventArgs e)
@@ -879,7 +880,9 @@ namespace SyveTra
                 int yOffset = (int)(panY / theOnePixCoord.Y);
                 int xOffset = (int)(panX / theOnePixCoord.X);
 
-                Paning(-yOffset, -xOffset);
+                // Same pixel shift as the commit in frmBEF_ViewBoundChanged (DeltaY += yOffset,
+                // DeltaX -= xOffset), so the preview moves the way the view will.
+                Paning(yOffset, -xOffset);
             }
         }
 
