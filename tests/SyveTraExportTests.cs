@@ -244,6 +244,24 @@ namespace Tests
             Assert.Equal(new[] { "ID\t坐标", "0\t" + D0 }, File.ReadAllLines(Path.Combine(txt)));
         }
 
+        [Fact]
+        public void DorterioFixPropertiesListsTheTraverseLayersFieldsAndSelectsOnTheMap()
+        {
+            Open(SetUpUser.DORTERIO);
+            var vls = (List<VectorLayer>)Get(preview, "liVectorLayers");
+            VectorLayer traverse = new VectorLayer();
+            traverse.CreateFile(Path.Combine(root, "导线.shp"), ShapeType.Point, CoordFileType.ReadWrite, new EdgeBox(),
+                new List<string> { "图根导线点", "等级" }, new List<FieldType> { FieldType.Text, FieldType.Text }, new List<int> { 20, 10 });
+            layers.Add(traverse);
+            vls[0] = traverse;
+            Call(main, "M_Data_FixProperties_Click");
+
+            var fix = Application.OpenForms.OfType<QUADATIA.CustomizeFormat.FixPropertiesForm>().Single();
+            Assert.Equal(new[] { "图根导线点", "等级" }, fix.Controls.OfType<DataGridView>().Single().Rows.Cast<DataGridViewRow>().Select(r => (string)r.Cells[0].Value));
+            Button(fix, "选择实体").PerformClick();
+            Assert.Equal("SelectByPoint", Get(preview, "currentTool").ToString());
+        }
+
         /// 只有文件的工程（MyProject 的格式）
         string Project(string folder, string name, string dic, string dam, params string[] files)
         {
