@@ -87,12 +87,7 @@ namespace Tests
             var byName = (Dictionary<string, VectorLayer>)Get(preview, "VL_and_name");
             foreach (XEssential ess in prj.Essentials)
             {
-                List<string> names = new List<string>();
-                List<FieldType> types = new List<FieldType>();
-                List<int> lengths = new List<int>();
-                foreach (XField f in ess.EssFields) { names.Add(f.NAME); types.Add(f.TYPE); lengths.Add(f.Length); }
-                VectorLayer vl = new VectorLayer();
-                vl.CreateFile(Path.Combine(root, ess.EssName + GlobeClass.strNewLayerSfx), ess.EssType, CoordFileType.ReadWrite, new EdgeBox(), names, types, lengths);
+                VectorLayer vl = ess.CreateLayer(Path.Combine(root, ess.EssName + GlobeClass.strNewLayerSfx), ess.EssType);
                 layers[ess.EssName] = vl;
                 vls[vls.FindIndex(x => x.LayerName == ess.EssName)] = byName[ess.EssName] = vl;
                 ShowStyle style = styles.Find(s => s.LayerName == ess.EssName);

@@ -231,9 +231,9 @@ namespace QUADATIA_GIS_File
             ClearEditEntity();
             if (id < 0) return;
             //整个实体（查到的可能只是视图内的一段），取副本以免移动前改了图层内存中的实体
-            m_EditEntity = Copy(editingVL.GetCoord(id) ?? found);
+            m_EditEntity = MyConvertion.Copy(editingVL.GetCoord(id) ?? found);
             m_EditEntityID = id;
-            m_EditParts = Parts(m_EditEntity);
+            m_EditParts = MyConvertion.Parts(m_EditEntity);
             ReLoadSelectedEditEntity(cParams, new EdgeBox(), Rectangle.Empty);
         }
 
@@ -288,8 +288,8 @@ namespace QUADATIA_GIS_File
             if (m_EditEntity != null && (bMovingVertex || bMovingEditingEntity))
             {
                 double dx = EditLastCoord.X - EditPrimaryCoord.X, dy = EditLastCoord.Y - EditPrimaryCoord.Y;
-                object moved = Copy(m_EditEntity);
-                List<List<XCoord>> parts = Parts(moved);
+                object moved = MyConvertion.Copy(m_EditEntity);
+                List<List<XCoord>> parts = MyConvertion.Parts(moved);
                 if (bMovingVertex)
                 {
                     foreach (int[] v in m_SelectedVertexes)
@@ -312,8 +312,8 @@ namespace QUADATIA_GIS_File
                 double area, length;
                 Measure(moved, datumPar, tempPar, out area, out length);
                 editingVL.BufferUpdateCoord(moved, m_EditEntityID, area, length);
-                m_EditEntity = Copy(moved);
-                m_EditParts = Parts(m_EditEntity);
+                m_EditEntity = MyConvertion.Copy(moved);
+                m_EditParts = MyConvertion.Parts(m_EditEntity);
                 ReLoadSelectedEditEntity(m_CParams, new EdgeBox(), Rectangle.Empty);
             }
             bMovingVertex = bMovingEditingEntity = false;
@@ -408,67 +408,7 @@ namespace QUADATIA_GIS_File
         }
         #endregion
 
-        #region 实体副本
-        //实体的坐标表：点一个，线每段一个，面每个环一个
-        private static List<List<XCoord>> Parts(object entity)
-        {
-            List<List<XCoord>> parts = new List<List<XCoord>>();
-            if (entity is XPoint)
-                parts.Add(new List<XCoord> { ((XPoint)entity).Coord });
-            else if (entity is XLine)
-                foreach (XPart part in ((XLine)entity).Parts) parts.Add(part.Points);
-            else if (entity is XArea)
-                foreach (XIsland island in ((XArea)entity).Islands)
-                {
-                    parts.Add(island.OutRing);
-                    foreach (XPart ring in island.InRings) parts.Add(ring.Points);
-                }
-            return parts;
-        }
-
-        private static object Copy(object entity)
-        {
-            if (entity is XPoint)
-            {
-                XPoint p = new XPoint(((XPoint)entity).Coord.X, ((XPoint)entity).Coord.Y, ((XPoint)entity).Coord.Elevation);
-                p.EntityID = ((XPoint)entity).EntityID;
-                return p;
-            }
-            if (entity is XLine)
-            {
-                XLine src = (XLine)entity, line = new XLine();
-                line.EntityID = src.EntityID;
-                line.PID = src.PID;
-                foreach (XPart part in src.Parts) line.Parts.Add(CopyPart(part));
-                line.GetMBR();
-                return line;
-            }
-            XArea srcArea = (XArea)entity, area = new XArea();
-            area.EntityID = srcArea.EntityID;
-            area.PID = srcArea.PID;
-            foreach (XIsland island in srcArea.Islands)
-            {
-                XIsland newIsland = new XIsland();
-                newIsland.ORShape = island.ORShape;
-                newIsland.IsBound = island.IsBound;
-                newIsland.OutRing = island.OutRing.ConvertAll(c => new XCoord(c));
-                foreach (XPart ring in island.InRings) newIsland.InRings.Add(CopyPart(ring));
-                newIsland.GetMBR();
-                area.Islands.Add(newIsland);
-            }
-            area.GetMBR();
-            return area;
-        }
-
-        private static XPart CopyPart(XPart part)
-        {
-            XPart newPart = new XPart();
-            newPart.Shpae = part.Shpae;
-            newPart.Points = part.Points.ConvertAll(c => new XCoord(c));
-            newPart.GetMBR();
-            return newPart;
-        }
-
+        #region 外接矩形
         private static void UpdateMBR(object entity)
         {
             if (entity is XLine)

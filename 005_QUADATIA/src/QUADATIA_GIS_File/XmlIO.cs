@@ -31,16 +31,6 @@ namespace QUADATIA_GIS_File
             QUADATIATempPar tempPar = proj.TempPar;
             proj.Dispose();
 
-            List<string> names = new List<string>();
-            List<FieldType> types = new List<FieldType>();
-            List<int> lengths = new List<int>();
-            foreach (XField field in ess.EssFields)
-            {
-                names.Add(field.NAME);
-                types.Add(field.TYPE);
-                lengths.Add(field.Length);
-            }
-
             foreach (string file in xmlFiles)
             {
                 XmlRead xmlRead = new XmlRead();
@@ -53,9 +43,7 @@ namespace QUADATIA_GIS_File
                 foreach (XmlNode group in doc.DocumentElement.ChildNodes)
                     foreach (XmlNode record in group.ChildNodes) records.Add(record);
 
-                VectorLayer vl = new VectorLayer();
-                vl.CreateFile(Path.Combine(dataFolder, Path.GetFileNameWithoutExtension(file) + ".xrw"), ShapeType.Point,
-                    CoordFileType.ReadWrite, new EdgeBox(), names, types, lengths);
+                VectorLayer vl = ess.CreateLayer(Path.Combine(dataFolder, Path.GetFileNameWithoutExtension(file) + ".xrw"), ShapeType.Point);
                 vl.StartTransaction();
                 List<string> values;
                 for (int i = 0; (values = xmlRead.GetNextEntity()) != null; i++)

@@ -88,27 +88,11 @@ namespace SyveTra
                 vl.GetNextExistEntityCoord(ref entity);
                 if (entity == null) break;
                 int id;
-                List<List<XCoord>> parts = new List<List<XCoord>>();
-                if (entity is XPoint)
-                {
-                    id = ((XPoint)entity).EntityID;
-                    parts.Add(new List<XCoord> { ((XPoint)entity).Coord });
-                }
-                else if (entity is XLine)
-                {
-                    id = ((XLine)entity).EntityID;
-                    foreach (XPart part in ((XLine)entity).Parts) parts.Add(part.Points);
-                }
-                else if (entity is XArea)
-                {
-                    id = ((XArea)entity).EntityID;
-                    foreach (XIsland island in ((XArea)entity).Islands)
-                    {
-                        parts.Add(island.OutRing);
-                        foreach (XPart ring in island.InRings) parts.Add(ring.Points);
-                    }
-                }
+                if (entity is XPoint) id = ((XPoint)entity).EntityID;
+                else if (entity is XLine) id = ((XLine)entity).EntityID;
+                else if (entity is XArea) id = ((XArea)entity).EntityID;
                 else continue;
+                List<List<XCoord>> parts = QUADATIA.GIS.MyConvertion.Parts(entity);
 
                 List<string> row = new List<string>();
                 row.Add(id.ToString());

@@ -135,19 +135,8 @@ namespace QUADATIA.ComponentsForm
             //每个要素一个空的可编辑图层
             foreach (XEssential ess in prj.Essentials)
             {
-                List<string> names = new List<string>();
-                List<FieldType> types = new List<FieldType>();
-                List<int> lengths = new List<int>();
-                foreach (XField field in ess.EssFields)
-                {
-                    names.Add(field.NAME);
-                    types.Add(field.TYPE);
-                    lengths.Add(field.Length);
-                }
                 string file = ess.EssName + GlobeClass.strNewLayerSfx;
-                VectorLayer layer = new VectorLayer();
-                layer.CreateFile(Path.Combine(prjPath, file), ess.EssType, CoordFileType.ReadWrite, new EdgeBox(), names, types, lengths);
-                layer.Close();
+                ess.CreateLayer(Path.Combine(prjPath, file), ess.EssType).Close();
                 ProjectFileState state = new ProjectFileState();
                 state.FileName = file;
                 prj.VectoLayers.Add(state);

@@ -43,6 +43,33 @@ namespace QUADATIA.GIS
             return Convert(entity, c => new XCoord(c.X * 180 / Math.PI, c.Y * 180 / Math.PI, c.Elevation));
         }
 
+        /// <summary>
+        /// 实体的坐标表：点一个，线每段一个，面每个环一个（表即实体中的表）
+        /// </summary>
+        public static List<List<XCoord>> Parts(object entity)
+        {
+            List<List<XCoord>> parts = new List<List<XCoord>>();
+            if (entity is XPoint)
+                parts.Add(new List<XCoord> { ((XPoint)entity).Coord });
+            else if (entity is XLine)
+                foreach (XPart part in ((XLine)entity).Parts) parts.Add(part.Points);
+            else if (entity is XArea)
+                foreach (XIsland island in ((XArea)entity).Islands)
+                {
+                    parts.Add(island.OutRing);
+                    foreach (XPart ring in island.InRings) parts.Add(ring.Points);
+                }
+            return parts;
+        }
+
+        /// <summary>
+        /// 实体的副本（各点新建），实体号不变
+        /// </summary>
+        public static object Copy(object entity)
+        {
+            return Convert(entity, c => new XCoord(c));
+        }
+
         //逐点换算，生成新实体并重算外接矩形
         private static object Convert(object entity, Func<XCoord, XCoord> f)
         {
