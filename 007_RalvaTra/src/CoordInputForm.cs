@@ -33,45 +33,16 @@ namespace RalvaTra
             lb_Image.SetBounds(10, 26, 240, 18);
             Controls.Add(lb_Tip);
             Controls.Add(lb_Image);
-            AddRow("点名", tb_Name, 48);
-            AddRow(Resources.Str_North, tb_X, 76);
-            AddRow(Resources.Str_East, tb_Y, 104);
-            Button btn_OK = new Button();
-            btn_OK.Text = "确定";
-            btn_OK.SetBounds(95, 138, 75, 25);
-            btn_OK.Click += new EventHandler(btn_OK_Click);
-            Button btn_Cancel = new Button();
-            btn_Cancel.Text = "取消";
-            btn_Cancel.SetBounds(175, 138, 75, 25);
-            btn_Cancel.DialogResult = DialogResult.Cancel;
-            Controls.Add(btn_OK);
-            Controls.Add(btn_Cancel);
-            AcceptButton = btn_OK;
-            CancelButton = btn_Cancel;
-        }
-
-        private void AddRow(string text, TextBox box, int top)
-        {
-            Label lb = new Label();
-            lb.Text = text;
-            lb.SetBounds(10, top + 3, 70, 20);
-            box.SetBounds(85, top, 165, 22);
-            Controls.Add(lb);
-            Controls.Add(box);
+            DialogLayout.AddRow(this, "点名", tb_Name, 48, 70);
+            DialogLayout.AddRow(this, Resources.Str_North, tb_X, 76, 70);
+            DialogLayout.AddRow(this, Resources.Str_East, tb_Y, 104, 70);
+            DialogLayout.AddOkCancel(this, 95, 138, new EventHandler(btn_OK_Click));
         }
 
         //两个坐标都是数字才能确定
         private void btn_OK_Click(object sender, EventArgs e)
         {
-            double t;
-            foreach (TextBox box in new TextBox[] { tb_X, tb_Y })
-                if (!double.TryParse(box.Text, out t))
-                {
-                    MessageBox.Show(Resources.Str_InputNum);
-                    box.Focus();
-                    return;
-                }
-            DialogResult = DialogResult.OK;
+            if (DialogLayout.AreNumbers(tb_X, tb_Y)) DialogResult = DialogResult.OK;
         }
 
         /// <summary>

@@ -16,13 +16,7 @@ namespace RalvaTra
 
         public CoordStyleForm()
         {
-            Text = "坐标格式";
-            FormBorderStyle = FormBorderStyle.FixedDialog;
-            MaximizeBox = false;
-            MinimizeBox = false;
-            ShowInTaskbar = false;
-            StartPosition = FormStartPosition.CenterParent;
-            ClientSize = new Size(300, 190);
+            DialogLayout.SetUpDialog(this, "坐标格式", new Size(300, 190));
             GroupBox gb_Format = new GroupBox();
             gb_Format.Text = "坐标格式";
             gb_Format.SetBounds(10, 10, 280, 70);
@@ -43,20 +37,9 @@ namespace RalvaTra
             rb_Radian.SetBounds(140, 18, 120, 22);
             gb_Unit.Controls.Add(rb_Degree);
             gb_Unit.Controls.Add(rb_Radian);
-            Button btn_OK = new Button();
-            btn_OK.Text = "确定";
-            btn_OK.SetBounds(130, 158, 75, 25);
-            btn_OK.DialogResult = DialogResult.OK;
-            Button btn_Cancel = new Button();
-            btn_Cancel.Text = "取消";
-            btn_Cancel.SetBounds(215, 158, 75, 25);
-            btn_Cancel.DialogResult = DialogResult.Cancel;
             Controls.Add(gb_Format);
             Controls.Add(gb_Unit);
-            Controls.Add(btn_OK);
-            Controls.Add(btn_Cancel);
-            AcceptButton = btn_OK;
-            CancelButton = btn_Cancel;
+            DialogLayout.AddOkCancel(this, 130, 158, null);
         }
 
         /// <summary>

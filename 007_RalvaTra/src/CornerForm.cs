@@ -18,55 +18,20 @@ namespace RalvaTra
 
         public CornerForm()
         {
-            Text = "角点坐标";
-            FormBorderStyle = FormBorderStyle.FixedDialog;
-            MaximizeBox = false;
-            MinimizeBox = false;
-            ShowInTaskbar = false;
-            StartPosition = FormStartPosition.CenterParent;
-            ClientSize = new Size(300, 190);
+            DialogLayout.SetUpDialog(this, "角点坐标", new Size(300, 190));
             lb_Tip.SetBounds(10, 8, 280, 20);
             Controls.Add(lb_Tip);
-            AddRow(Resources.Str_Xmax, tb_Xmax, 32);
-            AddRow(Resources.Str_Ymin, tb_Ymin, 62);
-            AddRow(Resources.Str_Xmin, tb_Xmin, 92);
-            AddRow(Resources.Str_Ymax, tb_Ymax, 122);
-            Button btn_OK = new Button();
-            btn_OK.Text = "确定";
-            btn_OK.SetBounds(130, 158, 75, 25);
-            btn_OK.Click += new EventHandler(btn_OK_Click);
-            Button btn_Cancel = new Button();
-            btn_Cancel.Text = "取消";
-            btn_Cancel.SetBounds(215, 158, 75, 25);
-            btn_Cancel.DialogResult = DialogResult.Cancel;
-            Controls.Add(btn_OK);
-            Controls.Add(btn_Cancel);
-            AcceptButton = btn_OK;
-            CancelButton = btn_Cancel;
-        }
-
-        private void AddRow(string text, TextBox box, int top)
-        {
-            Label lb = new Label();
-            lb.Text = text;
-            lb.SetBounds(10, top + 3, 110, 20);
-            box.SetBounds(125, top, 165, 22);
-            Controls.Add(lb);
-            Controls.Add(box);
+            DialogLayout.AddRow(this, Resources.Str_Xmax, tb_Xmax, 32, 110);
+            DialogLayout.AddRow(this, Resources.Str_Ymin, tb_Ymin, 62, 110);
+            DialogLayout.AddRow(this, Resources.Str_Xmin, tb_Xmin, 92, 110);
+            DialogLayout.AddRow(this, Resources.Str_Ymax, tb_Ymax, 122, 110);
+            DialogLayout.AddOkCancel(this, 130, 158, new EventHandler(btn_OK_Click));
         }
 
         //四个框都是数字才能确定
         private void btn_OK_Click(object sender, EventArgs e)
         {
-            double t;
-            foreach (TextBox box in new TextBox[] { tb_Xmax, tb_Ymin, tb_Xmin, tb_Ymax })
-                if (!double.TryParse(box.Text, out t))
-                {
-                    MessageBox.Show(Resources.Str_InputNum);
-                    box.Focus();
-                    return;
-                }
-            DialogResult = DialogResult.OK;
+            if (DialogLayout.AreNumbers(tb_Xmax, tb_Ymin, tb_Xmin, tb_Ymax)) DialogResult = DialogResult.OK;
         }
 
         /// <summary>
