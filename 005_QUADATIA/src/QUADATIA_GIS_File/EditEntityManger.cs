@@ -143,7 +143,7 @@ namespace QUADATIA_GIS_File
                 entity = line;
             }
             double areaValue, length;
-            Measure(entity, datumPar, tempPar, out areaValue, out length);
+            MyConvertion.Measure(datumPar, tempPar, entity, out areaValue, out length);
             editingVL.BufferAddCoord(entity, EmptyValues(), areaValue, length);
             CancelAllCoord();
             if (AddEntityFinished != null)
@@ -189,24 +189,6 @@ namespace QUADATIA_GIS_File
             List<string> values = new List<string>();
             foreach (string name in editingVL.FieldName) values.Add("");
             return values;
-        }
-
-        /// <summary>线的长度、面的面积与周长：换成平面坐标后计算，取三位小数（同 XRWFileManager）</summary>
-        private static void Measure(object entity, QUADATIADatumPar datumPar, QUADATIATempPar tempPar, out double area, out double length)
-        {
-            area = length = 0;
-            object plane = MyConvertion.CoorConvert2xyh(datumPar, tempPar, entity, ShapeType.None);
-            if (plane is XLine)
-            {
-                XLine line = (XLine)plane;
-                length = Math.Round(VectorLayer.GetLineLength(ref line, datumPar.PPs.bAdd, datumPar.PPs.Add, datumPar.ProjModel), 3);
-            }
-            else if (plane is XArea)
-            {
-                XArea xa = (XArea)plane;
-                area = Math.Round(VectorLayer.GetAreaArea(ref xa, datumPar.PPs.bAdd, datumPar.PPs.Add, datumPar.ProjModel), 3);
-                length = Math.Round(VectorLayer.GetAreaLength(ref xa, datumPar.PPs.bAdd, datumPar.PPs.Add, datumPar.ProjModel), 3);
-            }
         }
         #endregion
 
@@ -310,7 +292,7 @@ namespace QUADATIA_GIS_File
                         foreach (XCoord c in part) { c.X += dx; c.Y += dy; }
                 UpdateMBR(moved);
                 double area, length;
-                Measure(moved, datumPar, tempPar, out area, out length);
+                MyConvertion.Measure(datumPar, tempPar, moved, out area, out length);
                 editingVL.BufferUpdateCoord(moved, m_EditEntityID, area, length);
                 m_EditEntity = MyConvertion.Copy(moved);
                 m_EditParts = MyConvertion.Parts(m_EditEntity);

@@ -6,7 +6,7 @@ using ZenroLor;
 namespace QUADATIA.GIS
 {
     /// <summary>
-    /// 坐标换算：度分秒文本，实体的大地坐标（弧度）换成平面坐标或度
+    /// 坐标换算：度分秒文本，实体的大地坐标（弧度）换成平面坐标或度，及按平面坐标算的长度、面积
     /// </summary>
     public static class MyConvertion
     {
@@ -41,6 +41,26 @@ namespace QUADATIA.GIS
         public static object CoorConvert2Degree(QUADATIADatumPar datumPar, QUADATIATempPar tempPar, object entity, ShapeType shapeType, bool bFromRadian, FenDaiStyle fenDai)
         {
             return Convert(entity, c => new XCoord(c.X * 180 / Math.PI, c.Y * 180 / Math.PI, c.Elevation));
+        }
+
+        /// <summary>
+        /// 线的长度、面的面积与周长（其余为 0）：按工程坐标系换成平面坐标后计算，取三位小数（同 TelteDex 的 XRWFileManager）
+        /// </summary>
+        public static void Measure(QUADATIADatumPar datumPar, QUADATIATempPar tempPar, object entity, out double area, out double length)
+        {
+            area = length = 0;
+            object plane = CoorConvert2xyh(datumPar, tempPar, entity, ShapeType.None);
+            if (plane is XLine)
+            {
+                XLine line = (XLine)plane;
+                length = Math.Round(VectorLayer.GetLineLength(ref line, datumPar.PPs.bAdd, datumPar.PPs.Add, datumPar.ProjModel), 3);
+            }
+            else if (plane is XArea)
+            {
+                XArea xa = (XArea)plane;
+                area = Math.Round(VectorLayer.GetAreaArea(ref xa, datumPar.PPs.bAdd, datumPar.PPs.Add, datumPar.ProjModel), 3);
+                length = Math.Round(VectorLayer.GetAreaLength(ref xa, datumPar.PPs.bAdd, datumPar.PPs.Add, datumPar.ProjModel), 3);
+            }
         }
 
         /// <summary>

@@ -155,8 +155,8 @@ namespace QUADATIA.GIS.Net
         public void AddEntity(VectorLayer vl, MyReceivedGISEntityArg arg)
         {
             object entity = arg.Entity;
-            double area = 0, length = 0;
-            Measure(entity, ref area, ref length);
+            double area, length;
+            MyConvertion.Measure(m_DatumPar, m_TempPar, entity, out area, out length);
             int id = vl.AddEntityByUnknowShape(entity, GPSInfos(entity, arg), arg.FieldValues.Count == 0 ? null : arg.FieldValues, area, length);
             m_EntityIDs[Key(arg)] = id;
         }
@@ -169,8 +169,8 @@ namespace QUADATIA.GIS.Net
             if (entity is XPoint) ((XPoint)entity).EntityID = id;
             else if (entity is XLine) ((XLine)entity).EntityID = id;
             else ((XArea)entity).EntityID = id;
-            double area = 0, length = 0;
-            Measure(entity, ref area, ref length);
+            double area, length;
+            MyConvertion.Measure(m_DatumPar, m_TempPar, entity, out area, out length);
             vl.UpdateEntityCoord(entity, GPSInfos(entity, arg), area, length);
             if (arg.FieldValues.Count != 0) vl.UpdataAnProperty(id, arg.FieldValues);
             return true;
@@ -239,23 +239,6 @@ namespace QUADATIA.GIS.Net
         {
             if (entity is XPoint) return arg.GPSInfos.Count > 0 ? arg.GPSInfos[0] : new XGPSInfo();
             return arg.GPSInfos;
-        }
-
-        //面积、长度按工程坐标系的平面坐标算，保留 3 位小数（同 TelteDex）
-        private void Measure(object entity, ref double area, ref double length)
-        {
-            object plane = MyConvertion.CoorConvert2xyh(m_DatumPar, m_TempPar, entity, ShapeType.None);
-            if (plane is XLine)
-            {
-                XLine line = (XLine)plane;
-                length = Math.Round(VectorLayer.GetLineLength(ref line, m_DatumPar.PPs.bAdd, m_DatumPar.PPs.Add, m_DatumPar.ProjModel), 3);
-            }
-            else if (plane is XArea)
-            {
-                XArea xArea = (XArea)plane;
-                area = Math.Round(VectorLayer.GetAreaArea(ref xArea, m_DatumPar.PPs.bAdd, m_DatumPar.PPs.Add, m_DatumPar.ProjModel), 3);
-                length = Math.Round(VectorLayer.GetAreaLength(ref xArea, m_DatumPar.PPs.bAdd, m_DatumPar.PPs.Add, m_DatumPar.ProjModel), 3);
-            }
         }
     }
 }
