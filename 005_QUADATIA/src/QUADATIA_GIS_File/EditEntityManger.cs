@@ -103,7 +103,7 @@ namespace QUADATIA_GIS_File
             if (editingVL.ShapeType == ShapeType.Point)
             {
                 XPoint point = new XPoint(client.X, client.Y, client.Elevation);
-                editingVL.BufferAddCoord(point, EmptyValues(), 0, 0);
+                editingVL.BufferAddCoord(point, editingVL.CreateEmptyFieldValues(), 0, 0);
                 if (AddEntityFinished != null) AddEntityFinished(editingVL, point.EntityID);
                 return;
             }
@@ -144,7 +144,7 @@ namespace QUADATIA_GIS_File
             }
             double areaValue, length;
             MyConvertion.Measure(datumPar, tempPar, entity, out areaValue, out length);
-            editingVL.BufferAddCoord(entity, EmptyValues(), areaValue, length);
+            editingVL.BufferAddCoord(entity, editingVL.CreateEmptyFieldValues(), areaValue, length);
             CancelAllCoord();
             if (AddEntityFinished != null)
                 AddEntityFinished(editingVL, entity is XArea ? ((XArea)entity).EntityID : ((XLine)entity).EntityID);
@@ -181,14 +181,6 @@ namespace QUADATIA_GIS_File
                 foreach (Point p in m_AddingScreen)
                     g.DrawRectangle(Pens.Red, p.X - 3, p.Y - 3, 6, 6);
             }
-        }
-
-        //每个字段一个空值
-        private List<string> EmptyValues()
-        {
-            List<string> values = new List<string>();
-            foreach (string name in editingVL.FieldName) values.Add("");
-            return values;
         }
         #endregion
 
