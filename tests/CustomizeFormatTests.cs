@@ -92,9 +92,9 @@ namespace Tests
         }
 
         /// <summary>
-        /// 导入向导：字典不改直接返回，坐标系为中央子午线 114°、东加 500 km 的高斯投影，等到“导入完毕!”
+        /// 导入向导：字典不改（addRemark 时加一个文本字段 Remark）直接返回，坐标系为中央子午线 114°、东加 500 km 的高斯投影，等到“导入完毕!”
         /// </summary>
-        void Import(bool merge, params string[] files)
+        void Import(bool merge, bool addRemark, params string[] files)
         {
             bool finished = false;
             using (var form = new ImportXmlForm())
@@ -107,7 +107,11 @@ namespace Tests
                 Find<TextBox>(form, "tbox_prjName").Text = "CZDS_0305";
                 Drive(() => Find<Button>(form, "btn_Import").PerformClick(), f =>
                 {
-                    if (f is DictionaryForm) ((DictionaryForm)f).M_File_Exit.PerformClick();
+                    if (f is DictionaryForm)
+                    {
+                        if (addRemark) All(f).OfType<DataGridView>().Single().Rows.Add("Remark", "Text", "20");
+                        ((DictionaryForm)f).M_File_Exit.PerformClick();
+                    }
                     else if (f is WHDicForm) Find<Button>(f, "btn_next").PerformClick();
                     else if (f is ProjectionForm)
                     {
@@ -122,14 +126,14 @@ namespace Tests
             }
         }
 
-        static string[] Rows(string sfp)
+        static string[] Rows(string sfp, int fields = 6)
         {
             var rows = new List<string>();
             using (var c = new SQLiteConnection("data source = " + sfp))
             {
                 c.Open();
                 using (var r = new SQLiteCommand("select * from QUADATIAProp order by ID", c).ExecuteReader())
-                    while (r.Read()) rows.Add(string.Join("|", Enumerable.Range(1, 6).Select(i => r.GetValue(i).ToString())));
+                    while (r.Read()) rows.Add(string.Join("|", Enumerable.Range(1, fields).Select(i => r.GetValue(i).ToString())));
             }
             return rows.ToArray();
         }
@@ -137,25 +141,25 @@ namespace Tests
         [Fact]
         public void ImportSeparateModeMakesAProjectPerXmlFileThatMyProjectOpens()
         {
-            Import(false, a, b);
+            Import(false, true, a, b);
 
             var prj = new MyProject();
             Assert.True(prj.Open(Path.Combine(root, "out", "a", "a.prj")));
             Assert.Equal(Path.Combine(root, "out", "a", "Data"), prj.PrjPath);
             Assert.Equal("a.xrw", prj.VectoLayers.Single().FileName);
             Assert.Equal("a", prj.Essentials.Single().EssName);
-            Assert.Equal("DevID,DevType,NAME,Direction,State,WirePoleNO", string.Join(",", prj.Essentials[0].EssFields.Select(f => f.NAME)));
+            Assert.Equal("DevID,DevType,NAME,Direction,State,WirePoleNO,Remark", string.Join(",", prj.Essentials[0].EssFields.Select(f => f.NAME)));
             Assert.True(File.Exists(Path.Combine(prj.PrjPath, prj.DamName)));
-            // 每条记录一个实体，属性按 GetNextEntity 的次序，空的设备组跳过
-            Assert.Equal(new[] { "1001|12|杆塔1|2|1|7", "2001|7|开关1|0|2|9" }, Rows(Path.Combine(prj.PrjPath, "a.sfp")));
-            Assert.Equal(new[] { "3001|3|变压器1|1|2|12" }, Rows(Path.Combine(root, "out", "b", "Data", "b.sfp")));
+            // 每条记录一个实体，属性按 GetNextEntity 的次序，加的字段为空，空的设备组跳过
+            Assert.Equal(new[] { "1001|12|杆塔1|2|1|7|", "2001|7|开关1|0|2|9|" }, Rows(Path.Combine(prj.PrjPath, "a.sfp"), 7));
+            Assert.Equal(new[] { "3001|3|变压器1|1|2|12|" }, Rows(Path.Combine(root, "out", "b", "Data", "b.sfp"), 7));
             Assert.False(File.Exists(Path.Combine(Path.GetTempPath(), "tmp.dam")));
         }
 
         [Fact]
         public void ImportMergeModeMakesOneProjectWithALayerAndADictionaryEntryPerFileAndPointsFromItsDam()
         {
-            Import(true, a, b);
+            Import(true, false, a, b);
 
             string data = Path.Combine(root, "out", "CZDS_0305", "Data");
             var prj = new MyProject();
@@ -255,7 +259,7 @@ namespace Tests
         [Fact]
         public void ExportWritesOneSheetPerLayerWithTheLorDalioHeader()
         {
-            Import(true, a, b);
+            Import(true, false, a, b);
             string xls = Path.Combine(root, "out", "x.xls");
             var prj = new MyProject();
             prj.Open(Path.Combine(root, "out", "CZDS_0305", "CZDS_0305.prj"));

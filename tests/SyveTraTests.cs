@@ -50,16 +50,27 @@ namespace Tests
             return items.Cast<ToolStripItem>().Select(i => i.Text).ToArray();
         }
 
-        /// 新建工程向导：名称、位置、字典后按确定
-        static Func<Form, bool> Wizard(string name, string folder, string dic)
+        /// 新建工程向导：名称、位置、字典（projection 不为 None 时在坐标系对话框中把东加常数改为 450000 后按确定或取消）后按确定
+        static Func<Form, bool> Wizard(string name, string folder, string dic, DialogResult projection = DialogResult.None)
         {
             return f =>
             {
+                var pf = f as QUADATIA.ComponentsForm.ProjectionForm;
+                if (pf != null)
+                {
+                    pf.DatumPar.PPs.EF = 450000;
+                    f.BeginInvoke(new Action((projection == DialogResult.OK ? f.AcceptButton : f.CancelButton).PerformClick));
+                    return true;
+                }
                 if (!(f is QUADATIA.ComponentsForm.PrjWizarForm)) return false;
                 Get<TextBox>(f, "tbox_name").Text = name;
                 Get<TextBox>(f, "tbox_folder").Text = folder;
                 Get<TextBox>(f, "tbox_dic").Text = dic;
-                f.BeginInvoke(new Action(Get<Button>(f, "btn_OK").PerformClick));
+                f.BeginInvoke(new Action(() =>
+                {
+                    if (projection != DialogResult.None) Get<Button>(f, "btn_projection").PerformClick();
+                    Get<Button>(f, "btn_OK").PerformClick();
+                }));
                 return true;
             };
         }
@@ -123,11 +134,12 @@ namespace Tests
             var main = Start(SetUpUser.SyveTra);
             try
             {
-                Assert.Empty(Run(Wizard("demo", folder, dic), () => Click(main, "M_File_NewPrj")));
+                Assert.Empty(Run(Wizard("demo", folder, dic, DialogResult.Cancel), () => Click(main, "M_File_NewPrj")));
                 string prj = Path.Combine(folder, "demo");
                 Assert.True(File.Exists(Path.Combine(prj, "demo.xprj")));
                 Assert.True(File.Exists(Path.Combine(prj, "demo.dic")));
-                Assert.True(File.Exists(Path.Combine(prj, "demo.dam")));
+                // 坐标系对话框中改过又取消：仍为缺省参数
+                Assert.Contains("PPs.EF=0", File.ReadAllLines(Path.Combine(prj, "demo.dam")));
                 var project = new QUADATIA.GIS.MyProject();
                 Assert.True(project.Open(Path.Combine(prj, "demo.xprj")));
                 Assert.Equal(new[] { "L1.shp", "L2.shp", "L3.shp" }, project.VectoLayers.Select(l => l.FileName));
@@ -174,7 +186,8 @@ namespace Tests
             var main = Start(SetUpUser.SyveTra);
             try
             {
-                Run(Wizard("p1", folder, dic), () => Click(main, "M_File_NewPrj"));
+                Run(Wizard("p1", folder, dic, DialogResult.OK), () => Click(main, "M_File_NewPrj"));
+                Assert.Contains("PPs.EF=450000", File.ReadAllLines(Path.Combine(folder, "p1", "p1.dam")));
                 main.MdiChildren.Single().Dispose();
                 // 文件 › 打开工程：在文件对话框中输入工程文件
                 Run(f =>

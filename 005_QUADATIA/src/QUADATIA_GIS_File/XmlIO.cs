@@ -12,7 +12,7 @@ namespace QUADATIA_GIS_File
 {
     /// <summary>
     /// 导入 LORDALIO 的 XML 设备文件：每个文件在数据文件夹中生成一个可编辑的点图层（文件名.xrw），
-    /// 每条记录一个点，属性为 XmlRead.GetNextEntity 的值（ID, DevType, NAME, Direction, State, WirePoleNO）。
+    /// 每条记录一个点，属性为 XmlRead.GetNextEntity 的值（ID, DevType, NAME, Direction, State, WirePoleNO），依次填入图层的字段。
     /// 记录的第 3、4 个子节点（CoordX 东、CoordY 北）为数据文件夹中 .dam 所定坐标系的平面坐标，换成大地坐标（弧度）存入
     /// </summary>
     public class XmlIO
@@ -52,7 +52,10 @@ namespace QUADATIA_GIS_File
                     double north = double.Parse(records[i].ChildNodes[3].InnerText, CultureInfo.InvariantCulture);
                     double B = 0, L = 0, H = 0;
                     Coord.xyhtoBLH(datumPar, tempPar, north, east, 0, ref B, ref L, ref H);
-                    vl.AddEntity(new XPoint(B, L, (float)H), new XGPSInfo(), values);
+                    //属性按图层字段的次序：值之外的字段取图层的缺省值，字段之外的值不要
+                    List<string> fieldValues = vl.CreateEmptyFieldValues();
+                    for (int f = 0; f < fieldValues.Count && f < values.Count; f++) fieldValues[f] = values[f];
+                    vl.AddEntity(new XPoint(B, L, (float)H), new XGPSInfo(), fieldValues);
                     if (UpdateStated != null) UpdateStated((i + 1) * 100 / xmlRead.AllEntities, "正在导入: " + Path.GetFileName(file));
                 }
                 vl.EndTransaction();

@@ -1,6 +1,7 @@
 using System;
 using System.Drawing;
 using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 using QUADATIA.CoordLib;
 
@@ -48,19 +49,51 @@ namespace QUADATIA.ComponentsForm
             if (hasDam)
             {
                 //按全路径读（CoordSetCE.LoadDatum 只认 GeoPath 中的 .dam）
-                QUADATIADatumPar par = new QUADATIADatumPar();
                 using (StreamReader reader = new StreamReader(damPath))
-                    par.DataTextOut(null, reader, false);
-                DatumReader.GetXYGridHead(coordSet.GeoPath, ref par);
-                DatumReader.GetXYGrid2Head(coordSet.GeoPath, ref par);
-                DatumReader.GetHGridHead(coordSet.GeoPath, ref par);
-                coordSet.datumPar = par;
-                coordSet.DatumName = Path.GetFileNameWithoutExtension(damPath);
-                coordSet.ShowDatum();
+                    ShowDatum(reader, Path.GetFileNameWithoutExtension(damPath));
             }
+            Accept();
         }
 
-        /// <summary>坐标系参数（确定后为界面上的值）</summary>
+        //确定（或构造）时的参数与名称，取消时恢复
+        private byte[] m_AcceptedDam;
+        private string m_AcceptedName;
+
+        private void Accept()
+        {
+            m_AcceptedDam = DamBytes();
+            m_AcceptedName = coordSet.DatumName;
+        }
+
+        private byte[] DamBytes()
+        {
+            MemoryStream stream = new MemoryStream();
+            DatumPar.DataTextOut(new StreamWriter(stream), null, true);
+            return stream.ToArray();
+        }
+
+        private void ShowDatum(StreamReader reader, string datumName)
+        {
+            QUADATIADatumPar par = new QUADATIADatumPar();
+            par.DataTextOut(null, reader, false);
+            DatumReader.GetXYGridHead(coordSet.GeoPath, ref par);
+            DatumReader.GetXYGrid2Head(coordSet.GeoPath, ref par);
+            DatumReader.GetHGridHead(coordSet.GeoPath, ref par);
+            coordSet.datumPar = par;
+            coordSet.DatumName = datumName;
+            coordSet.ShowDatum();
+        }
+
+        //取消（或关闭）：改过的参数恢复为打开对话框前的
+        protected override void OnFormClosed(FormClosedEventArgs e)
+        {
+            if (DialogResult != DialogResult.OK && (coordSet.DatumName != m_AcceptedName || !DamBytes().SequenceEqual(m_AcceptedDam)))
+                using (StreamReader reader = new StreamReader(new MemoryStream(m_AcceptedDam)))
+                    ShowDatum(reader, m_AcceptedName);
+            base.OnFormClosed(e);
+        }
+
+        /// <summary>坐标系参数（确定后为界面上的值，取消后为打开前的值）</summary>
         public QUADATIADatumPar DatumPar
         {
             get { return coordSet.datumPar; }
@@ -88,6 +121,7 @@ namespace QUADATIA.ComponentsForm
         private void btn_OK_Click(object sender, EventArgs e)
         {
             coordSet.EnterValue();
+            Accept();
             DialogResult = DialogResult.OK;
         }
 
