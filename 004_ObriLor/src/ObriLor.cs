@@ -151,9 +151,16 @@ namespace ObriLor
             wSheet = (Excel.Worksheet)wExcel.Workbooks[1].Sheets[1];
             UpdateState(20, "林权登记表创建完毕,正在导出林权信息...");
             excelSavePath = savePath + "_林权状况登记表.xls";
-            CreateGXLQDJB();
-            UpdateState(90, "导出林权登记信息完毕,正在保存...");
-            Close(true); UpdateState(100, "保存林权登记信息表完成!");
+            try
+            {
+                CreateGXLQDJB();
+                UpdateState(90, "导出林权登记信息完毕,正在保存...");
+            }
+            finally
+            {
+                Close(true);
+            }
+            UpdateState(100, "保存林权登记信息表完成!");
         }
 
         private void CreateGXLQDJB()
@@ -269,14 +276,15 @@ namespace ObriLor
             #region 判断是否重名
             // A repeated name gets the number of earlier occurrences as a suffix, so the third "A"
             // becomes "A_2". The unsuffixed name is what gets recorded for later counting.
-            if (m_ExistedSheetNames.Contains(sheetName))
+            sheetName = MakeValidSheetName(sheetName, "");
+            int repeatedCount = 0;
+            foreach (string oneName in m_ExistedSheetNames)
             {
-                int repeatedCount = 0;
-                foreach (string oneName in m_ExistedSheetNames)
-                {
-                    if (oneName == sheetName) { ++repeatedCount; }
-                }
-                wSheet.Name = sheetName + "_" + repeatedCount;
+                if (string.Equals(oneName, sheetName, StringComparison.OrdinalIgnoreCase)) { ++repeatedCount; }
+            }
+            if (repeatedCount > 0)
+            {
+                wSheet.Name = MakeValidSheetName(sheetName, "_" + repeatedCount);
             }
             else
             {
@@ -284,6 +292,14 @@ namespace ObriLor
             }
             m_ExistedSheetNames.Add(sheetName);
             #endregion
+        }
+        private static string MakeValidSheetName(string name, string suffix)
+        {
+            foreach (char c in new char[] { ':', '\\', '/', '?', '*', '[', ']' })
+                name = name.Replace(c, '_');
+            int maxLength = 31 - suffix.Length;
+            if (name.Length > maxLength) name = name.Substring(0, maxLength);
+            return name + suffix;
         }
         private void Close(bool needDelete)
         {
@@ -382,9 +398,16 @@ namespace ObriLor
             excelSavePath = savePath + "_林权现场勘界表.xls";
             UpdateState(20, "林权现场勘界表创建完毕,正在导出现场勘界信息...");
 
-            CreateGXLQKJB();
-            UpdateState(90, "林权现场勘界信息导出完毕,正在保存...");
-            Close(true); UpdateState(100, "保存林权现场勘界信息表完成!");
+            try
+            {
+                CreateGXLQKJB();
+                UpdateState(90, "林权现场勘界信息导出完毕,正在保存...");
+            }
+            finally
+            {
+                Close(true);
+            }
+            UpdateState(100, "保存林权现场勘界信息表完成!");
 
         }
 
