@@ -19,9 +19,6 @@ namespace QUADATIA.CustomizeFormat
         /// These delegates are the targets for BeginInvoke, so worker code can update controls on
         /// the UI thread.
         /// </summary>
-        private delegate void ConnectToSQLServerHandle(string ipString, string userName, string password);
-        private ConnectToSQLServerHandle ConnectToSQLServer;
-
         private delegate void ConnectedSQLServerHandle();
         private ConnectedSQLServerHandle ConnectedSQLServer;
 
@@ -94,7 +91,6 @@ namespace QUADATIA.CustomizeFormat
         {
             InitializeComponent();
 
-            ConnectToSQLServer = new ConnectToSQLServerHandle(ConnetingSQLServer);
             ConnectedSQLServer = new ConnectedSQLServerHandle(ConnectSuccessful);
             StateChanged = new StateChangedHandle(MyStateChanged);
             ConnectedDone = new ConnectedDoneHandle(MyConnectedDone);
@@ -142,7 +138,10 @@ namespace QUADATIA.CustomizeFormat
                 pb.Visible = true;
                 tsb_State.Text = "正在创建数据连接,请稍后...";// 给出提示信息
                 // 启动连接数据库的子线程
-                thConnectServer = new Thread(new ThreadStart(StartConnect));
+                string ipString = this.iptbox.IP;
+                string userName = this.tbox_userID.Text;
+                string password = this.tbox_pwd.Text;
+                thConnectServer = new Thread(new ThreadStart(delegate() { ConnetingSQLServer(ipString, userName, password); }));
                 thConnectServer.Priority = System.Threading.ThreadPriority.BelowNormal;
                 thConnectServer.Start();
             }
@@ -169,16 +168,6 @@ namespace QUADATIA.CustomizeFormat
         {
             thConnectServer.Abort();
             MyConnectError();
-        }
-
-        /// <summary>
-        /// 连接SQLServer的子线程处理方法
-        /// </summary>
-        private void StartConnect()
-        {
-            // BeginInvoke posts the call back to the UI thread. ConnetingSQLServer therefore runs
-            // on the UI thread, and this thread ends right after posting.
-            this.BeginInvoke(this.ConnectToSQLServer, this.iptbox.IP, this.tbox_userID.Text, this.tbox_pwd.Text);
         }
 
         /// <summary>
@@ -234,6 +223,9 @@ namespace QUADATIA.CustomizeFormat
                 {
                     System.Windows.Forms.MessageBox.Show("远程数据库连接失败,请检查网络连接!", "提示", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 }
+            }
+            catch (ThreadAbortException)
+            {
             }
             catch (Exception ex)
             {
@@ -392,7 +384,7 @@ namespace QUADATIA.CustomizeFormat
                 this.pb.Value = 0;
                 this.pb.Style = ProgressBarStyle.Marquee;
                 this.pb.Visible = true;
-                this.gbox_connect.Enabled = false;
+                this.gbox_serverResult.Enabled = false;
                 // The checkbox is read here on the UI thread, and only the bool is passed into the
                 // worker thread.
                 bool exportNoTimeRecord = chbox_notime.Checked;
