@@ -102,6 +102,10 @@ namespace QUADATIA.CustomizeFormat
             {
                 throw new Exception("user name is longer than 30 bytes!");
             }
+            if (System.Text.Encoding.Default.GetByteCount(password) > 30)
+            {
+                throw new Exception("password is longer than 30 bytes!");
+            }
 
             UserInfo uUser = new UserInfo();
             uUser.Name = name;
@@ -147,6 +151,10 @@ namespace QUADATIA.CustomizeFormat
         /// <param name="newAdminInfo">新的管理员信息</param>
         public void UpdateAdministratorInfo(UserInfo newAdminInfo)
         {
+            if (System.Text.Encoding.Default.GetByteCount(newAdminInfo.PassWord) > 30)
+            {
+                throw new Exception("password is longer than 30 bytes!");
+            }
             AdministratorInfomation.Name = newAdminInfo.Name;
             AdministratorInfomation.PassWord = newAdminInfo.PassWord;
 

@@ -65,7 +65,7 @@ namespace QUADATIA.CustomizeFormat
 
         private void btn_ok_Click(object sender, EventArgs e)
         {
-            // 用户名存为 30 字节，登录框的密码最多 12 个字符
+            // 用户名和密码各存为 30 字节，登录框的密码最多 12 个字符
             if (tbox_name.Text == "" || System.Text.Encoding.Default.GetByteCount(tbox_name.Text) > 30)
             {
                 MessageBox.Show("请输入用户名(不超过30字节)!", "提示", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
@@ -75,6 +75,12 @@ namespace QUADATIA.CustomizeFormat
             if (tbox_password.Text == "")
             {
                 MessageBox.Show("请输入密码!", "提示", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                tbox_password.Focus();
+                return;
+            }
+            if (System.Text.Encoding.Default.GetByteCount(tbox_password.Text) > 30)
+            {
+                MessageBox.Show("密码不能超过30字节!", "提示", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                 tbox_password.Focus();
                 return;
             }
