@@ -448,7 +448,9 @@ namespace SyveTra
             this.cmbox_areaUnit.FormattingEnabled = true;
             this.cmbox_areaUnit.Items.AddRange(new object[] {
             resources.GetString("cmbox_areaUnit.Items"),
-            resources.GetString("cmbox_areaUnit.Items1")});
+            resources.GetString("cmbox_areaUnit.Items1"),
+            resources.GetString("cmbox_areaUnit.Items2"),
+            resources.GetString("cmbox_areaUnit.Items3")});
             resources.ApplyResources(this.cmbox_areaUnit, "cmbox_areaUnit");
             this.cmbox_areaUnit.Name = "cmbox_areaUnit";
             this.cmbox_areaUnit.SelectedIndexChanged += new System.EventHandler(this.cmbox_areaUnit_SelectedIndexChanged);
