@@ -89,7 +89,7 @@ namespace SyveTra
             {
                 this.m_EditEntityManager.ClearAllEditInfo();
                 this.CheckAnyEditableLayer();
-                if (this.liSelectedEntities != null || this.liSelectedEntities.Count != 0)
+                if (this.liSelectedEntities != null)
                 {
                     this.liSelectedEntities.Clear();
                     this.DrawCanvas(DrawCanvasExecutor.FromSelectChanged);
