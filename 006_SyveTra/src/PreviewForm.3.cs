@@ -561,11 +561,15 @@ namespace SyveTra
 
                 // Only the items counted here are drained. Anything enqueued after this line waits
                 // for the next pass.
-                int nInfos = liQueueNetGPS.Count;
+                int nInfos;
+                lock (liQueueNetGPS) nInfos = liQueueNetGPS.Count;
                 MyReceivedGPSCoordArg[] values = new MyReceivedGPSCoordArg[nInfos];
-                for (int i = 0; i < nInfos; i++)
+                lock (liQueueNetGPS)
                 {
-                    values[i] = liQueueNetGPS.Dequeue();
+                    for (int i = 0; i < nInfos; i++)
+                    {
+                        values[i] = liQueueNetGPS.Dequeue();
+                    }
                 }
 
                 // The 500 ms window is counted from the last drained batch.
@@ -614,7 +618,8 @@ namespace SyveTra
                 // Starts as true, so the |= with UpdateEntity's result cannot turn it off. Any
                 // pass that has queued entities redraws when no mouse button is held.
                 bool bNeedDraw = true;
-                int nInfos = liQueueNetEntity.Count;
+                int nInfos;
+                lock (liQueueNetEntity) nInfos = liQueueNetEntity.Count;
 
                 // Empty queue: no tooltip and no redraw.
                 if (nInfos == 0)
@@ -630,9 +635,12 @@ namespace SyveTra
 
 
                 MyReceivedGISEntityArg[] values = new MyReceivedGISEntityArg[nInfos];
-                for (int i = 0; i < nInfos; i++)
+                lock (liQueueNetEntity)
                 {
-                    values[i] = liQueueNetEntity.Dequeue();
+                    for (int i = 0; i < nInfos; i++)
+                    {
+                        values[i] = liQueueNetEntity.Dequeue();
+                    }
                 }
 
                 if (liVectorLayers != null)
@@ -778,7 +786,7 @@ namespace SyveTra
         {
             // Needs the queue from ReceivedAnNewRover. Entities are always queued, but processing
             // is only triggered while the form is active.
-            liQueueNetEntity.Enqueue(e);
+            lock (liQueueNetEntity) liQueueNetEntity.Enqueue(e);
             if (beActived && !IsDisposed)
                 this.BeginInvoke(ReceivedNetObject);
         }
@@ -787,7 +795,7 @@ namespace SyveTra
         {
             // Needs the queue from ReceivedAnNewRover. Positions are always queued, but processing
             // is only triggered while the form is active.
-            liQueueNetGPS.Enqueue(e);
+            lock (liQueueNetGPS) liQueueNetGPS.Enqueue(e);
             if (beActived && !IsDisposed)
                 this.BeginInvoke(ReceivedNetInfo);
         }
