@@ -332,6 +332,7 @@ namespace SyveTra
         /// <returns>返回提取的投影文件名</returns>
         public string GetProjection()
         {
+            FileStream fs = null;
             try
             {
                 if (zmpRead != null)
@@ -345,7 +346,7 @@ namespace SyveTra
                     catch { ; }
                 }
 
-                FileStream fs = new FileStream(zmpPath, FileMode.Open, FileAccess.ReadWrite);
+                fs = new FileStream(zmpPath, FileMode.Open, FileAccess.ReadWrite);
                 BinaryReader br = new BinaryReader(fs);
                 // At offset DamAddress the header holds an Int64 block address followed by a
                 // UInt32 block length.
@@ -377,6 +378,12 @@ namespace SyveTra
             }
             catch
             {
+                if (fs != null) fs.Close();
+                try
+                {
+                    zmpRead = new QUADATIA.ImageProcess.ZMPRead(zmpPath, 0);
+                }
+                catch { ; }
                 MessageBox.Show(@"当前文件的投影文件属性被锁定，清更改文件属性后重新打开");
                 return "";
             }
