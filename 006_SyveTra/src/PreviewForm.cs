@@ -236,6 +236,15 @@ namespace SyveTra
             frmBEF.ViewBoundStartChange -= new QUADATIA.ComponentsForm.BirdEyeForm.ViewBoundStartChangeHandle(frmBEF_ViewBoundStartChange);
             frmBEF.ViewBoundChanging -= new QUADATIA.ComponentsForm.BirdEyeForm.ViewBoundChangingHandle(frmBEF_ViewBoundChanging);
             frmBEF.ViewBoundChanged -= new QUADATIA.ComponentsForm.BirdEyeForm.ViewBoundChangedHandle(frmBEF_ViewBoundChanged);
+            frmSelResult.IndentifyEntityChanged -= new QUADATIA.ComponentsForm.SelectResultForm.IndentifyEntityChangedHandle(frmSelectResut_IndentifyEntityChanged);
+            if (this.MdiParent is MainForm)
+            {
+                ((MainForm)this.MdiParent).ToolChanged -= new MainForm.ToolChangeHandle(PreviewForm_ToolChanged);
+                ((MainForm)this.MdiParent).ScaleVisiableChanged -= new MainForm.ScaleVisiableChangedHandle(PreviewForm_ScaleVisiableChanged);
+                ((MainForm)this.MdiParent).ArrowVisableChanged -= new MainForm.ArrowVisiableChangedHandle(PreviewForm_ArrowVisableChanged);
+                ((MainForm)this.MdiParent).WorkOptionChanged -= new MainForm.WorkOptionChangedHandle(PreviewForm_WorkOptionChanged);
+                ((MainForm)this.MdiParent).EditableLayerChanged -= new MainForm.EditableLayerChangedHandle(PreviewForm_EditableLayerChanged);
+            }
 
             // Every loaded layer is closed and the list emptied, whether or not disposing is true.
             if (this.liVectorLayers != null && this.liVectorLayers.Count != 0)
