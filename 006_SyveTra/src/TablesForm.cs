@@ -274,7 +274,7 @@ namespace SyveTra
                         lvi.BackColor = Color.FromArgb(255, 230, 230, 250); //隔行浅紫
                     // This runs after the striping, so a zero in item[Length-2] overrides the
                     // lavender with red on any non-polyline row.
-                    if (theVL.ShapeType != ShapeType.PolyLine)
+                    if (theVL.ShapeType != ShapeType.PolyLine && item.Length >= 2)
                         if (double.Parse(item[item.Length - 2]) == 0)
                             lvi.BackColor = Color.FromArgb(255, 253, 181, 183); //只报警闭合面违规
                     newLV.Items.Add(lvi);
@@ -371,7 +371,7 @@ namespace SyveTra
                             if (find) break;
                         }
                         if (find || !findNext) break;
-                        min = max >= 0 ? max : 0;
+                        min = Math.Min(max, theLV.Items.Count);
                         max = 0;
                         goTheEnd = true;
                         findNext = false;
