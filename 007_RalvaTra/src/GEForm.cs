@@ -20,7 +20,7 @@ namespace RalvaTra
         /// Same halving series starting at 180, so index i covers 180 / 2^i. DownLoadAndShowImage
         /// steps x by this table and y by m_LSpan.
         /// </summary>
-        private double[] m_BSpan = new double[]{180,90, 45, 22.5, 11.25, 5.625, 2.8125, 1.40625, 0.703125, 0.3515625, 0.17578125, 0.087890625, 0.0439453125, 0.02197265625, 0.010986328125, 0.0054931640625, 0.00274658203125, 0.001373291015625, 0.0006866455078125, 0.00034332275390625};
+        private double[] m_BSpan = new double[]{180,90, 45, 22.5, 11.25, 5.625, 2.8125, 1.40625, 0.703125, 0.3515625, 0.17578125, 0.087890625, 0.0439453125, 0.02197265625, 0.010986328125, 0.0054931640625, 0.00274658203125, 0.001373291015625, 0.0006866455078125, 0.00034332275390625, 0.000171661376953125};
         private delegate void DrawingImageToCanvasHandle(string imagePath,int row,int col);
         private delegate void EndDrawImageToCanvasHandle();
         private System.Drawing.Image m_CanvasImage;
@@ -220,6 +220,13 @@ namespace RalvaTra
         {
             // A minimised or collapsed box has a zero side, and Bitmap rejects zero dimensions.
             if (pbox_Canvas.Width == 0 || pbox_Canvas.Height == 0) return;
+            if (m_CanvaGraphic != null)
+            {
+                m_CanvaGraphic.Dispose();
+                m_CanvaGraphic = null;
+            }
+            if (m_CanvasImage != null)
+                m_CanvasImage.Dispose();
             m_CanvasImage = new System.Drawing.Bitmap(pbox_Canvas.Width, pbox_Canvas.Height);
         }
 
@@ -237,8 +244,11 @@ namespace RalvaTra
         {
             // Tiles are 256 pixels square and placed at (row*256, col*256), so row 2, col 1 lands
             // at (512, 256). The same tile is drawn to the screen and to the off-screen canvas.
-            m_PboxGraphic.DrawImage(System.Drawing.Image.FromFile(imgPath), new System.Drawing.Rectangle(row*256,col*256,256,256), new System.Drawing.Rectangle(0, 0, 256, 256), System.Drawing.GraphicsUnit.Pixel);
-            m_CanvaGraphic.DrawImage(System.Drawing.Image.FromFile(imgPath), new System.Drawing.Rectangle(row * 256, col * 256, 256, 256), new System.Drawing.Rectangle(0, 0, 256, 256), System.Drawing.GraphicsUnit.Pixel);
+            using (System.Drawing.Image tileImage = System.Drawing.Image.FromFile(imgPath))
+            {
+                m_PboxGraphic.DrawImage(tileImage, new System.Drawing.Rectangle(row*256,col*256,256,256), new System.Drawing.Rectangle(0, 0, 256, 256), System.Drawing.GraphicsUnit.Pixel);
+                m_CanvaGraphic.DrawImage(tileImage, new System.Drawing.Rectangle(row * 256, col * 256, 256, 256), new System.Drawing.Rectangle(0, 0, 256, 256), System.Drawing.GraphicsUnit.Pixel);
+            }
         }
         private void EndDrawImage()
         {
