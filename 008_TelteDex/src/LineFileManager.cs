@@ -40,7 +40,7 @@ namespace TelteDex
         {
             txtFilePath = txtFile;
             FileStream aLogFile0311080057 = new FileStream(txtFile, FileMode.Open, FileAccess.Read);
-            StreamReader aLogSR0311080057 = new StreamReader(aLogFile0311080057);
+            StreamReader aLogSR0311080057 = new StreamReader(aLogFile0311080057, Encoding.Default, false);
             liTxtInfos.Clear();
 
             bool result = GetTxtFiles(aLogSR0311080057, liTxtInfos, ref minDate, ref maxDate); //获取txt文件内容
@@ -60,7 +60,7 @@ namespace TelteDex
             lineBR = new BinaryReader(lineFS, Encoding.Default);
 
             liLineInfos.Clear();
-            StreamReader lineSR = new StreamReader(lineFS);
+            StreamReader lineSR = new StreamReader(lineFS, Encoding.Default, false);
             fileHead = "";
             // The point file header is exactly five lines. It is copied verbatim into the saved
             // file, and its byte count is the offset of the first data line.
@@ -310,11 +310,11 @@ namespace TelteDex
             if (savePath == "")
                 saveFS = new FileStream(Path.GetDirectoryName(lineFS.Name) + "\\combine" + 
                     Path.GetFileNameWithoutExtension(lineFS.Name) + 
-                    Path.GetFileNameWithoutExtension(txtFS.Name) + ".pnezd", FileMode.Create, FileAccess.Write);
+                    Path.GetFileNameWithoutExtension(txtFilePath) + ".pnezd", FileMode.Create, FileAccess.Write);
             else
                 saveFS = new FileStream(savePath + "\\combine" + 
                     Path.GetFileNameWithoutExtension(lineFS.Name) + 
-                    Path.GetFileNameWithoutExtension(txtFS.Name) + ".pnezd", FileMode.Create, FileAccess.Write);
+                    Path.GetFileNameWithoutExtension(txtFilePath) + ".pnezd", FileMode.Create, FileAccess.Write);
 
             StreamWriter saveSW = new StreamWriter(saveFS);
 
