@@ -83,6 +83,10 @@ namespace TelteDex
             this.cbox_curFile.Items.Clear();
             this.tc_result.TabPages.Clear();
             this.liListViews.Clear();
+            foreach (var xmanager in this.liXFManagers)
+                xmanager.Close();
+            this.liXFManagers.Clear();
+            this.liLFManagers.Clear();
 
 
             if (m_FileStyle == AddFileStyle.V8S)//导入V8s更新
