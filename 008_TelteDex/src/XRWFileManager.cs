@@ -52,7 +52,7 @@ namespace TelteDex
         {
             txtFilePath = txtFile;
             FileStream fs = new FileStream(txtFile, FileMode.Open, FileAccess.Read);
-            StreamReader sr = new StreamReader(fs);
+            StreamReader sr = new StreamReader(fs, Encoding.Default, false);
 
             liTxtInfos.Clear();
             // Clearing first means a second load replaces the records instead of adding to them.
@@ -374,9 +374,9 @@ namespace TelteDex
         {
             string str = "";
             int i = 0;
-            // Bytes are copied one by one as single-byte chars up to the carriage return. No
-            // terminator within the buffer makes the index run past the end.
-            while (buffers[i] != 0x0D)
+            // Bytes are copied one by one as single-byte chars up to the carriage return or the end
+            // of the buffer.
+            while (i < buffers.Length && buffers[i] != 0x0D)
             {
                 str += (char)buffers[i++];
             }
