@@ -534,9 +534,6 @@ namespace BeldaVan
 
                     // 获取各个得点
                     FindAndRecord(liJLBiao[i].Coord, m_JLGuiVL, ref liJLGuii, "jlgui");
-                    // The meter's own list is searched while it is being looped over, so other
-                    // meters at the same spot are removed from it and fewer iterations follow.
-                    FindAndRecord(liJLBiao[i].Coord, m_JLBiaoVL, ref liJLBiao, "jibiao");
                     FindAndRecord(liJLBiao[i].Coord, m_PeiWangVL, ref liPeiWang, "peiwang");
                     UpdateState((int)((i * 100.0) / (liJLBiao.Count)), "正在生成计量表台账表,已完成:" + i);
                 }
@@ -645,9 +642,7 @@ namespace BeldaVan
 
                         break;
                     }
-                // Callers pass "jibiao", not this label, so their requests fall to the default
-                // branch and write nothing.
-                case "jlbiao":
+                case "jibiao":
                     {
                         // 计量表
                         kaiguanList = GetTheSameCoordPoints(tCoord, ref pts);
