@@ -620,7 +620,10 @@ namespace LordeRia
                 }
 
                 //保存word信息
-                this.wDocument.Save();
+                if (this.wDocument != null)
+                {
+                    this.wDocument.Save();
+                }
 
                 this.CloseWord();
 
@@ -807,7 +810,10 @@ namespace LordeRia
                 }
 
                 //保存word信息
-                this.wDocument.Save();
+                if (this.wDocument != null)
+                {
+                    this.wDocument.Save();
+                }
 
                 this.CloseWord();
             }
@@ -995,7 +1001,10 @@ namespace LordeRia
                 }
 
                 //保存word信息
-                this.wDocument.Save();
+                if (this.wDocument != null)
+                {
+                    this.wDocument.Save();
+                }
 
                 this.CloseWord();
 
@@ -1164,7 +1173,10 @@ namespace LordeRia
                 }
 
                 //保存word信息
-                this.wDocument.Save();
+                if (this.wDocument != null)
+                {
+                    this.wDocument.Save();
+                }
 
                 this.CloseWord();
             }
@@ -1328,7 +1340,10 @@ namespace LordeRia
                 }
 
                 //保存word信息
-                this.wDocument.Save();
+                if (this.wDocument != null)
+                {
+                    this.wDocument.Save();
+                }
 
                 this.CloseWord();
             }
@@ -1510,7 +1525,10 @@ namespace LordeRia
                 }
 
                 //保存word信息
-                this.wDocument.Save();
+                if (this.wDocument != null)
+                {
+                    this.wDocument.Save();
+                }
 
                 this.CloseWord();
             }
