@@ -112,6 +112,7 @@ namespace QUADATIA.ExcelIO
             // Turns off overwrite prompts so that SaveAs onto an existing file does not block the
             // hidden instance.
             wExcel.AlertBeforeOverwriting = false;
+            wExcel.DisplayAlerts = false;
 
             if (this.m_CurrentState == CurrentState.ByTemplete)
             {
@@ -438,44 +439,47 @@ namespace QUADATIA.ExcelIO
                     1, missing);
             }
 
-            wSheet.Name = properties[0];//导出点属性表时使用MJDH
+            int nameCount = 0;
+            foreach (string item in m_ExistedSheetNames) { if (item == properties[0]) nameCount++; }
+            wSheet.Name = nameCount > 0 ? properties[0] + "_" + nameCount : properties[0];//导出点属性表时使用MJDH
+            m_ExistedSheetNames.Add(properties[0]);
             lastSheet = wSheet.Name;
 
             //得到字段值数组，按行、列写入 
-            wSheet.Cells[6, 1] = "计算机代码";SetSelectedRange(ref wSheet,1,1,true);
-            wSheet.Cells[6, 2] = properties[0]; SetSelectedRange(ref wSheet, 1, 2, false);
-            wSheet.Cells[6, 3] = "纳税人名称"; SetSelectedRange(ref wSheet, 1, 3, true);
-            wSheet.Cells[6, 4] = properties[2]; SetSelectedRange(ref wSheet, 1, 4, false);
-            wSheet.Cells[6, 5] = "登记注册类型"; SetSelectedRange(ref wSheet, 1, 5, true);
-            wSheet.Cells[6, 6] = properties[14]; SetSelectedRange(ref wSheet, 1, 6, false);
+            wSheet.Cells[6, 1] = "计算机代码";SetSelectedRange(ref wSheet,6,1,true);
+            wSheet.Cells[6, 2] = properties[0]; SetSelectedRange(ref wSheet, 6, 2, false);
+            wSheet.Cells[6, 3] = "纳税人名称"; SetSelectedRange(ref wSheet, 6, 3, true);
+            wSheet.Cells[6, 4] = properties[2]; SetSelectedRange(ref wSheet, 6, 4, false);
+            wSheet.Cells[6, 5] = "登记注册类型"; SetSelectedRange(ref wSheet, 6, 5, true);
+            wSheet.Cells[6, 6] = properties[14]; SetSelectedRange(ref wSheet, 6, 6, false);
 
-            wSheet.Cells[9, 1] = "行业门类"; SetSelectedRange(ref wSheet, 4, 1, true);
-            wSheet.Cells[9, 2] = properties[16]; SetSelectedRange(ref wSheet, 4, 2, false);
-            wSheet.Cells[9, 3] = "法人代表"; SetSelectedRange(ref wSheet, 4, 3, true);
-            wSheet.Cells[9, 4] = properties[17]; SetSelectedRange(ref wSheet, 4, 4, false);
-            wSheet.Cells[9, 5] = "土地证号"; SetSelectedRange(ref wSheet, 4, 5, true);
-            wSheet.Cells[9, 6] = properties[18]; SetSelectedRange(ref wSheet, 4, 6, false);
+            wSheet.Cells[9, 1] = "行业门类"; SetSelectedRange(ref wSheet, 9, 1, true);
+            wSheet.Cells[9, 2] = properties[16]; SetSelectedRange(ref wSheet, 9, 2, false);
+            wSheet.Cells[9, 3] = "法人代表"; SetSelectedRange(ref wSheet, 9, 3, true);
+            wSheet.Cells[9, 4] = properties[17]; SetSelectedRange(ref wSheet, 9, 4, false);
+            wSheet.Cells[9, 5] = "土地证号"; SetSelectedRange(ref wSheet, 9, 5, true);
+            wSheet.Cells[9, 6] = properties[18]; SetSelectedRange(ref wSheet, 9, 6, false);
 
-            wSheet.Cells[12, 1] = "土地坐标地"; SetSelectedRange(ref wSheet, 7, 1, true);
-            wSheet.Cells[12, 2] = properties[12]; SetSelectedRange(ref wSheet, 7, 2, false);
-            wSheet.Cells[12, 3] = "实地占用土地面积"; SetSelectedRange(ref wSheet, 7, 3, true);
-            wSheet.Cells[12, 4] = properties[3]; SetSelectedRange(ref wSheet, 7, 4, false);
-            wSheet.Cells[12, 5] = "免税土地面积"; SetSelectedRange(ref wSheet, 7, 5, true);
-            wSheet.Cells[12, 6] = properties[4]; SetSelectedRange(ref wSheet, 7, 6, false);
+            wSheet.Cells[12, 1] = "土地坐标地"; SetSelectedRange(ref wSheet, 12, 1, true);
+            wSheet.Cells[12, 2] = properties[12]; SetSelectedRange(ref wSheet, 12, 2, false);
+            wSheet.Cells[12, 3] = "实地占用土地面积"; SetSelectedRange(ref wSheet, 12, 3, true);
+            wSheet.Cells[12, 4] = properties[3]; SetSelectedRange(ref wSheet, 12, 4, false);
+            wSheet.Cells[12, 5] = "免税土地面积"; SetSelectedRange(ref wSheet, 12, 5, true);
+            wSheet.Cells[12, 6] = properties[4]; SetSelectedRange(ref wSheet, 12, 6, false);
 
-            wSheet.Cells[15, 1] = "应税土地面积"; SetSelectedRange(ref wSheet, 10, 1, true);
-            wSheet.Cells[15, 2] = properties[5]; SetSelectedRange(ref wSheet, 10, 2, false);
-            wSheet.Cells[15, 3] = "所属地段等级"; SetSelectedRange(ref wSheet, 10, 3, true);
-            wSheet.Cells[15, 4] = properties[6]; SetSelectedRange(ref wSheet, 10, 4, false);
-            wSheet.Cells[15, 5] = "单位税额"; SetSelectedRange(ref wSheet, 10, 5, true);
-            wSheet.Cells[15, 6] = properties[7]; SetSelectedRange(ref wSheet, 10, 6, false);
+            wSheet.Cells[15, 1] = "应税土地面积"; SetSelectedRange(ref wSheet, 15, 1, true);
+            wSheet.Cells[15, 2] = properties[5]; SetSelectedRange(ref wSheet, 15, 2, false);
+            wSheet.Cells[15, 3] = "所属地段等级"; SetSelectedRange(ref wSheet, 15, 3, true);
+            wSheet.Cells[15, 4] = properties[6]; SetSelectedRange(ref wSheet, 15, 4, false);
+            wSheet.Cells[15, 5] = "单位税额"; SetSelectedRange(ref wSheet, 15, 5, true);
+            wSheet.Cells[15, 6] = properties[7]; SetSelectedRange(ref wSheet, 15, 6, false);
 
-            wSheet.Cells[18, 1] = "年应纳税额"; SetSelectedRange(ref wSheet, 13, 1, true);
-            wSheet.Cells[18, 2] = properties[8]; SetSelectedRange(ref wSheet, 13, 2, false);
-            wSheet.Cells[18, 3] = "年应免税额"; SetSelectedRange(ref wSheet, 13, 3, true);
-            wSheet.Cells[18, 4] = properties[9]; SetSelectedRange(ref wSheet, 13, 4, false);
-            wSheet.Cells[18, 5] = "土地取得时间"; SetSelectedRange(ref wSheet, 13, 5, true);
-            wSheet.Cells[18, 6] = properties[24]; SetSelectedRange(ref wSheet, 13, 6, false);
+            wSheet.Cells[18, 1] = "年应纳税额"; SetSelectedRange(ref wSheet, 18, 1, true);
+            wSheet.Cells[18, 2] = properties[8]; SetSelectedRange(ref wSheet, 18, 2, false);
+            wSheet.Cells[18, 3] = "年应免税额"; SetSelectedRange(ref wSheet, 18, 3, true);
+            wSheet.Cells[18, 4] = properties[9]; SetSelectedRange(ref wSheet, 18, 4, false);
+            wSheet.Cells[18, 5] = "土地取得时间"; SetSelectedRange(ref wSheet, 18, 5, true);
+            wSheet.Cells[18, 6] = properties[24]; SetSelectedRange(ref wSheet, 18, 6, false);
 
             // The picture, notes and signature areas are merged before the picture is placed, so
             // the Select below targets the merged picture box.
