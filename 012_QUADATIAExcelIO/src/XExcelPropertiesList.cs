@@ -45,19 +45,37 @@ namespace QUADATIA.ExcelIO
         }
 
         /// <summary>
-        /// Only quits the application; the COM objects this class holds are still referenced when
-        /// GC.Collect runs.
+        /// Quits the application and releases the COM objects this class holds, even when saving
+        /// fails.
         /// </summary>
         public void Close()
         {
-            //工作簿的保存将会把wSheet中的数据写入Excel文件的
-            wSheet.SaveAs(excelSavePath, missing, missing, missing,
-                                            missing, missing, missing,
-                                            missing, missing, missing);
-            wbook.Save();
-
-            myExcel.Quit();
-            GC.Collect();
+            try
+            {
+                myExcel.DisplayAlerts = false;
+                //工作簿的保存将会把wSheet中的数据写入Excel文件的
+                wSheet.SaveAs(excelSavePath, missing, missing, missing,
+                                                missing, missing, missing,
+                                                missing, missing, missing);
+                wbook.Save();
+            }
+            finally
+            {
+                wbook.Close(false, missing, missing);
+                myExcel.Quit();
+                if (wRange != null && Marshal.IsComObject(wRange)) Marshal.ReleaseComObject(wRange);
+                if (Marshal.IsComObject(wSheet)) Marshal.ReleaseComObject(wSheet);
+                if (Marshal.IsComObject(wbook)) Marshal.ReleaseComObject(wbook);
+                if (Marshal.IsComObject(wbooks)) Marshal.ReleaseComObject(wbooks);
+                if (Marshal.IsComObject(myExcel)) Marshal.ReleaseComObject(myExcel);
+                wRange = null;
+                wSheet = null;
+                wbook = null;
+                wbooks = null;
+                myExcel = null;
+                GC.Collect();
+                GC.WaitForPendingFinalizers();
+            }
         }
 
         /// <summary>
