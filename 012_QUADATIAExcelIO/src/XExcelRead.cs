@@ -81,9 +81,9 @@ namespace QUADATIA.ExcelIO
             {
                 try
                 {
-                    // One is subtracted from the data row count, so an empty table reports -1. Any
+                    // The data row count is returned as is, since the header row is already excluded. Any
                     // exception, such as a null DataSet before a read, gives 0.
-                    return m_DataSet.Tables[0].Rows.Count - 1;
+                    return m_DataSet.Tables[0].Rows.Count;
                 }
                 catch
                 {
