@@ -184,7 +184,7 @@ namespace Tests
             Assert.False(box.IsBeyond(new EdgeBox(1, 1, 2, 2)));
             Assert.True(box.IsBeyond(new EdgeBox(1.1, 0, 2, 1)));
             Assert.True(box.IsContain(new EdgeBox(0, 0, 0.5, 1)));
-            Assert.Equal(-1, box.MessureDistance(new EdgeBox(3, 0, 4, 1)));
+            Assert.Equal(2, box.MessureDistance(new EdgeBox(3, 0, 4, 1)));
             var merged = box.GetLargeMBR(new XCoord(-1, 3));
             Assert.Equal(new[] { -1.0, 0, 1, 3 }, new[] { merged.Xmin, merged.Ymin, merged.Xmax, merged.Ymax });
             Assert.Equal(new[] { 1.0, 2 }, new[] { new EdgeBox(0, 0, 2, 1).Width, new EdgeBox(0, 0, 2, 1).Height });

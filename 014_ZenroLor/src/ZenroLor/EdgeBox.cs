@@ -257,8 +257,8 @@ namespace ZenroLor
 		public double MessureDistance(EdgeBox otherMBR)
 		{
 			// Each axis gap is positive when the boxes are separated along that axis and zero or
-			// negative when they overlap. The smaller of the two gaps is returned. Example: boxes
-			// (0,0,1,1) and (3,0,4,1) give disX = 2 and disY = -1, so the result is -1.
+			// negative when they overlap. The larger of the two gaps is returned. Example: boxes
+			// (0,0,1,1) and (3,0,4,1) give disX = 2 and disY = -1, so the result is 2.
 			double disX = 0;
 			double disY = 0;
 
@@ -282,7 +282,7 @@ namespace ZenroLor
 				disX = this.Xmin - otherMBR.Xmax;
 			}
 
-			return Math.Min(disX, disY);
+			return Math.Max(disX, disY);
 		}
 		/// <summary>
 		/// 返回指定的坐标点到当前MBR中X方向边界的距离
