@@ -64,9 +64,10 @@ namespace ZenroLor
 			else if (shapetype == ShapeType.PolyLine)
 			{
 				XLine line = (XLine)entityCoord;
-				// The bounding box is not widened by allowError, so clicks just outside a
-				// horizontal or vertical line's box are missed here.
-				if (!line.MBR.IsInBox(cursorCoord))
+				// The bounding box is widened by allowError, so clicks just outside a
+				// horizontal or vertical line's box are still tested here.
+				if (cursorCoord.X < line.MBR.Xmin - allowError || cursorCoord.X > line.MBR.Xmax + allowError
+					|| cursorCoord.Y < line.MBR.Ymin - allowError || cursorCoord.Y > line.MBR.Ymax + allowError)
 					return false;
 
 				for (int i = 0; i < line.Parts.Count; i++)
@@ -338,21 +339,24 @@ namespace ZenroLor
 				System.Collections.Generic.List<XLine> stLine = (System.Collections.Generic.List<XLine>)this.primaryEntities;
 				for (int i = 0; i < stLine.Count; i++)
 				{
+					bool inBox = stLine[i].MBR.IsInBox(searchPoint);
 					//允许误差来自于屏幕象素值的转换。
 					if (Math.Abs(stLine[i].MBR.Xmin - stLine[i].MBR.Xmax) <= 1e-10)
 					{
-						if (Math.Abs(searchPoint.X - stLine[i].MBR.Xmax) <= allowError)
-							return stLine[i];
+						if (Math.Abs(searchPoint.X - stLine[i].MBR.Xmax) <= allowError
+							&& searchPoint.Y >= stLine[i].MBR.Ymin - allowError && searchPoint.Y <= stLine[i].MBR.Ymax + allowError)
+							inBox = true;
 					}
-					// The same for horizontal lines, matched on Y distance alone.
+					// The same for horizontal lines, matched on Y distance within the X range.
 					if (Math.Abs(stLine[i].MBR.Ymin - stLine[i].MBR.Ymax) <= 1e-10)
 					{
-						if (Math.Abs(searchPoint.Y - stLine[i].MBR.Ymax) <= allowError)
-							return stLine[i];
+						if (Math.Abs(searchPoint.Y - stLine[i].MBR.Ymax) <= allowError
+							&& searchPoint.X >= stLine[i].MBR.Xmin - allowError && searchPoint.X <= stLine[i].MBR.Xmax + allowError)
+							inBox = true;
 					}
 
 
-					if (stLine[i].MBR.IsInBox(searchPoint) == true)
+					if (inBox == true)
 					{
 						for (int k = 0; k < stLine[i].Parts.Count; k++)
 						{
@@ -389,7 +393,8 @@ namespace ZenroLor
 			}
 			else if (this.shapeType == ShapeType.Text)
 			{
-				// Unlike the other branches, there is no null check on primaryEntities here.
+				if (this.primaryEntities == null) return null;
+
 				System.Collections.Generic.List<XText> stText = (System.Collections.Generic.List<XText>)this.primaryEntities;
 
 				if (Math.Abs(allowError - 0) <= 1E-10)

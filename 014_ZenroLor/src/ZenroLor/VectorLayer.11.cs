@@ -105,10 +105,10 @@ namespace ZenroLor
                 if (Math.Abs(polyline[i].X - pt.X) <= allowError && Math.Abs(polyline[i].Y - pt.Y) <= allowError)
                     return i;
 
-                // Bounding-box prefilter: only segments whose box contains pt are tested further.
-                // A tolerance does not widen the box.
-                if (Math.Min(polyline[i - 1].X, polyline[i].X) <= pt.X && Math.Min(polyline[i - 1].Y, polyline[i].Y) <= pt.Y
-                    && Math.Max(polyline[i - 1].X, polyline[i].X) >= pt.X && Math.Max(polyline[i - 1].Y, polyline[i].Y) >= pt.Y)
+                // Bounding-box prefilter: only segments whose box, widened by the tolerance, contains
+                // pt are tested further.
+                if (Math.Min(polyline[i - 1].X, polyline[i].X) - allowError <= pt.X && Math.Min(polyline[i - 1].Y, polyline[i].Y) - allowError <= pt.Y
+                    && Math.Max(polyline[i - 1].X, polyline[i].X) + allowError >= pt.X && Math.Max(polyline[i - 1].Y, polyline[i].Y) + allowError >= pt.Y)
                 {
                     // With a zero tolerance, an exact collinearity test on the cross product is
                     // used instead. A hit here returns 1 rather than the segment index.
