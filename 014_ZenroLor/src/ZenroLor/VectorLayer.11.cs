@@ -272,6 +272,7 @@ namespace ZenroLor
                 }
                 catch (InvalidOperationException)
                 {
+                    owner.isAreaThreadRunning = false;
                 }
             }
         }
@@ -328,7 +329,7 @@ namespace ZenroLor
                     owner.isLineThreadRunning = false;
                     GC.Collect();
                 }
-                catch (InvalidOperationException) { }
+                catch (InvalidOperationException) { owner.isLineThreadRunning = false; }
             }
         }
 
