@@ -790,9 +790,9 @@ namespace ZenroLor
                         }
                     }
                 }
-                // If no list held the entity, it is added to primaryEntities, which must not be
-                // null at this point.
-                if (!flag)
+                // If no list held the entity, it is added to primaryEntities when that list
+                // exists.
+                if (!flag && primaryEntities != null)
                 {
                     primaryEntities.Add(newArea);
                 }
@@ -873,7 +873,7 @@ namespace ZenroLor
                     }
                 }
             }
-            if (!flag)
+            if (!flag && primaryEntities != null)
             {
                 primaryEntities.Add(newLine);
             }
@@ -913,7 +913,7 @@ namespace ZenroLor
                     }
                 }
             }
-            if (!flag)
+            if (!flag && points != null)
             {
                 points.Add(newPoint);
             }
