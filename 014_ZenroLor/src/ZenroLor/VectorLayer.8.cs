@@ -247,7 +247,7 @@ namespace ZenroLor
                         // With no buffered copy, status 2 is rewritten to 1 in place and reading
                         // continues from disk. Position -= 1 steps back over the status byte just
                         // read.
-                        if ((this.bufferEntries == null || this.bufferEntries.Count == 0) && FindEntityIndex(entityID) < 0)
+                        if (this.bufferEntries == null || this.bufferEntries.Count == 0 || FindEntityIndex(entityID) < 0)
                         {
                             this.indexStream.Position -= 1;
                             this.indexWriter.Write((byte)1);
@@ -281,7 +281,7 @@ namespace ZenroLor
                     if (status == 0) return null;
                     else if (status == 2)
                     {
-                        if ((this.bufferEntries == null || this.bufferEntries.Count == 0) && FindEntityIndex(entityID) < 0)
+                        if (this.bufferEntries == null || this.bufferEntries.Count == 0 || FindEntityIndex(entityID) < 0)
                         {
                             this.indexStream.Position -= 1;
                             this.indexWriter.Write((byte)1);

@@ -633,7 +633,7 @@ namespace ZenroLor
                     {
                         // When the buffer holds nothing for this entity, the state 2 is stale. The
                         // state byte is turned back to 1 and the disk record is read instead.
-                        if ((bufferEntries == null || bufferEntries.Count == 0) && FindEntityIndex(entityID) < 0)
+                        if (bufferEntries == null || bufferEntries.Count == 0 || FindEntityIndex(entityID) < 0)
                         {
                             // The read of the state byte moved the stream forward by one; stepping
                             // back rewrites that same byte and leaves the position just before the
@@ -675,7 +675,7 @@ namespace ZenroLor
                         return new EdgeBox();
                     else if (editType == 2)
                     {
-                        if ((bufferEntries == null || bufferEntries.Count == 0) && FindEntityIndex(entityID) < 0)
+                        if (bufferEntries == null || bufferEntries.Count == 0 || FindEntityIndex(entityID) < 0)
                         {
                             indexStream.Position -= 1;
                             indexWriter.Write((byte)1);
