@@ -280,7 +280,7 @@ namespace ZenroLor
         /// </summary>
         public int EntitesCounts
         {
-            // Both counts apply deletedCount to entityCount, once subtracted and once added.
+            // entityCount includes deleted entities, so only this count subtracts deletedCount.
             get { return entityCount - deletedCount; }
         }
 
@@ -289,7 +289,7 @@ namespace ZenroLor
         /// </summary>
         public int AllEntityCounts
         {
-            get { return entityCount + deletedCount; }
+            get { return entityCount; }
         }
 
         /// <summary>
@@ -842,10 +842,15 @@ namespace ZenroLor
                 }
             }
 
-            // An entity missing from the loaded lists is added to the primary list, so it can be
-            // drawn before the layer is saved.
+            // An entity missing from the loaded lists is added to the primary list, or to the point
+            // list for a point layer, so it can be drawn before the layer is saved.
             if (!found)
-                primaryEntities.Add(newEntityCoord);
+            {
+                if (this.shapeType == ShapeType.Point)
+                    points.Add((XPoint)newEntityCoord);
+                else
+                    primaryEntities.Add(newEntityCoord);
+            }
 
             // The edit buffer is kept sorted by entity id with at most one entry per id; every
             // lookup below depends on that order.
