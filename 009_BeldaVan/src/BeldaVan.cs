@@ -745,13 +745,14 @@ namespace BeldaVan
             }
             // Excel rejects a duplicate sheet name, so a repeated name gets a suffix with the
             // number of earlier uses: the second "开关-K1" becomes "开关-K1_1", the third "开关-K1_2".
-            if (m_ExistedSheetNames.Contains(sheetName))
+            sheetName = MakeValidSheetName(sheetName, "");
+            int count = 0;
+            foreach (string s in m_ExistedSheetNames)
+                if (string.Equals(s, sheetName, StringComparison.OrdinalIgnoreCase))
+                    count++;
+            if (count > 0)
             {
-                int count = 0;
-                foreach (string s in m_ExistedSheetNames)
-                    if (s == sheetName)
-                        count++;
-                wSheet.Name = sheetName + "_" + count;
+                wSheet.Name = MakeValidSheetName(sheetName, "_" + count);
 
             }
             else
@@ -762,6 +763,14 @@ namespace BeldaVan
             // The bare name is recorded, not the suffixed one, so the count above keeps counting
             // uses of the same base name.
             m_ExistedSheetNames.Add(sheetName);
+        }
+        private static string MakeValidSheetName(string name, string suffix)
+        {
+            foreach (char c in new char[] { ':', '\\', '/', '?', '*', '[', ']' })
+                name = name.Replace(c, '_');
+            int maxLength = 31 - suffix.Length;
+            if (name.Length > maxLength) name = name.Substring(0, maxLength);
+            return name + suffix;
         }
 
         /// <summary>

@@ -2622,17 +2622,18 @@ namespace LordeRia
 
             // A repeated name gets "_n", where n counts earlier uses, for example "A", "A_1",
             // "A_2". Excel rejects duplicate sheet names, which this avoids.
-            if (this.m_ExistedSheetNames.Contains(sheetName))
+            sheetName = MakeValidSheetName(sheetName, "");
+            int count = 0;
+            foreach (string name in this.m_ExistedSheetNames)
             {
-                int count = 0;
-                foreach (string name in this.m_ExistedSheetNames)
+                if (string.Equals(name, sheetName, StringComparison.OrdinalIgnoreCase))
                 {
-                    if (name == sheetName)
-                    {
-                        count++;
-                    }
+                    count++;
                 }
-                this.wSheet.Name = sheetName + "_" + count;
+            }
+            if (count > 0)
+            {
+                this.wSheet.Name = MakeValidSheetName(sheetName, "_" + count);
             }
             else
             {
@@ -2641,6 +2642,14 @@ namespace LordeRia
             // The bare name is recorded, not the suffixed one, so the counting above stays
             // correct.
             this.m_ExistedSheetNames.Add(sheetName);
+        }
+        private static string MakeValidSheetName(string name, string suffix)
+        {
+            foreach (char c in new char[] { ':', '\\', '/', '?', '*', '[', ']' })
+                name = name.Replace(c, '_');
+            int maxLength = 31 - suffix.Length;
+            if (name.Length > maxLength) name = name.Substring(0, maxLength);
+            return name + suffix;
         }
 
         /// <summary>
