@@ -158,7 +158,7 @@ namespace RalvaTra
             {
                 needToDelete = true;
                 fileToConvert = Path.Combine(Application.StartupPath + Settings.Default.imgDamSubDir, Path.GetFileNameWithoutExtension(imgPath) + @"_test.bmp");
-                (Image.FromFile(openFileDialog1.FileName)).Save(fileToConvert, System.Drawing.Imaging.ImageFormat.Bmp);
+                using (Image source = Image.FromFile(openFileDialog1.FileName)) source.Save(fileToConvert, System.Drawing.Imaging.ImageFormat.Bmp);
             }
 
             //关键代码:
