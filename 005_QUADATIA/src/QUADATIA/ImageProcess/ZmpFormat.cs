@@ -1,7 +1,7 @@
 namespace QUADATIA.ImageProcess
 {
     /// <summary>
-    /// .zmp 文件格式：ImageProcess 写，ZMPRead 读；006 FrmV2G、PreviewForm.7（GridImageData）与 007 ImageFixForm 共用。
+    /// .zmp 文件格式：ImageProcess 写，ZMPRead 读；006 FrmV2G、PreviewForm.Types（GridImageData）与 007 ImageFixForm 共用。
     /// 数值均为小端（BinaryWriter），偏移以字节计：
     /// <code>
     ///   0       bool    已校正标志（SetFixInfo 写）

@@ -849,7 +849,7 @@ namespace SyveTra
             }
         }
 
-#if false // 重复声明：视图堆栈用 PreviewForm.7.cs 的 ViewStrack
+#if false // 重复声明：视图堆栈用 PreviewForm.Types.cs 的 ViewStrack
         /// <summary>视图堆栈</summary>
         public class ViewStrack
         {
