@@ -81,7 +81,7 @@ namespace SyveTra
             }
             else if (currentTool == MyToolType.Pan)
             {
-                this.pn_Canvas.Cursor = new Cursor(Application.StartupPath + EsbsCFiksstiksnCillofo.tempCursorPath);
+                this.pn_Canvas.Cursor = new Cursor(Application.StartupPath + CursorPaths.tempCursorPath);
             }
             else if (currentTool == MyToolType.EditEntity)
             {
@@ -207,11 +207,11 @@ namespace SyveTra
                     // The cursor shows what a press would do. A vertex is preferred over the whole
                     // entity.
                     if (this.m_EditEntityManager.bSnapVertex)
-                        this.pn_Canvas.Cursor = new Cursor(Application.StartupPath + EsbsCFiksstiksnCillofo.editVertexCursorPath);
+                        this.pn_Canvas.Cursor = new Cursor(Application.StartupPath + CursorPaths.editVertexCursorPath);
                     else if (m_EditEntityManager.editEntityCaptureInfo.bCaptureEditingEntity)
-                        this.pn_Canvas.Cursor = new Cursor(Application.StartupPath + EsbsCFiksstiksnCillofo.moveEntityCursorPath);
+                        this.pn_Canvas.Cursor = new Cursor(Application.StartupPath + CursorPaths.moveEntityCursorPath);
                     else
-                        this.pn_Canvas.Cursor = new Cursor(Application.StartupPath + EsbsCFiksstiksnCillofo.editEntityCursorPath);
+                        this.pn_Canvas.Cursor = new Cursor(Application.StartupPath + CursorPaths.editEntityCursorPath);
                 }
                 else if (this.m_EditEntityManager.bMovingVertex && this.bMouseDown)
                 {
@@ -286,7 +286,7 @@ namespace SyveTra
                         this.ReadAndDraw();
                         this.DrawCanvas(DrawCanvasExecutor.FromMouseUp);
                         this.SetBirdEyeImage(true);
-                        this.pn_Canvas.Cursor = new Cursor(Application.StartupPath + EsbsCFiksstiksnCillofo.editEntityCursorPath);
+                        this.pn_Canvas.Cursor = new Cursor(Application.StartupPath + CursorPaths.editEntityCursorPath);
                     }
                 }
                 return;
@@ -389,7 +389,7 @@ namespace SyveTra
                 liNextViewStracks.Clear();
                 AddBackViewStack(new ViewStrack(this.currentShowBox, this.currentCParams));
 
-                this.pn_Canvas.Cursor = new Cursor(Application.StartupPath + EsbsCFiksstiksnCillofo.panCursorPath);
+                this.pn_Canvas.Cursor = new Cursor(Application.StartupPath + CursorPaths.panCursorPath);
 
                 //把右下角的坐标，按换成屏幕坐标，算出一个像素对应平面坐标的宽高
                 PointD xyTmp1 = VectorLayer.ScreenToClient(currentCParams, 0, 0);

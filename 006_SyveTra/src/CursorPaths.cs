@@ -3,7 +3,7 @@ namespace SyveTra
     /// <summary>
     /// 编辑与平移用的光标文件，接在 Application.StartupPath 之后
     /// </summary>
-    static class EsbsCFiksstiksnCillofo
+    static class CursorPaths
     {
         public static string tempCursorPath = "/Cursors/Temp.cur";
         public static string panCursorPath = "/Cursors/Pan.cur";
