@@ -39,14 +39,14 @@ namespace TelteDex
         public static bool LoadHighFile(string txtFile) //导入的高精度文件
         {
             txtFilePath = txtFile;
-            FileStream aLogFile0311080057 = new FileStream(txtFile, FileMode.Open, FileAccess.Read);
-            StreamReader aLogSR0311080057 = new StreamReader(aLogFile0311080057, Encoding.Default, false);
+            FileStream fs = new FileStream(txtFile, FileMode.Open, FileAccess.Read);
+            StreamReader sr = new StreamReader(fs, Encoding.Default, false);
             liTxtInfos.Clear();
 
-            bool result = GetTxtFiles(aLogSR0311080057, liTxtInfos, ref minDate, ref maxDate); //获取txt文件内容
+            bool result = GetTxtFiles(sr, liTxtInfos, ref minDate, ref maxDate); //获取txt文件内容
 
-            aLogSR0311080057.Close();
-            aLogFile0311080057.Close();
+            sr.Close();
+            fs.Close();
             return result;
         }
 
