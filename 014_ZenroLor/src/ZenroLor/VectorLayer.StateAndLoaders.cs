@@ -18,7 +18,7 @@ namespace ZenroLor
     {
         #region 私有变量
         public static long VERSION = 200907201113;
-        private List<EdgeBoxState> bufferEntries = new List<EdgeBoxState>();
+        private List<BufferedEntity> bufferEntries = new List<BufferedEntity>();
         private string tableName = "";
         private bool changed = true;
         private bool isOpen = true;

@@ -70,22 +70,22 @@ namespace ZenroLor {
 		public void SaveBufferCoord()
 		{
 			// Point entries are saved with empty satellite info. Line and polygon entries pass
-			// null satellite lists, and the polygon also passes its stored Width and Height.
+			// null satellite lists, and the polygon also passes its stored area and length.
 			if (this.bufferEntries == null || this.bufferEntries.Count == 0) {
 				return;
 			}
-			foreach (EdgeBoxState entry in bufferEntries) {
+			foreach (BufferedEntity entry in bufferEntries) {
 				if (shapeType == ZenroLor.ShapeType.Point) {
-					XPoint vPoint = (XPoint)entry.SyncRoot;
+					XPoint vPoint = (XPoint)entry.Entity;
 					UpdateEntityCoord(ref vPoint, default(XGPSInfo));
 				}
 				else if (shapeType == ZenroLor.ShapeType.Polygon) {
-					XArea vArea = (XArea)entry.SyncRoot;
-					UpdateEntityCoord(ref vArea, (List<XGPSInfo>)null, entry.Width, entry.Height);
+					XArea vArea = (XArea)entry.Entity;
+					UpdateEntityCoord(ref vArea, (List<XGPSInfo>)null, entry.Area, entry.Length);
 				}
 				else if (shapeType == ZenroLor.ShapeType.PolyLine) {
-					XLine vLine = (XLine)entry.SyncRoot;
-					UpdateEntityCoord(ref vLine, (List<XGPSInfo>)null, entry.Height);
+					XLine vLine = (XLine)entry.Entity;
+					UpdateEntityCoord(ref vLine, (List<XGPSInfo>)null, entry.Length);
 				}
 			}
 		}

@@ -730,13 +730,13 @@ namespace ZenroLor
                 indexWriter.Write((byte)2);
             }
 
-            // The buffer entry carries the object itself, its id, the area in Width, the length in
-            // Height, and its bounding box.
-            EdgeBoxState entry = new EdgeBoxState();
-            entry.SyncRoot = newEntityCoord;
+            // The buffer entry carries the object itself, its id, its area and length, and its
+            // bounding box.
+            BufferedEntity entry = new BufferedEntity();
+            entry.Entity = newEntityCoord;
             entry.Index = entityID;
-            entry.Width = area;
-            entry.Height = length;
+            entry.Area = area;
+            entry.Length = length;
             // Only the primary list and the point list set found; matches in the secondary and
             // tertiary lists are replaced but do not count.
             bool found = false;
@@ -937,7 +937,7 @@ namespace ZenroLor
             // A one-item buffer is checked on its own, because the loop below never runs when the
             // top and bottom indexes are equal.
             if (bufferEntries.Count == 1 && bufferEntries[0].Index == eID)
-                return bufferEntries[0].SyncRoot;
+                return bufferEntries[0].Entity;
 
             int iTop = bufferEntries.Count - 1;
             int iBottom = 0;
@@ -946,15 +946,15 @@ namespace ZenroLor
             while (iBottom < iTop)
             {
                 if (eID == bufferEntries[iBottom].Index)
-                    return bufferEntries[iBottom].SyncRoot;
+                    return bufferEntries[iBottom].Entity;
 
                 if (eID == bufferEntries[iTop].Index)
-                    return bufferEntries[iTop].SyncRoot;
+                    return bufferEntries[iTop].Entity;
 
                 sq = (iBottom + iTop) / 2;
 
                 if (eID == bufferEntries[sq].Index)
-                    return bufferEntries[sq].SyncRoot;
+                    return bufferEntries[sq].Entity;
 
                 if (eID > bufferEntries[sq].Index)
                     iBottom = sq + 1;
@@ -1006,7 +1006,7 @@ namespace ZenroLor
             if (index < 0 || index > bufferEntries.Count - 1)
                 return null;
 
-            return bufferEntries[index].SyncRoot;
+            return bufferEntries[index].Entity;
         }
 
         /// <summary>
