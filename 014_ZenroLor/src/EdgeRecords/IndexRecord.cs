@@ -3,39 +3,39 @@ using ZenroLor;
 namespace EdgeRecords
 {
     /// <summary>
-    /// Index entry for one stored item: its bounds, its ordinal and the start and end offsets of
-    /// the stored entry.
+    /// Index entry for one stored item: its bounds, its ordinal, the offset and length of its
+    /// stored data, and the entry's own position in the index file.
     /// </summary>
     internal class IndexRecord
     {
         public EdgeBox Bounds = new EdgeBox ();
         public int Ordinal;
-        public uint StartOffset2;
-        public uint EndOffset;
-        public uint Mark;
+        public uint DataOffset;
+        public uint DataLength;
+        public uint IndexPosition;
 
         public IndexRecord ()
         {
         }
 
-        public IndexRecord (EdgeBox bounds, int ordinal, uint startOffset, uint endOffset)
+        public IndexRecord (EdgeBox bounds, int ordinal, uint dataOffset, uint dataLength)
         {
             Bounds = bounds;
             Ordinal = ordinal;
-            StartOffset2 = startOffset;
-            EndOffset = endOffset;
+            DataOffset = dataOffset;
+            DataLength = dataLength;
         }
 
         /// <summary>
-        /// Copies Mark as well, which the four-argument constructor leaves at zero.
+        /// Copies IndexPosition as well, which the four-argument constructor leaves at zero.
         /// </summary>
         public IndexRecord (IndexRecord other)
         {
-            StartOffset2 = other.StartOffset2;
-            EndOffset = other.EndOffset;
+            DataOffset = other.DataOffset;
+            DataLength = other.DataLength;
             Ordinal = other.Ordinal;
             Bounds = other.Bounds;
-            Mark = other.Mark;
+            IndexPosition = other.IndexPosition;
         }
     }
 }

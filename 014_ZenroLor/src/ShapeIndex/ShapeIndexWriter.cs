@@ -206,11 +206,11 @@ namespace ShapeIndex
             }
             // DataOffset has to be taken before the fields are written, because it records where
             // this record starts. RemoveEntry depends on that value.
-            record.Mark = (uint)indexWriter.BaseStream.Position;// 指向datablock开始的位置
+            record.IndexPosition = (uint)indexWriter.BaseStream.Position;// 指向datablock开始的位置
             this.Entries.Add(record);
             indexWriter.Write(record.Ordinal);//NumParts
-            indexWriter.Write(record.StartOffset2);//NumPoints
-            indexWriter.Write(record.EndOffset);
+            indexWriter.Write(record.DataOffset);//NumPoints
+            indexWriter.Write(record.DataLength);
             indexWriter.Write(record.Bounds.Xmin);
             indexWriter.Write(record.Bounds.Ymin);
             indexWriter.Write(record.Bounds.Xmax);
@@ -289,12 +289,12 @@ namespace ShapeIndex
             // Bytes stored after the removed record. Example: with three records, DataEnd is
             // IndexOffset + 132. Removing record 0 leaves 88 bytes to move down. Zero means the
             // last record is being removed and nothing moves.
-            int num = (int)((ulong)this.DataEnd - (ulong)((EdgeRecords.IndexRecord)this.Entries[i]).Mark) - 44;
+            int num = (int)((ulong)this.DataEnd - (ulong)((EdgeRecords.IndexRecord)this.Entries[i]).IndexPosition) - 44;
             if (num != 0)
             {
-                indexStream.Seek((long)(((EdgeRecords.IndexRecord)this.Entries[i]).Mark + 44u), SeekOrigin.Begin);
+                indexStream.Seek((long)(((EdgeRecords.IndexRecord)this.Entries[i]).IndexPosition + 44u), SeekOrigin.Begin);
                 byte[] buffer = binaryReader.ReadBytes(num);
-                indexStream.Seek((long)((EdgeRecords.IndexRecord)this.Entries[i]).Mark, SeekOrigin.Begin);
+                indexStream.Seek((long)((EdgeRecords.IndexRecord)this.Entries[i]).IndexPosition, SeekOrigin.Begin);
                 binaryWriter.Write(buffer);
             }
             // The tail that was moved down by 44 bytes leaves the block exactly one record
@@ -309,7 +309,7 @@ namespace ShapeIndex
             bool flag = true;
             for (int j = 0; j < this.Entries.Count; j++)
             {
-                ((EdgeRecords.IndexRecord)this.Entries[j]).Mark = (uint)(this.IndexOffset + 44 * j);
+                ((EdgeRecords.IndexRecord)this.Entries[j]).IndexPosition = (uint)(this.IndexOffset + 44 * j);
                 if (flag)
                 {
                     flag = false;
@@ -463,10 +463,10 @@ namespace ShapeIndex
                     EdgeRecords.IndexRecord record = new EdgeRecords.IndexRecord();
                     // DataOffset is derived from the record's position, which assumes the records
                     // are contiguous from IndexOffset.
-                    record.Mark = (uint)(this.IndexOffset + num);
+                    record.IndexPosition = (uint)(this.IndexOffset + num);
                     record.Ordinal = BitConverter.ToInt32(readBytes, num); num += 4;
-                    record.StartOffset2 = BitConverter.ToUInt32(readBytes, num); num += 4;
-                    record.EndOffset = BitConverter.ToUInt32(readBytes, num); num += 4;
+                    record.DataOffset = BitConverter.ToUInt32(readBytes, num); num += 4;
+                    record.DataLength = BitConverter.ToUInt32(readBytes, num); num += 4;
                     record.Bounds.Xmin = BitConverter.ToDouble(readBytes, num); num += 8;
                     record.Bounds.Ymin = BitConverter.ToDouble(readBytes, num); num += 8;
                     record.Bounds.Xmax = BitConverter.ToDouble(readBytes, num); num += 8;

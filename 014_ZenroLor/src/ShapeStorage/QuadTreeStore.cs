@@ -352,17 +352,17 @@ namespace ShapeStorage
 						IndexRecord existing = (IndexRecord)nodes[i].Entries[j];
 						if (existing.Ordinal == record.Ordinal)
 						{
-							treeStream.Seek(existing.Mark, SeekOrigin.Begin);
+							treeStream.Seek(existing.IndexPosition, SeekOrigin.Begin);
 							treeWriter.Write(record.Ordinal);
-							treeWriter.Write(record.StartOffset2);
-							treeWriter.Write(record.EndOffset);
+							treeWriter.Write(record.DataOffset);
+							treeWriter.Write(record.DataLength);
 							treeWriter.Write(record.Bounds.Xmin);
 							treeWriter.Write(record.Bounds.Ymin);
 							treeWriter.Write(record.Bounds.Xmax);
 							treeWriter.Write(record.Bounds.Ymax);
 							// Keep the on-disk slot so that later updates seek to the same
 							// position.
-							record.Mark = existing.Mark;
+							record.IndexPosition = existing.IndexPosition;
 							nodes[i].Entries[j] = new IndexRecord(record);
 							updated = true;
 							break;
@@ -787,12 +787,12 @@ namespace ShapeStorage
 						record = (IndexRecord)nodes[i].Entries[j];
 						if (written[record.Ordinal] == 0)
 						{
-							offset = record.StartOffset2;
+							offset = record.DataOffset;
 							reader.BaseStream.Seek(offset, SeekOrigin.Begin);
-							byte[] shapeData = reader.ReadBytes((int)record.EndOffset);
-							record.StartOffset2 = (uint)compactStream.Position;
+							byte[] shapeData = reader.ReadBytes((int)record.DataLength);
+							record.DataOffset = (uint)compactStream.Position;
 							compactWriter.Write(shapeData);
-							UpdateDataOffset(record.Ordinal, record.StartOffset2);
+							UpdateDataOffset(record.Ordinal, record.DataOffset);
 						}
 					}
 				}

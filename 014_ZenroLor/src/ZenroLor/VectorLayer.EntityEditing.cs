@@ -152,8 +152,8 @@ namespace ZenroLor
             uint num4 = (uint)coordWriter.BaseStream.Position - num3;
             EdgeRecords.IndexRecord record = new EdgeRecords.IndexRecord();
             record.Ordinal = saveLine.EntityID;
-            record.StartOffset2 = num3;
-            record.EndOffset = num4;
+            record.DataOffset = num3;
+            record.DataLength = num4;
             record.Bounds = edgeBox;
             // The header holds the entity count at offset 0 and the deleted count at offset 4,
             // which is why slots start at offset 8.
@@ -166,8 +166,8 @@ namespace ZenroLor
             // locate a slot with ID * 53 + 8.
             indexWriter.Write((byte)1);
             indexWriter.Write(record.Ordinal);
-            indexWriter.Write(record.StartOffset2);
-            indexWriter.Write(record.EndOffset);
+            indexWriter.Write(record.DataOffset);
+            indexWriter.Write(record.DataLength);
             indexWriter.Write(record.Bounds.Xmin);
             indexWriter.Write(record.Bounds.Ymin);
             indexWriter.Write(record.Bounds.Xmax);
@@ -453,16 +453,16 @@ namespace ZenroLor
             uint num4 = (uint)coordWriter.BaseStream.Position - num3;
             EdgeRecords.IndexRecord record = new EdgeRecords.IndexRecord();
             record.Ordinal = saveArea.EntityID;
-            record.StartOffset2 = num3;
-            record.EndOffset = num4;
+            record.DataOffset = num3;
+            record.DataLength = num4;
             record.Bounds = edgeBox;
             indexStream.Seek(0L, System.IO.SeekOrigin.Begin);
             indexWriter.Write(entityCount);
             indexStream.Seek(0L, System.IO.SeekOrigin.End);
             indexWriter.Write((byte)1);
             indexWriter.Write(record.Ordinal);
-            indexWriter.Write(record.StartOffset2);
-            indexWriter.Write(record.EndOffset);
+            indexWriter.Write(record.DataOffset);
+            indexWriter.Write(record.DataLength);
             indexWriter.Write(record.Bounds.Xmin);
             indexWriter.Write(record.Bounds.Ymin);
             indexWriter.Write(record.Bounds.Xmax);
@@ -733,16 +733,16 @@ namespace ZenroLor
             uint num3 = (uint)coordWriter.BaseStream.Position - position;
             EdgeRecords.IndexRecord record = new EdgeRecords.IndexRecord();
             record.Ordinal = newArea.EntityID;
-            record.StartOffset2 = position;
-            record.EndOffset = num3;
+            record.DataOffset = position;
+            record.DataLength = num3;
             record.Bounds = edgeBox;
             // The slot for this ID is overwritten in place at ID * 53 + 8, which also marks it as
             // live again.
             indexStream.Seek(newArea.EntityID * 53 + 8, System.IO.SeekOrigin.Begin);
             indexWriter.Write((byte)1);
             indexWriter.Write(record.Ordinal);
-            indexWriter.Write(record.StartOffset2);
-            indexWriter.Write(record.EndOffset);
+            indexWriter.Write(record.DataOffset);
+            indexWriter.Write(record.DataLength);
             indexWriter.Write(record.Bounds.Xmin);
             indexWriter.Write(record.Bounds.Ymin);
             indexWriter.Write(record.Bounds.Xmax);
@@ -820,14 +820,14 @@ namespace ZenroLor
             uint num3 = (uint)coordWriter.BaseStream.Position - position;
             EdgeRecords.IndexRecord record = new EdgeRecords.IndexRecord();
             record.Ordinal = newLine.EntityID;
-            record.StartOffset2 = position;
-            record.EndOffset = num3;
+            record.DataOffset = position;
+            record.DataLength = num3;
             record.Bounds = edgeBox;
             indexStream.Seek(newLine.EntityID * 53 + 8, System.IO.SeekOrigin.Begin);
             indexWriter.Write((byte)1);
             indexWriter.Write(record.Ordinal);
-            indexWriter.Write(record.StartOffset2);
-            indexWriter.Write(record.EndOffset);
+            indexWriter.Write(record.DataOffset);
+            indexWriter.Write(record.DataLength);
             indexWriter.Write(record.Bounds.Xmin);
             indexWriter.Write(record.Bounds.Ymin);
             indexWriter.Write(record.Bounds.Xmax);

@@ -300,12 +300,12 @@ namespace ZenroLor
                         EdgeRecords.IndexRecord tempIndex = this.spatialIndex.FindEntry(entityID);
                         if (tempIndex != null)
                         {
-                            a1 = tempIndex.StartOffset2;
-                            a2 = tempIndex.EndOffset;
+                            a1 = tempIndex.DataOffset;
+                            a2 = tempIndex.DataLength;
                             box = tempIndex.Bounds;
                             this.indexStream.Seek(-8, System.IO.SeekOrigin.Current);
-                            this.indexWriter.Write(tempIndex.StartOffset2);
-                            this.indexWriter.Write(tempIndex.EndOffset);
+                            this.indexWriter.Write(tempIndex.DataOffset);
+                            this.indexWriter.Write(tempIndex.DataLength);
                             this.indexWriter.Write(tempIndex.Bounds.Xmin);
                             this.indexWriter.Write(tempIndex.Bounds.Ymin);
                             this.indexWriter.Write(tempIndex.Bounds.Xmax);
@@ -369,12 +369,12 @@ namespace ZenroLor
                     EdgeRecords.IndexRecord tempIndex = this.spatialIndex.FindEntry(entityID);
                     if (tempIndex != null)
                     {
-                        a1 = tempIndex.StartOffset2;
-                        a2 = tempIndex.EndOffset;
+                        a1 = tempIndex.DataOffset;
+                        a2 = tempIndex.DataLength;
                         box = tempIndex.Bounds;
                         this.indexStream.Seek(-8, System.IO.SeekOrigin.Current);
-                        this.indexWriter.Write(tempIndex.StartOffset2);
-                        this.indexWriter.Write(tempIndex.EndOffset);
+                        this.indexWriter.Write(tempIndex.DataOffset);
+                        this.indexWriter.Write(tempIndex.DataLength);
                         this.indexWriter.Write(tempIndex.Bounds.Xmin);
                         this.indexWriter.Write(tempIndex.Bounds.Ymin);
                         this.indexWriter.Write(tempIndex.Bounds.Xmax);
@@ -520,7 +520,7 @@ namespace ZenroLor
                     return;
                 }
                 int level = GetDetailLevel((int)System.Math.Min(width, height));
-                shapes.Add(ReadArea(record.Ordinal, record.StartOffset2, record.EndOffset, record.Bounds, level));
+                shapes.Add(ReadArea(record.Ordinal, record.DataOffset, record.DataLength, record.Bounds, level));
             }
             else if (this.shapeType == ZenroLor.ShapeType.PolyLine && !box.IsBeyond(record.Bounds))
             {
@@ -531,7 +531,7 @@ namespace ZenroLor
                     return;
                 }
                 int level = GetDetailLevel((int)System.Math.Min(width, height));
-                shapes.Add(ReadLine(record.Ordinal, record.StartOffset2, record.EndOffset, record.Bounds, level));
+                shapes.Add(ReadLine(record.Ordinal, record.DataOffset, record.DataLength, record.Bounds, level));
             }
         }
         
