@@ -6,18 +6,18 @@ namespace IndexData
     {
         public byte Depth;
         public List<uint> Offsets;
-        public List<int[]> Groups;
-        public int Revision;
+        public List<int[]> CellEntityIds;
+        public int DataLength;
 
         /// <summary>
-        /// Offsets and Groups are the same list objects as the source's, not copies.
+        /// Offsets and CellEntityIds are the same list objects as the source's, not copies.
         /// </summary>
         public LayerSettings (LayerSettings other)
         {
             Depth = other.Depth;
             Offsets = other.Offsets;
-            Groups = other.Groups;
-            Revision = other.Revision;
+            CellEntityIds = other.CellEntityIds;
+            DataLength = other.DataLength;
         }
     }
 }

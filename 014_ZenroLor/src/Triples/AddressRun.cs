@@ -2,18 +2,18 @@ namespace Triples
 {
     internal struct AddressRun
     {
-        public int Row;
-        public int Column;
-        public int Value;
+        public int Offset;
+        public int FirstId;
+        public int LastId;
 
         /// <summary>
-        /// Stores row, column and value as given, with no checks.
+        /// Stores the run's file offset and its first and last entity ids as given, with no checks.
         /// </summary>
-        public AddressRun (int row, int column, int value)
+        public AddressRun (int offset, int firstId, int lastId)
         {
-            Row = row;
-            Column = column;
-            Value = value;
+            Offset = offset;
+            FirstId = firstId;
+            LastId = lastId;
         }
     }
 }

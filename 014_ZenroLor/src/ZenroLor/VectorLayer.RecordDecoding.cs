@@ -91,7 +91,7 @@ namespace ZenroLor
             for (int k = 0; k < ls.Count; k++)
             {
                 int num = GetImplicitIndex(node.Depth, ls[k]);
-                int[] ary = node.Groups[num];
+                int[] ary = node.CellEntityIds[num];
                 for (int i = 0; i < ary.Length; i++)
                     bIDs[ary[i]] = 0x1;
             }
@@ -165,14 +165,14 @@ namespace ZenroLor
                 int blockpos = 0;                                                   // 当前part的偏移量
                 for (int i = 0; i < showIDs.Count; i++) bIDs[showIDs[i]] = 1;
                 int showidpos = showIDs[0];
-                int bodypos = pCuN.Revision;
-                int prvpos = blocks[0].Row;
+                int bodypos = pCuN.DataLength;
+                int prvpos = blocks[0].Offset;
                 bool full = false;
                 for (int i = 0; i < blocks.Count && !full; i++)
                 {
                     int v = 0;
-                    blockpos = blocks[i].Row;
-                    showidpos = blocks[i].Column;
+                    blockpos = blocks[i].Offset;
+                    showidpos = blocks[i].FirstId;
                     dataStream.Seek(blockpos, SeekOrigin.Begin);
                     if (bodypos > blockSize)                           // .shp文件中body的MaxLength(测试) 合理选择的情况不会触发该if
                     {
@@ -186,7 +186,7 @@ namespace ZenroLor
                     }
                     while ((btShape.Length - v) > 0x4)
                     {
-                        if (showidpos > blocks[i].Value) break;           // 切换到下一个part中
+                        if (showidpos > blocks[i].LastId) break;           // 切换到下一个part中
                         if ((shapeType == ShapeType.Polygon || shapeType == ShapeType.PolyLine))
                         {
                             UInt32 uiLength1 = BitConverter.ToUInt32(btShape, v);
@@ -207,7 +207,7 @@ namespace ZenroLor
                                 {
                                     ReadPolyline(btShape, showidpos, ref v, pSho, ref pShps1);     // 线状元素
                                 }
-                                bodypos = (int)(pCuN.Revision - (dataStream.Position - prvpos));
+                                bodypos = (int)(pCuN.DataLength - (dataStream.Position - prvpos));
                                 break;
                             }
                             int lastpos = v;
@@ -231,7 +231,7 @@ namespace ZenroLor
                             showidpos++;
                         }
                         if (pShps1.Count == showIDs.Count) { full = true; break; }
-                        bodypos = (int)(pCuN.Revision - (dataStream.Position - prvpos));
+                        bodypos = (int)(pCuN.DataLength - (dataStream.Position - prvpos));
                     }
                 }
                 foreach (var geo in pShps1) pShps.Add(geo);

@@ -575,7 +575,7 @@ namespace ZenroLor
 			int position = 0;
 			uint primaryOffset = BitConverter.ToUInt32(buffer, headerOffset);
 			uint primaryLength = BitConverter.ToUInt32(buffer, headerOffset + 4);
-			state.Revision = (int)BitConverter.ToUInt32(buffer, headerOffset + 8);
+			state.DataLength = (int)BitConverter.ToUInt32(buffer, headerOffset + 8);
 			uint secondaryOffset = BitConverter.ToUInt32(buffer, 60 + state.Depth * 8);
 			uint secondaryLength = BitConverter.ToUInt32(buffer, 60 + state.Depth * 8 + 4);
 			//读取该层主索引
@@ -600,7 +600,7 @@ namespace ZenroLor
 				throw new InvalidDataException();
 			this.indexStream.Seek(secondaryOffset, SeekOrigin.Begin);
 			buffer = this.indexReader.ReadBytes((int)secondaryLength);
-			state.Groups = new List<int[]>();
+			state.CellEntityIds = new List<int[]>();
 			position = 0;
 			int cellCount = BitConverter.ToInt32(buffer, position);
 			position += 4;
@@ -612,10 +612,10 @@ namespace ZenroLor
 				position += 4;
 				if (entityCount < 0 || entityCount > (buffer.Length - position) / 4)
 					throw new InvalidDataException();
-				state.Groups.Add(new int[entityCount]);
+				state.CellEntityIds.Add(new int[entityCount]);
 				for (int j = 0; j < entityCount; j++)
 				{
-					state.Groups[i][j] = BitConverter.ToInt32(buffer, position);
+					state.CellEntityIds[i][j] = BitConverter.ToInt32(buffer, position);
 					position += 4;
 				}
 			}
