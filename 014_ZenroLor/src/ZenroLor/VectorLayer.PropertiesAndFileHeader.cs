@@ -279,19 +279,19 @@ namespace ZenroLor
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void WriteGpsRecord(XGPSInfo h)
+        private void WriteGpsRecord(XGPSInfo gps)
         {
             // GPS records are only ever appended, so each entity's record sits at the end of the
             // file at the time it is written.
             this.gpsWriter.BaseStream.Seek(0L, SeekOrigin.End);
             // The field order here must match WriteGpsRecords and WriteGpsRecordAt byte for byte,
             // because all of them write the same record layout.
-            this.gpsWriter.Write(h.AntannaHeight);
-            this.gpsWriter.Write(h.GPSData);
-            this.gpsWriter.Write(h.GPSTime);
-            this.gpsWriter.Write(h.HDOP);
-            this.gpsWriter.Write(h.RecordType);
-            this.gpsWriter.Write(h.SolType);
+            this.gpsWriter.Write(gps.AntannaHeight);
+            this.gpsWriter.Write(gps.GPSData);
+            this.gpsWriter.Write(gps.GPSTime);
+            this.gpsWriter.Write(gps.HDOP);
+            this.gpsWriter.Write(gps.RecordType);
+            this.gpsWriter.Write(gps.SolType);
             this.gpsWriter.Flush();
         }
 
@@ -316,40 +316,40 @@ namespace ZenroLor
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void WriteGpsRecordAt(uint h, XGPSInfo x)
+        private void WriteGpsRecordAt(uint recordStart, XGPSInfo gps)
         {
             // The offset is relative to the current position, which moves the stream to absolute
-            // position h. Unlike the other writers, this method does not flush.
-            this.gpsWriter.BaseStream.Seek((h - this.gpsWriter.BaseStream.Position), SeekOrigin.Current);
-            this.gpsWriter.Write(x.AntannaHeight);
-            this.gpsWriter.Write(x.GPSData);
-            this.gpsWriter.Write(x.GPSTime);
-            this.gpsWriter.Write(x.HDOP);
-            this.gpsWriter.Write(x.RecordType);
-            this.gpsWriter.Write(x.SolType);
+            // position recordStart. Unlike the other writers, this method does not flush.
+            this.gpsWriter.BaseStream.Seek((recordStart - this.gpsWriter.BaseStream.Position), SeekOrigin.Current);
+            this.gpsWriter.Write(gps.AntannaHeight);
+            this.gpsWriter.Write(gps.GPSData);
+            this.gpsWriter.Write(gps.GPSTime);
+            this.gpsWriter.Write(gps.HDOP);
+            this.gpsWriter.Write(gps.RecordType);
+            this.gpsWriter.Write(gps.SolType);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void FilterByBounds(IList h, EdgeBox x)
+        private void FilterByBounds(IList entities, EdgeBox bounds)
         {
-            if (h != null)
+            if (entities != null)
             {
                 // The box width is used as a margin. An entity is dropped only when it lies
                 // outside the box and also farther away than one box width, so shapes just past
                 // the edge stay in the list.
-                double width = x.Width;
+                double width = bounds.Width;
                 if (this.shapeType == ShapeType.Polygon)
                 {
-                    List<XArea> list = (List<XArea>)h;
+                    List<XArea> list = (List<XArea>)entities;
                     for (int i = 0; i < list.Count; i++)
                     {
-                        if ((x.IsBeyond(list[i].MBR) && (x.MessureDistance(list[i].MBR) > width)))
+                        if ((bounds.IsBeyond(list[i].MBR) && (bounds.MessureDistance(list[i].MBR) > width)))
                         {
                             this.entityFlags[list[i].EntityID].isSelected = false;
                             this.entityFlags[list[i].EntityID].isHidden = false;
                             // After RemoveAt, the index is moved back by one so the item that slid
                             // into slot i is checked too.
-                            h.RemoveAt(i--);
+                            entities.RemoveAt(i--);
                         }
                     }
                 }
@@ -357,14 +357,14 @@ namespace ZenroLor
                 {
                     if (this.shapeType == ShapeType.PolyLine)
                     {
-                        List<XLine> list2 = (List<XLine>)h;
+                        List<XLine> list2 = (List<XLine>)entities;
                         for (int j = 0; j < list2.Count; j++)
                         {
-                            if ((x.IsBeyond(list2[j].MBR) && (x.MessureDistance(list2[j].MBR) > width)))
+                            if ((bounds.IsBeyond(list2[j].MBR) && (bounds.MessureDistance(list2[j].MBR) > width)))
                             {
                                 this.entityFlags[list2[j].EntityID].isSelected = false;
                                 this.entityFlags[list2[j].EntityID].isHidden = false;
-                                h.RemoveAt(j--);
+                                entities.RemoveAt(j--);
                             }
                         }
                     }
@@ -372,17 +372,17 @@ namespace ZenroLor
                     {
                         if (this.shapeType == ShapeType.Point)
                         {
-                            List<XPoint> list3 = (List<XPoint>)h;
+                            List<XPoint> list3 = (List<XPoint>)entities;
                             for (int k = 0; k < list3.Count; k++)
                             {
                                 // For points, the X distance is compared with Height and the Y
                                 // distance with width. This keeps the same axis pairing that
                                 // EdgeBox uses.
-                                if ((!x.IsInBox(list3[k].Coord) && ((x.MessureXDistance(list3[k].Coord) > x.Height) || (x.MessureYDistance(list3[k].Coord) > width))))
+                                if ((!bounds.IsInBox(list3[k].Coord) && ((bounds.MessureXDistance(list3[k].Coord) > bounds.Height) || (bounds.MessureYDistance(list3[k].Coord) > width))))
                                 {
                                     this.entityFlags[list3[k].EntityID].isSelected = false;
                                     this.entityFlags[list3[k].EntityID].isHidden = false;
-                                    h.RemoveAt(k--);
+                                    entities.RemoveAt(k--);
                                 }
                             }
                         }
@@ -392,12 +392,12 @@ namespace ZenroLor
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void CreateLayer(string h, ShapeType x)
+        private void CreateLayer(string path, ShapeType layerType)
         {
-            this.fileName = Path.GetFileNameWithoutExtension(h);
-            this.shapeType = x;
-            this.auxFilePath = Path.GetDirectoryName(h) + Localization.ProcessMemoryHelper.DecryptString(0xd88) + this.fileName;
-            spatialIndex = new ShapeStorage.QuadTreeStore(x, this.auxFilePath, FileMode.Create, FileAccess.ReadWrite);
+            this.fileName = Path.GetFileNameWithoutExtension(path);
+            this.shapeType = layerType;
+            this.auxFilePath = Path.GetDirectoryName(path) + Localization.ProcessMemoryHelper.DecryptString(0xd88) + this.fileName;
+            spatialIndex = new ShapeStorage.QuadTreeStore(layerType, this.auxFilePath, FileMode.Create, FileAccess.ReadWrite);
             this.dataStream = new FileStream(this.auxFilePath + Localization.ProcessMemoryHelper.DecryptString(0xd8e), FileMode.Create, FileAccess.ReadWrite);
             this.dataReader = new BinaryReader(this.dataStream);
             this.coordWriter = new BinaryWriter(this.dataStream);
@@ -408,7 +408,7 @@ namespace ZenroLor
             this.coordWriter.Write('1');
             // The shape type byte sits at offset 3. It is followed by the four doubles of the
             // extent at offsets 4 to 35, which OpenLayer reads back from those same offsets.
-            this.coordWriter.Write((byte)x);
+            this.coordWriter.Write((byte)layerType);
             this.coordWriter.Write(0.0);
             this.coordWriter.Write(0.0);
             this.coordWriter.Write(0.0);
@@ -432,7 +432,7 @@ namespace ZenroLor
                 this.coordWriter.Write(this.fieldLengths[i]);
                 this.coordWriter.Write((byte)this.fieldTypes[i]);
             }
-            switch (x)
+            switch (layerType)
             {
                 case ShapeType.Polygon:
                     break;
@@ -462,9 +462,9 @@ namespace ZenroLor
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void FinalizeLayer(int h)
+        private void FinalizeLayer(int version)
         {
-            if (h == 100)
+            if (version == 100)
             {
                 if (this.shapeType == ShapeType.Point && this.deletedCount > 0)
                 {
@@ -503,19 +503,19 @@ namespace ZenroLor
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void OpenLayer(string h)
+        private void OpenLayer(string path)
         {
-            this.dataStream = new FileStream(h, FileMode.Open, FileAccess.ReadWrite);
+            this.dataStream = new FileStream(path, FileMode.Open, FileAccess.ReadWrite);
             this.dataReader = new BinaryReader(this.dataStream);
             this.coordWriter = new BinaryWriter(this.dataStream);
-            this.fileName = Path.GetFileNameWithoutExtension(h);
-            this.auxFilePath = Path.GetDirectoryName(h) + Localization.ProcessMemoryHelper.DecryptString(0xdb8) + this.fileName;
+            this.fileName = Path.GetFileNameWithoutExtension(path);
+            this.auxFilePath = Path.GetDirectoryName(path) + Localization.ProcessMemoryHelper.DecryptString(0xdb8) + this.fileName;
             // The 52-byte header matches what CreateLayer writes: 3 version digits, the type byte,
             // 4 doubles, 2 singles at offsets 36 and 40, then the field count at 48.
             byte[] buffer = this.dataReader.ReadBytes(0x34);
             // The three ASCII digits make a decimal version. For example, '1','0','1' gives 1*100
             // + 0*10 + 1 = 101.
-            int num = (((int.Parse(((char)buffer[0]).ToString()) * 100) + (int.Parse(((char)buffer[1]).ToString()) * 10)) + int.Parse(((char)buffer[2]).ToString()));
+            int version = (((int.Parse(((char)buffer[0]).ToString()) * 100) + (int.Parse(((char)buffer[1]).ToString()) * 10)) + int.Parse(((char)buffer[2]).ToString()));
             // Type bytes other than 1, 2 and 3 leave shapeType unchanged, so a Text layer keeps
             // whatever value the field held before.
             if (buffer[3] == 1)
@@ -630,25 +630,25 @@ namespace ZenroLor
             this.spatialIndex = new ShapeStorage.QuadTreeStore(this.shapeType, this.auxFilePath, FileMode.Open, FileAccess.ReadWrite);
             // This must come after the spatial index is opened, because FinalizeLayer may export
             // its nodes and read offsets through it.
-            this.FinalizeLayer(num);
+            this.FinalizeLayer(version);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void AddTextEntity(XText h, XGPSInfo x, List<string> liProperties)
+        private void AddTextEntity(XText text, XGPSInfo gps, List<string> liProperties)
         {
-            h.EntityID = this.entityCount;
+            text.EntityID = this.entityCount;
             // Taking the data file length before writing gives the record's starting offset, used
             // to work out how many bytes this entity adds.
             uint num = (uint)this.dataStream.Length;
-            EdgeBox box = new EdgeBox(h.Center.X, h.Center.Y, h.Center.X, h.Center.Y);
+            EdgeBox box = new EdgeBox(text.Center.X, text.Center.Y, text.Center.X, text.Center.Y);
             ExpandExtent(box);
-            this.coordWriter.Write(BitConverter.GetBytes(h.Center.X), 0, 8);
-            this.coordWriter.Write(BitConverter.GetBytes(h.Center.Y), 0, 8);
+            this.coordWriter.Write(BitConverter.GetBytes(text.Center.X), 0, 8);
+            this.coordWriter.Write(BitConverter.GetBytes(text.Center.Y), 0, 8);
             // Only 4 bytes of the height are written, so Center.H must be a 4-byte type such as
             // float for the record layout to hold.
-            this.coordWriter.Write(BitConverter.GetBytes(h.Center.H), 0, 4);
-            this.coordWriter.Write(h.Center.Reserve);
-            WriteGpsRecord(x);
+            this.coordWriter.Write(BitConverter.GetBytes(text.Center.H), 0, 4);
+            this.coordWriter.Write(text.Center.Reserve);
+            WriteGpsRecord(gps);
             // The value written to the index is the size of this coordinate record in bytes, not
             // its start offset, and no flag byte is written in front of it.
             uint value = ((uint)this.coordWriter.BaseStream.Position) - num;
@@ -658,7 +658,7 @@ namespace ZenroLor
             // An attribute row is inserted only when properties are given, and GetPropertyFormID
             // creates a missing row later on demand.
             if (liProperties.Count != 0)
-                InsertEntity(h.EntityID, liProperties, 0.0, 0.0);
+                InsertEntity(text.EntityID, liProperties, 0.0, 0.0);
             if (this.transaction == null)
             {
                 this.connection.Close();
