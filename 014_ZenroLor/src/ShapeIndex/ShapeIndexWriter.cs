@@ -289,17 +289,17 @@ namespace ShapeIndex
             // Bytes stored after the removed record. Example: with three records, DataEnd is
             // IndexOffset + 132. Removing record 0 leaves 88 bytes to move down. Zero means the
             // last record is being removed and nothing moves.
-            int num = (int)((ulong)this.DataEnd - (ulong)((EdgeRecords.IndexRecord)this.Entries[i]).IndexPosition) - 44;
+            int num = (int)((ulong)this.DataEnd - (ulong)((EdgeRecords.IndexRecord)this.Entries[i]).IndexPosition) - RecordSize;
             if (num != 0)
             {
-                indexStream.Seek((long)(((EdgeRecords.IndexRecord)this.Entries[i]).IndexPosition + 44u), SeekOrigin.Begin);
+                indexStream.Seek((long)(((EdgeRecords.IndexRecord)this.Entries[i]).IndexPosition + RecordSize), SeekOrigin.Begin);
                 byte[] buffer = binaryReader.ReadBytes(num);
                 indexStream.Seek((long)((EdgeRecords.IndexRecord)this.Entries[i]).IndexPosition, SeekOrigin.Begin);
                 binaryWriter.Write(buffer);
             }
             // The tail that was moved down by 44 bytes leaves the block exactly one record
             // shorter.
-            this.DataEnd -= 44u;
+            this.DataEnd -= RecordSize;
             if (this.Entries.Count != 0)
             {
                 this.Entries.RemoveAt(i);
@@ -309,7 +309,7 @@ namespace ShapeIndex
             bool flag = true;
             for (int j = 0; j < this.Entries.Count; j++)
             {
-                ((EdgeRecords.IndexRecord)this.Entries[j]).IndexPosition = (uint)(this.IndexOffset + 44 * j);
+                ((EdgeRecords.IndexRecord)this.Entries[j]).IndexPosition = (uint)(this.IndexOffset + RecordSize * j);
                 if (flag)
                 {
                     flag = false;
