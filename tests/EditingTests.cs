@@ -15,7 +15,7 @@ using ZenroLor;
 
 namespace Tests
 {
-    /// issue 9：地图窗口的编辑。工程同新建工程向导（字典三个要素、坐标系、每个要素一个 CreateFile(ReadWrite) 的空图层），
+    /// 地图窗口的编辑。工程同新建工程向导（字典三个要素、坐标系、每个要素一个 CreateFile(ReadWrite) 的空图层），
     /// 主窗口以工程为启动参数打开它；程序经 VectorLayer.OpenFile 打不开图层（文件名来自隐藏字符串），所以按 OpenFile 的做法
     /// 把 CreateFile 建的图层对象交给预览窗口，再由主窗口的编辑工具条和画布的鼠标事件驱动
     public class EditingTests : IDisposable

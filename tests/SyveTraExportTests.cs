@@ -15,7 +15,7 @@ using ZenroLor;
 
 namespace Tests
 {
-    /// issue 11：各版本菜单的导出与主窗口的小工具。工程由 MyProject 写出，主窗口以它为启动参数打开；程序经
+    /// 各版本菜单的导出与主窗口的小工具。工程由 MyProject 写出，主窗口以它为启动参数打开；程序经
     /// VectorLayer.OpenFile 打不开图层（文件名来自隐藏字符串），所以按 OpenFile 的做法把 CreateFile(ReadWrite)
     /// 建的图层对象交给预览窗口。这些图层没有属性字段：有字段时每个实体的属性要经 GetPropertyFormID 读出，
     /// 那里的查询是隐藏字符串。模态框（文件对话框、导出窗口、消息框）由计时器作答

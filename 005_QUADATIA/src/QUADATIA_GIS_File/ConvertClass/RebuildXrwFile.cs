@@ -5,7 +5,7 @@ namespace QUADATIA_GIS_File.ConvertClass
 {
     /// <summary>
     /// 整理（抽稀）可编辑图层：去掉已删除的实体并重新编号，附加表经事件交调用者修正。
-    /// 现在文件原样保留、不发出事件（各作业所需的最少行为）
+    /// 本类让文件原样保留、不发出事件。
     /// </summary>
     public class RebuildXrwFile
     {
