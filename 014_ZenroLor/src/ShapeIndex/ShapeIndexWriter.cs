@@ -155,7 +155,7 @@ namespace ShapeIndex
             else
             {
                 // Later points continue from the end of the last coordinate written.
-                coordWriter.BaseStream.Seek((long)((ulong)this.DataEnd), SeekOrigin.Begin);
+                coordWriter.BaseStream.Seek(this.DataEnd, SeekOrigin.Begin);
                 this.ShapeExtent = this.ShapeExtent.GetLargeMBR(point.Coord);
             }
             this.Entries.Add(point.EntityID);
@@ -201,7 +201,7 @@ namespace ShapeIndex
             }
             else
             {
-                indexWriter.BaseStream.Seek((long)this.DataEnd, SeekOrigin.Begin);
+                indexWriter.BaseStream.Seek(this.DataEnd, SeekOrigin.Begin);
                 this.ShapeExtent = this.ShapeExtent.GetLargeMBR(record.Bounds);
             }
             // DataOffset has to be taken before the fields are written, because it records where
@@ -255,7 +255,7 @@ namespace ShapeIndex
         /// <param name="coordStream">坐标数据文档</param>
         public void LoadIndex(FileStream indexStream, BinaryWriter indexWriter, FileStream coordStream)
         {
-            coordStream.Position = (long)((ulong)BoundsOffset);
+            coordStream.Position = BoundsOffset;
             // Each coordinate slot is 24 bytes and begins with a 4-byte entity ID. Only that
             // leading int is taken from each slot.
             byte[] raw12 = new byte[EntryCount * 24];
@@ -269,7 +269,7 @@ namespace ShapeIndex
             }
             // The IDs collected from the coordinate slots overwrite the ID table, so the two stay
             // in the same order.
-            indexWriter.BaseStream.Position = (long)IndexOffset;
+            indexWriter.BaseStream.Position = IndexOffset;
             for (int i = 0; i < raw5.Count; i++)
             {
                 indexWriter.Write(raw5[i]);
@@ -292,9 +292,9 @@ namespace ShapeIndex
             int num = (int)((ulong)this.DataEnd - (ulong)((EdgeRecords.IndexRecord)this.Entries[i]).IndexPosition) - RecordSize;
             if (num != 0)
             {
-                indexStream.Seek((long)(((EdgeRecords.IndexRecord)this.Entries[i]).IndexPosition + RecordSize), SeekOrigin.Begin);
+                indexStream.Seek(((EdgeRecords.IndexRecord)this.Entries[i]).IndexPosition + RecordSize, SeekOrigin.Begin);
                 byte[] buffer = binaryReader.ReadBytes(num);
-                indexStream.Seek((long)((EdgeRecords.IndexRecord)this.Entries[i]).IndexPosition, SeekOrigin.Begin);
+                indexStream.Seek(((EdgeRecords.IndexRecord)this.Entries[i]).IndexPosition, SeekOrigin.Begin);
                 binaryWriter.Write(buffer);
             }
             // The tail that was moved down by 44 bytes leaves the block exactly one record
@@ -341,7 +341,7 @@ namespace ShapeIndex
             coordStream.Seek((long)((ulong)this.BoundsOffset + (ulong)((long)i) * 24uL), SeekOrigin.Begin);
             layer.WriteXRWPointCoord(point);
             ZenroLor.EdgeBox empty = default(ZenroLor.EdgeBox);
-            coordStream.Seek((long)((ulong)this.BoundsOffset), SeekOrigin.Begin);
+            coordStream.Seek(this.BoundsOffset, SeekOrigin.Begin);
             // All slots are read back to recompute the extent. X sits at byte 4 and Y at byte 12
             // of each slot, and the remaining bytes are skipped to reach 24.
             byte[] array = binaryReader.ReadBytes((int)this.EntryCount * 24);
@@ -365,7 +365,7 @@ namespace ShapeIndex
                 }
             }
             this.ShapeExtent = empty;
-            this.WriteHeader((long)((ulong)this.HeaderOffset), dbWriter);
+            this.WriteHeader(this.HeaderOffset, dbWriter);
         }
         /// <summary>
         /// 通过索引对象删除索引中的点实体
@@ -381,16 +381,16 @@ namespace ShapeIndex
             // This is the number of ID bytes after entry i. For example, with 5 entries and i = 1
             // it is 12 bytes, which are moved down by 4.
             int num = (this.Entries.Count - i) * 4 - 4;
-            indexStream.Seek((long)((ulong)((long)this.IndexOffset + (long)i * 4L + 4L)), SeekOrigin.Begin);
+            indexStream.Seek(this.IndexOffset + i * 4L + 4L, SeekOrigin.Begin);
             byte[] buffer = binaryReader.ReadBytes(num);
-            indexStream.Seek((long)((ulong)((long)this.IndexOffset + (long)i * 4L)), SeekOrigin.Begin);
+            indexStream.Seek(this.IndexOffset + i * 4L, SeekOrigin.Begin);
             binaryWriter.Write(buffer);
             // The same tail shift is applied to the 24-byte coordinate slots. With 5 entries and i
             // = 1, 72 bytes move down by 24.
             num = (this.Entries.Count - i) * 24 - 24;
             coordStream.Seek((long)((ulong)this.BoundsOffset + (ulong)(i + 1) * 24uL), SeekOrigin.Begin);
             buffer = binaryReader2.ReadBytes(num);
-            coordStream.Seek((long)((ulong)(this.BoundsOffset + i * 24)), SeekOrigin.Begin);
+            coordStream.Seek(this.BoundsOffset + i * 24, SeekOrigin.Begin);
             binaryWriter3.Write(buffer);
             this.DataEnd -= 24u;
             // Every following entity's coordinate pointer in the layer stream (at ID × 5 + 9) is
@@ -403,7 +403,7 @@ namespace ShapeIndex
             }
             // The ID table in idWriter is rewritten from position i with the remaining IDs, also
             // taken from the list before removal.
-            idWriter.BaseStream.Seek((long)(i * 4), SeekOrigin.Begin);
+            idWriter.BaseStream.Seek(i * 4, SeekOrigin.Begin);
             for (int j = i + 1; j < (int)this.EntryCount; j++)
             {
                 idWriter.Write((int)this.Entries[j]);
@@ -420,7 +420,7 @@ namespace ShapeIndex
                 this.IndexOffset = -1;
             }
             ZenroLor.EdgeBox empty = default(ZenroLor.EdgeBox);
-            coordStream.Seek((long)((ulong)this.BoundsOffset), SeekOrigin.Begin);
+            coordStream.Seek(this.BoundsOffset, SeekOrigin.Begin);
             // The extent is recomputed from the compacted slots. With no entries left, the loop
             // does not run and the default box is kept.
             buffer = binaryReader2.ReadBytes((int)this.EntryCount * 24);
@@ -453,7 +453,7 @@ namespace ShapeIndex
         {
             // Only the first 4400 or 400 bytes are read, so at most 100 entries are loaded.
             // Loading stops early when EntryCount is reached.
-            indexReader.BaseStream.Seek((long)this.IndexOffset, SeekOrigin.Begin);
+            indexReader.BaseStream.Seek(this.IndexOffset, SeekOrigin.Begin);
             int num = 0;
             if (shapeType == ZenroLor.ShapeType.Polygon || shapeType == ZenroLor.ShapeType.PolyLine)
             {
