@@ -5,7 +5,7 @@ namespace Measurements
         public byte Quality;
         public double Easting;
         public double Northing;
-        public float Height2;
+        public float Height;
 
         public RingVertex ()
         {
@@ -19,7 +19,7 @@ namespace Measurements
             Quality = quality;
             Easting = easting;
             Northing = northing;
-            Height2 = height;
+            Height = height;
         }
     }
 }

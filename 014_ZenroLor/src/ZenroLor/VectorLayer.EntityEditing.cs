@@ -67,7 +67,7 @@ namespace ZenroLor
                 if (!bImportFile)
                 {
                     points.Add(savePoint);
-                    entityFlags2.Add(1);
+                    pointFlags.Add(1);
                 }
                 ExpandExtent(new EdgeBox(savePoint.Coord.X, savePoint.Coord.Y, savePoint.Coord.X,
                     savePoint.Coord.Y));
@@ -406,7 +406,7 @@ namespace ZenroLor
             }
             // Height is written after both coordinates for every vertex, whatever encoding was
             // chosen.
-            coordWriter.Write(vertex.Height2);
+            coordWriter.Write(vertex.Height);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

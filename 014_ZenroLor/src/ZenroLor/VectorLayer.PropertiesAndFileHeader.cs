@@ -623,9 +623,9 @@ namespace ZenroLor
             else
             {
                 this.points = new List<XPoint>(entityCount);
-                this.entityFlags2 = new List<byte>(entityCount);
+                this.pointFlags = new List<byte>(entityCount);
                 for (int k = 0; k < this.entityCount; k++)
-                    this.entityFlags2.Add(0);
+                    this.pointFlags.Add(0);
             }
             this.spatialIndex = new ShapeStorage.QuadTreeStore(this.shapeType, this.auxFilePath, FileMode.Open, FileAccess.ReadWrite);
             // This must come after the spatial index is opened, because FinalizeLayer may export

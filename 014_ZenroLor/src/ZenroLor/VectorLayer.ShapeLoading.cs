@@ -159,8 +159,8 @@ namespace ZenroLor
                 List<int> lengths = new List<int>();
                 this.spatialIndex.CollectOffsets(box, ref offsets, ref lengths);
                 // Marks points already loaded so ReadPoints does not add them twice.
-                for (int i = 0; i < this.points.Count; i++) this.entityFlags2[this.points[i].EntityID] = (byte)1;
-                for (int i = 0; i < offsets.Count; i++) ReadPoints(offsets[i], lengths[i], ref this.points, ref this.entityFlags2);
+                for (int i = 0; i < this.points.Count; i++) this.pointFlags[this.points[i].EntityID] = (byte)1;
+                for (int i = 0; i < offsets.Count; i++) ReadPoints(offsets[i], lengths[i], ref this.points, ref this.pointFlags);
             }
             // Saved for the next call's zoom comparison.
             this.lastExtent = box;

@@ -36,7 +36,7 @@ namespace ZenroLor
         private bool isDirty = true;
         private bool isEditable = true;
         private List<EntityFlags> entityFlags = new List<EntityFlags>();
-        private List<byte> entityFlags2 = new List<byte>();
+        private List<byte> pointFlags = new List<byte>();
         private int[] zoomLevels = new int[] { 5, 10, 20, 40, 80, 160, 320 };
         private int[] levelThresholds = new int[] { 5, 10, 20, 40, 80, 160, 320 };
         #endregion
@@ -375,9 +375,9 @@ namespace ZenroLor
                     for (int j = 0; j < xyrc.Count; j++)
                         if (bounds.MessureXDistance(xyrc[j].Coord) > min)
                         {
-                            // Dropped points also have their entityFlags2 entry cleared, which
+                            // Dropped points also have their pointFlags entry cleared, which
                             // assumes EntityID is a valid index there.
-                            layer.entityFlags2[xyrc[j].EntityID] = 0;
+                            layer.pointFlags[xyrc[j].EntityID] = 0;
                             entities.RemoveAt(j);
                             j--;
                         }
