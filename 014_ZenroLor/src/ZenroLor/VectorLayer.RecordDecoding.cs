@@ -153,19 +153,19 @@ namespace ZenroLor
             return blocks;
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void ReadRunShapes(List<int> showIDs, EdgeBox pSho, ref IList pShps, LayerSettings pCuN)
+        private void ReadRunShapes(List<int> showIDs, EdgeBox showBox, ref IList pShps, LayerSettings levelSettings)
         {
-            List<AddressRun> blocks = GroupAddressRuns(showIDs, pCuN.Offsets);
+            List<AddressRun> blocks = GroupAddressRuns(showIDs, levelSettings.Offsets);
             IList pShps1 = NewMyType();
             byte[] btShape = new byte[1];
             try
             {
                 btShape = new byte[1];
-                byte[] bIDs = new byte[pCuN.Offsets.Count];
+                byte[] bIDs = new byte[levelSettings.Offsets.Count];
                 int blockpos = 0;                                                   // 当前part的偏移量
                 for (int i = 0; i < showIDs.Count; i++) bIDs[showIDs[i]] = 1;
                 int showidpos = showIDs[0];
-                int bodypos = pCuN.DataLength;
+                int bodypos = levelSettings.DataLength;
                 int prvpos = blocks[0].Offset;
                 bool full = false;
                 for (int i = 0; i < blocks.Count && !full; i++)
@@ -201,13 +201,13 @@ namespace ZenroLor
                                 v = 0;
                                 if (shapeType == ShapeType.Polygon)
                                 {
-                                    ReadPolygon(btShape, showidpos, ref v, pSho, ref pShps1);      // 面状元素
+                                    ReadPolygon(btShape, showidpos, ref v, showBox, ref pShps1);      // 面状元素
                                 }
                                 else if (shapeType == ShapeType.PolyLine)
                                 {
-                                    ReadPolyline(btShape, showidpos, ref v, pSho, ref pShps1);     // 线状元素
+                                    ReadPolyline(btShape, showidpos, ref v, showBox, ref pShps1);     // 线状元素
                                 }
-                                bodypos = (int)(pCuN.DataLength - (dataStream.Position - prvpos));
+                                bodypos = (int)(levelSettings.DataLength - (dataStream.Position - prvpos));
                                 break;
                             }
                             int lastpos = v;
@@ -215,12 +215,12 @@ namespace ZenroLor
                             showidpos++;
                             if (shapeType == ShapeType.Polygon)
                             {
-                                bool bl = ReadPolygon(btShape, showidpos - 0x1, ref v, pSho, ref pShps1); // 面状元素
+                                bool bl = ReadPolygon(btShape, showidpos - 0x1, ref v, showBox, ref pShps1); // 面状元素
                                 if (!bl) { v = lastpos + (int)uiLength1; continue; }                      // 新geo不在显示区中 则不作其他处理
                             }
                             else if (shapeType == ShapeType.PolyLine)
                             {
-                                bool bl = ReadPolyline(btShape, showidpos - 0x1, ref v, pSho, ref pShps1); // 线状元素
+                                bool bl = ReadPolyline(btShape, showidpos - 0x1, ref v, showBox, ref pShps1); // 线状元素
                                 if (!bl) { v = lastpos + (int)uiLength1; continue; }
                             }
                         } 
@@ -231,7 +231,7 @@ namespace ZenroLor
                             showidpos++;
                         }
                         if (pShps1.Count == showIDs.Count) { full = true; break; }
-                        bodypos = (int)(pCuN.DataLength - (dataStream.Position - prvpos));
+                        bodypos = (int)(levelSettings.DataLength - (dataStream.Position - prvpos));
                     }
                 }
                 foreach (var geo in pShps1) pShps.Add(geo);

@@ -289,19 +289,19 @@ namespace ZenroLor
                         else return GetEntityObject(entityID);
                     }
                     entityID = this.indexReader.ReadInt32();
-                    uint a1 = this.indexReader.ReadUInt32();
-                    uint a2 = this.indexReader.ReadUInt32();
+                    uint dataOffset = this.indexReader.ReadUInt32();
+                    uint dataLength = this.indexReader.ReadUInt32();
                     EdgeBox box = new EdgeBox();
                     // A length under 6 cannot hold a shape, so the location is taken from the
                     // spatial index and written back. Seeking back 8 bytes overwrites the offset
                     // and length just read, and the box follows them.
-                    if (a2 < 6)
+                    if (dataLength < 6)
                     {
                         EdgeRecords.IndexRecord tempIndex = this.spatialIndex.FindEntry(entityID);
                         if (tempIndex != null)
                         {
-                            a1 = tempIndex.DataOffset;
-                            a2 = tempIndex.DataLength;
+                            dataOffset = tempIndex.DataOffset;
+                            dataLength = tempIndex.DataLength;
                             box = tempIndex.Bounds;
                             this.indexStream.Seek(-8, System.IO.SeekOrigin.Current);
                             this.indexWriter.Write(tempIndex.DataOffset);
@@ -322,13 +322,13 @@ namespace ZenroLor
                     if (this.shapeType == ZenroLor.ShapeType.PolyLine)
                     {
                         // Detail level 6 asks for every point, whatever its level bits.
-                        XLine line = this.ReadLine(entityID, a1, a2, box, 6);
+                        XLine line = this.ReadLine(entityID, dataOffset, dataLength, box, 6);
                         if (line.Parts.Count == 0) return null;
                         return line;
                     }
                     else
                     {
-                        XArea line = this.ReadArea(entityID, a1, a2, box, 6);
+                        XArea line = this.ReadArea(entityID, dataOffset, dataLength, box, 6);
                         // An area with no islands keeps the indexed box so it can still be placed.
                         if (line.Islands.Count == 0) line.MBR = box;
                         return line;
@@ -343,10 +343,10 @@ namespace ZenroLor
 
         /// <summary>
         /// 根据父ID获取一个实体（点、线或面）
-        /// rect1和rect2是窗口的范围。
+        /// viewBox和screenRect是窗口的范围。
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private object ReadShapeAtScale(int entityID, EdgeBox rect1, System.Drawing.Rectangle rect2)
+        private object ReadShapeAtScale(int entityID, EdgeBox viewBox, System.Drawing.Rectangle screenRect)
         {
             if (this.shapeType == ZenroLor.ShapeType.Point) return ReadShape(entityID);
             if (this.shapeType == ZenroLor.ShapeType.PolyLine || this.shapeType == ZenroLor.ShapeType.Polygon)
@@ -361,16 +361,16 @@ namespace ZenroLor
                     }
                     else return GetEntityObject(entityID);
                 entityID = this.indexReader.ReadInt32();
-                uint a1 = this.indexReader.ReadUInt32();
-                uint a2 = this.indexReader.ReadUInt32();
+                uint dataOffset = this.indexReader.ReadUInt32();
+                uint dataLength = this.indexReader.ReadUInt32();
                 EdgeBox box = new EdgeBox();
-                if (a2 < 6)
+                if (dataLength < 6)
                 {
                     EdgeRecords.IndexRecord tempIndex = this.spatialIndex.FindEntry(entityID);
                     if (tempIndex != null)
                     {
-                        a1 = tempIndex.DataOffset;
-                        a2 = tempIndex.DataLength;
+                        dataOffset = tempIndex.DataOffset;
+                        dataLength = tempIndex.DataLength;
                         box = tempIndex.Bounds;
                         this.indexStream.Seek(-8, System.IO.SeekOrigin.Current);
                         this.indexWriter.Write(tempIndex.DataOffset);
@@ -390,8 +390,8 @@ namespace ZenroLor
                 }
                 // Converts the box from map units to pixels. A 100-unit-wide box in a 1000-unit
                 // view drawn 800 px wide gives 80 px.
-                double width = box.Width * rect2.Width / rect1.Width;
-                double height = box.Height * rect2.Height / rect1.Height;
+                double width = box.Width * screenRect.Width / viewBox.Width;
+                double height = box.Height * screenRect.Height / viewBox.Height;
                 if (this.shapeType == ZenroLor.ShapeType.Polygon)
                 {
                     // A box of 4 px or less in both directions is drawn as a placeholder with no
@@ -399,19 +399,19 @@ namespace ZenroLor
                     if (width <= 4 && height <= 4) return new XArea(entityID, box, 4);
                     // The smaller pixel side picks the level, so thin shapes get fewer points.
                     int DetailQualityClass = this.GetDetailLevel((int)System.Math.Min(width, height));
-                    return this.ReadArea(entityID, a1, a2, box, DetailQualityClass);
+                    return this.ReadArea(entityID, dataOffset, dataLength, box, DetailQualityClass);
                 }
                 else if (this.shapeType == ZenroLor.ShapeType.PolyLine)
                 {
                     if (width <= 4 && height <= 4) return new XLine(entityID,box , true);
                     int DetailQualityClass = this.GetDetailLevel((int)System.Math.Min(width, height));
-                    return this.ReadLine(entityID, a1, a2, box, DetailQualityClass);
+                    return this.ReadLine(entityID, dataOffset, dataLength, box, DetailQualityClass);
                 }
             }
             return null;
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private bool TryReadShapeLocation(int entityID, ref uint a1, ref uint a2, ref EdgeBox box)
+        private bool TryReadShapeLocation(int entityID, ref uint dataOffset, ref uint dataLength, ref EdgeBox box)
         {
             if (this.shapeType == ZenroLor.ShapeType.PolyLine || this.shapeType == ZenroLor.ShapeType.Polygon)
             {
@@ -419,8 +419,8 @@ namespace ZenroLor
                 byte status = this.indexReader.ReadByte();
                 if (status == 0) return false;
                 this.indexReader.ReadInt32();
-                a1 = this.indexReader.ReadUInt32();
-                a2 = this.indexReader.ReadUInt32();
+                dataOffset = this.indexReader.ReadUInt32();
+                dataLength = this.indexReader.ReadUInt32();
                 box.Xmin = this.indexReader.ReadDouble();
                 box.Ymin = this.indexReader.ReadDouble();
                 box.Xmax = this.indexReader.ReadDouble();
@@ -433,8 +433,8 @@ namespace ZenroLor
                 // elevation 4.
                 long offset = this.spatialIndex.FindEntryOffset(entityID, this.dataReader);
                 if (offset == -1) return false;
-                a1 = (uint)offset;
-                a2 = 24;
+                dataOffset = (uint)offset;
+                dataLength = 24;
                 return true;
             }
         }
