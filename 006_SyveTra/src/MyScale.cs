@@ -6,7 +6,7 @@ namespace SyveTra
     public class MyScale : PictureBox
     {
         
-        private Image i;
+        private Image buffer;
         private System.ComponentModel.IContainer components;
         public string ScaleText
         {
@@ -40,8 +40,8 @@ namespace SyveTra
         {
             // Created once at the first size; MinimumSize and MaximumSize pin the control to
             // 100x25, so the bitmap never needs resizing.
-            if (i == null) i = new Bitmap(Width,Height);
-            Graphics g = Graphics.FromImage(i);
+            if (buffer == null) buffer = new Bitmap(Width,Height);
+            Graphics g = Graphics.FromImage(buffer);
             Font font = new Font("SyveTra.-- · · · · — 公 里",8,FontStyle.Regular);
             SizeF sf=g.MeasureString(scaleText, font);
             g.Clear(Color.Transparent);
@@ -56,12 +56,12 @@ namespace SyveTra
             g.FillRectangle(System.Drawing.Brushes.Black,new Rectangle(50,18,25,5));
             g.Dispose();
             font.Dispose();
-            Image = i;
+            Image = buffer;
         }
 
         protected override void Dispose(bool disposing)
         {
-            if (i != null) i.Dispose();
+            if (buffer != null) buffer.Dispose();
             if (disposing && components != null)
             {
                 components.Dispose();
