@@ -354,6 +354,7 @@ namespace Tests
                 if (!(f is OptionForm)) return false;
                 Find<RadioButton>(f, "rbtn_degree").Checked = true;
                 Find<ComboBox>(f, "cmbox_disUnit").SelectedIndex = 0;
+                Find<ComboBox>(f, "cmbox_areaUnit").SelectedIndex = 2;
                 Find<CheckBox>(f, "chBox_Scale").Checked = false;
                 Find<CheckBox>(f, "chBox_Arrow").Checked = false;
                 f.BeginInvoke(new Action(Find<Button>(f, "btn_OK").PerformClick));
@@ -362,6 +363,7 @@ namespace Tests
             Mouse("pn_Canvas_MouseMove", p.X, p.Y);
             Assert.Matches("117\\.0020\\d+E.+30\\.004\\d+N", status.Text);
             Assert.Equal("千米", SelectResultForm.LengthUnit);
+            Assert.Equal("亩", SelectResultForm.AreaUnit);
             Assert.False(Get<MyScale>(preview, "myScale1").Visible);
             Assert.False(Get<Label>(preview, "myArrow").Visible);
         }

@@ -136,6 +136,12 @@ namespace Tests
             Assert.NotEqual(Pink, a[0].BackColor);
             // S、W 的记录：纬度、经度为负
             Assert.Equal(new[] { "-30.5002000", "-114.3002000" }, Cells(Views()[1].Items[0]).Skip(3).Take(2));
+
+            // 再添一个文件后重新加载：只留这次加载的文件
+            Answer(ptsA);
+            Click("btn_AddV8S_Click");
+            Click("btn_Load_Click");
+            Assert.Equal(3, Get<System.Collections.IList>("liLFManagers").Count);
         }
 
         [Fact]

@@ -330,6 +330,13 @@ namespace Tests
             Assert.Equal(1, ((XPoint)points.SearchByLocation(new XCoord(0.6, 1.3), 0)).EntityID);
             Assert.Equal(1, points.SelectedID);
             Assert.Equal(new List<int> { 0, 2 }, points.SearchByRect(new EdgeBox(0.45, 1.15, 0.55, 1.25), false));
+
+            // 竖直的线：容差内算选中，沿其延长线远处不算
+            var lines = NewLayer("l", ShapeType.PolyLine);
+            lines.AddEntity(Line(0.5, 1.2, 0.5, 1.3), null, null, 1);
+            Assert.Equal(0, ((XLine)lines.SearchByLocation(new XCoord(0.5005, 1.25), 0.001)).EntityID);
+            Assert.Null(lines.SearchByLocation(new XCoord(0.5, 1.5), 0.001));
+            Assert.Null(NewLayer("t", ShapeType.Text).SearchByLocation(new XCoord(0.5, 1.2), 0.001));
         }
 
         [Fact]

@@ -145,6 +145,10 @@ namespace Tests
             line.GetMBR();
             Assert.True(VectorLayer.CheckSelectedEntity(line, ShapeType.PolyLine, new XCoord(6, 2.05), 0.1));
             Assert.False(VectorLayer.CheckSelectedEntity(line, ShapeType.PolyLine, new XCoord(6, 3), 0.1));
+            var flat = new XLine();
+            flat.Parts.Add(new XPart { Points = Coords(0, 0, 4, 0) });
+            flat.GetMBR();
+            Assert.True(VectorLayer.CheckSelectedEntity(flat, ShapeType.PolyLine, new XCoord(2, 0.05), 0.1));
             Assert.True(VectorLayer.CheckSelectedEntity(new XPoint(1, 1, 0), ShapeType.Point, new XCoord(1.09, 0.91), 0.1));
             Assert.False(VectorLayer.CheckSelectedEntity(null, ShapeType.Point, new XCoord(1, 1), 0.1));
         }
