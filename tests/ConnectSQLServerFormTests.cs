@@ -1,7 +1,10 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
@@ -129,6 +132,20 @@ namespace Tests
             Assert.StartsWith("Login failed for user 'sa'.", messages[1]);
             Assert.True(Find<GroupBox>(form, "gbox_connect").Enabled);
 
+            // 服务器不应答：连接在后台等着，窗口照常处理消息，可以取消
+            var silent = new TcpListener(IPAddress.Parse("127.0.0.2"), 1433);
+            silent.Start();
+            ip.Text = "127.0.0.2";
+            connect.PerformClick();
+            var watch = Stopwatch.StartNew();
+            Until(() => silent.Pending());
+            Assert.InRange(watch.ElapsedMilliseconds, 0, 5000);
+            Assert.Equal("正在创建数据连接,请稍后...", State(form));
+            Find<Button>(form, "btn_Cancel").PerformClick();
+            Assert.True(Find<GroupBox>(form, "gbox_connect").Enabled);
+            silent.Stop();
+            ip.Text = "127.0.0.1";
+
             Find<TextBox>(form, "tbox_pwd").Text = SqlServerStandIn.Password;
             connect.PerformClick();
             Until(() => connect.Text == "断 开");
@@ -170,7 +187,11 @@ namespace Tests
             File.Delete(savePath);
             Find<CheckBox>(form, "chbox_selectall").Checked = true;
             Find<Button>(form, "btn_download").PerformClick();
+            // 导出期间日期、表列表、查看与导出不可用，完后恢复
+            var result = Find<GroupBox>(form, "gbox_serverResult");
+            Assert.False(result.Enabled);
             Until(() => messages.Contains("导出完毕,是否打开导出结果?") && State(form) == "就绪");
+            Assert.True(result.Enabled);
 
             IWorkbook book = new HSSFWorkbook(new MemoryStream(File.ReadAllBytes(savePath)));
             Assert.Equal(new[] { "gpsB", "gpsA" }, Enumerable.Range(0, book.NumberOfSheets).Select(i => book.GetSheetName(i)));

@@ -5,6 +5,7 @@ using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using NPOI.HSSF.UserModel;
 using NPOI.SS.UserModel;
 using QUADATIA.ExcelIO;
@@ -96,6 +97,17 @@ namespace Tests
             Assert.Equal("<坐标未采集>", Cell(second, 21, 1));
             Assert.False(File.Exists(Path.Combine(card.AppPath, "ExcelTmp.xls")));
             AssertEnded(card.NewExcelProcessHandle);
+
+            // 没有模板时逐格写表：同一代码的第二块也加后缀
+            var slow = new XExcelEntityCard { AppPath = dir };
+            string slowOutput = Path.Combine(dir, "slow.xls");
+            Assert.Equal(new[] { "模板文件丢失,导出表格时间将比较缓慢!修改程序或联系软件开发商可解决此问题!" }, QUADATIAFormsTests.Run(f => false, () => slow.CreateXExcel(slowOutput)));
+            slow.AddEntity(records[0], (XArea)layer.GetCoord(0), "");
+            slow.AddEntity(records[1], (XArea)layer.GetCoord(1), "");
+            slow.Close();
+            book = Read(slowOutput);
+            Assert.Equal(new[] { "130901", "130901_1" }, Enumerable.Range(0, book.NumberOfSheets).Select(book.GetSheetName).OrderBy(n => n));
+            AssertEnded(slow.NewExcelProcessHandle);
         }
 
         [Fact]
@@ -143,6 +155,14 @@ namespace Tests
             Assert.Equal("p0|p1|007|p13|000042|p15|p16|p17|p11|12.50|2.00|10.46|p18",
                 string.Join("|", new[] { 1, 2, 3, 4, 5, 6, 7, 8, 9, 10, 11, 12, 13 }.Select(c => Cell(sheet, 2, c))));
             Assert.Equal("p25", Cell(sheet, 2, 26));
+
+            // 存不下（文件夹不存在）时 Close 报错，Excel 仍退出
+            var failing = new XExcelPropertiesList();
+            failing.CreateXExcel(Path.Combine(Path.GetDirectoryName(output), "missing", "list.xls"));
+            var excel = (Microsoft.Office.Interop.Excel.Application)typeof(XExcelPropertiesList).GetField("myExcel", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(failing);
+            IntPtr hwnd = new IntPtr(excel.Hwnd);
+            Assert.Throws<DirectoryNotFoundException>(() => failing.Close());
+            AssertEnded(hwnd);
         }
     }
 }

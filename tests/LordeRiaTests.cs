@@ -1,7 +1,10 @@
+using System;
 using System.Collections.Generic;
 using System.Data;
+using System.IO;
 using System.Linq;
 using Xunit;
+using ZenroLor;
 
 namespace Tests
 {
@@ -39,6 +42,19 @@ namespace Tests
             LordeRia.LordeRia.rxf_DeleteXrwEntity(7, tables);
             Assert.Equal("5", Ids(households));
             Assert.Equal("3", Ids(second));
+        }
+
+        [Fact]
+        public void ExportOfALayerWithoutRecordsWritesTheSheetsAndNoDocuments()
+        {
+            string dir = CoordLibTests.TempDir();
+            var area = new VectorLayer();
+            area.CreateFile(Path.Combine(dir, "dt.shp"), ShapeType.Polygon, CoordFileType.ReadWrite, new EdgeBox(), null, null, null);
+            var nmgLQ = new LordeRia.LordeRia { AppPath = AppDomain.CurrentDomain.BaseDirectory.TrimEnd('/') };
+            var messages = QUADATIAFormsTests.Run(f => false, () => nmgLQ.CreateXExcel(Path.Combine(dir, "out.doc"), null, null, area));
+            Assert.Equal(new[] { "该项目里不包含联户信息,程序已取消联户信息分户表格的导出" }, messages);
+            Assert.True(File.Exists(Path.Combine(dir, "out_林权登记现场勘验表.xls")));
+            Assert.Empty(Directory.GetFiles(dir, "*.doc"));
         }
     }
 }

@@ -153,6 +153,9 @@ namespace Tests
             store.SaveUsers();
             store.UpdateAdministratorInfo(new UserInfo { Name = "主管", PassWord = "秘密" });
             Assert.Throws<Exception>(() => store.AddUserInfo(new string('b', 31), "x"));
+            // 11 个汉字 33 字节：不存截断的密码
+            Assert.Throws<Exception>(() => store.AddUserInfo("赵六", "密码密码密码密码密码密"));
+            Assert.Throws<Exception>(() => store.UpdateAdministratorInfo(new UserInfo { Name = "主管", PassWord = "密码密码密码密码密码密" }));
 
             var read = new SWUserInfo();
             Assert.Equal(new[] { new string('a', 30), "王五" }, read.liUsers.Select(u => u.Name));
@@ -176,6 +179,7 @@ namespace Tests
                     Assert.Empty(Run(Input(name, "123"), () => click("M_Operation_Add")));
                 Assert.Equal(new[] { "已存在同名用户！" }, Run(Input("li", "x"), () => click("M_Operation_Add")));
                 Assert.Equal(new[] { "请输入密码!" }, Run(Input("x", ""), () => click("M_Operation_Add")));
+                Assert.Equal(new[] { "密码不能超过30字节!" }, Run(Input("x", "密码密码密码密码密码密"), () => click("M_Operation_Add")));
                 Assert.Equal(new[] { "li", "wang", "zhang" }, users.Items.Cast<ListViewItem>().Select(i => i.Text));
 
                 select(1);
