@@ -210,6 +210,34 @@ namespace QUADATIA.ExcelIO
         }
 
         /// <summary>
+        /// Names the current sheet after the parcel code. Repeated codes get the number of earlier
+        /// uses as a suffix. Example: the third "A1" becomes "A1_2", after "A1" and "A1_1". A
+        /// suffixed name can still clash with a real code that already contains it.
+        /// </summary>
+        private void NameSheetByCode(string code)
+        {
+            if (m_ExistedSheetNames.Contains(code))
+            {
+                int count = 0;
+                foreach (string item in m_ExistedSheetNames) 
+                {
+                    if (item == code)
+                    {
+                        count++;
+                    }
+                }
+                wSheet.Name = code + "_" + count;
+            }
+            else
+            {
+                wSheet.Name = code;
+            }
+            // The raw code is added, not the suffixed name, so later duplicates are counted
+            // correctly.
+            m_ExistedSheetNames.Add(code);
+        }
+
+        /// <summary>
         /// 关闭指定进程
         /// </summary>
         /// <param name="targetExcel"></param>
@@ -343,28 +371,7 @@ namespace QUADATIA.ExcelIO
                 wSheet = (Excel.Worksheet)wSheet.Next;
             }
             
-            // Repeated codes get the number of earlier uses as a suffix. Example: the third "A1"
-            // becomes "A1_2", after "A1" and "A1_1". A suffixed name can still clash with a real
-            // code that already contains it.
-            if (m_ExistedSheetNames.Contains(properties[0]))
-            {
-                int count = 0;
-                foreach (string item in m_ExistedSheetNames) 
-                {
-                    if (item == properties[0])
-                    {
-                        count++;
-                    }
-                }
-                wSheet.Name = properties[0] + "_" + count;
-            }
-            else
-            {
-                wSheet.Name = properties[0];
-            }
-            // The raw code is added, not the suffixed name, so later duplicates are counted
-            // correctly.
-            m_ExistedSheetNames.Add(properties[0]);
+            NameSheetByCode(properties[0]);
 
             //得到字段值数组，按行、列写入 
             wSheet.Cells[6, 2] = properties[0];
@@ -439,10 +446,7 @@ namespace QUADATIA.ExcelIO
                     1, missing);
             }
 
-            int nameCount = 0;
-            foreach (string item in m_ExistedSheetNames) { if (item == properties[0]) nameCount++; }
-            wSheet.Name = nameCount > 0 ? properties[0] + "_" + nameCount : properties[0];//导出点属性表时使用MJDH
-            m_ExistedSheetNames.Add(properties[0]);
+            NameSheetByCode(properties[0]);//导出点属性表时使用MJDH
             lastSheet = wSheet.Name;
 
             //得到字段值数组，按行、列写入 
