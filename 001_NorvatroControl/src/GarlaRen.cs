@@ -84,10 +84,11 @@ namespace Norvatro.Control
         {
             using (Graphics gf = this.CreateGraphics())
             {
+                // Clears first so that a bar that was wider before does not stay visible, also
+                // when the new bar is empty.
+                gf.Clear(this.BackColor);
                 if (Rect.Width != 0 && Rect.Height != 0)
                 {
-                    // Clears first so that a bar that was wider before does not stay visible.
-                    gf.Clear(this.BackColor);
                     gf.FillRectangle(forebrush, Rect);
                 }
             }
