@@ -59,6 +59,14 @@ namespace Tests
                 Find<TextBox>(ctl, "cBDatumNames").Text = "Edited";
                 Assert.True(ctl.SaveDatumFromUI());
                 Assert.True(ctl.IsSaved);
+
+                // 写不成（同名的是文件夹）：报告失败，返回 false
+                Directory.CreateDirectory(Path.Combine(geo, "Locked.dam"));
+                Find<TextBox>(ctl, "cBDatumNames").Text = "Locked";
+                bool saved = true;
+                var shown = QUADATIAFormsTests.Run(f => false, () => saved = ctl.SaveDatumFromUI());
+                Assert.False(saved);
+                Assert.Equal(new[] { "保存参数文件失败！" }, shown);
             }
 
             using (var form = new Form())

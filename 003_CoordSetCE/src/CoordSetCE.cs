@@ -243,7 +243,7 @@ namespace CoordSetCE
                 // Loading sets IsSaved to false, so a freshly loaded file counts as changed until
                 // it is saved.
                 IsSaved = false;
-                return true;
+                return datumReadIsOk;
             }
             catch (Exception )
             {
@@ -574,8 +574,7 @@ namespace CoordSetCE
                     }
                 }
 
-                // A write failure is reported here but does not stop the method. It goes on to
-                // copy the file and returns true.
+                // A write failure is reported here and ends the method with false.
                 try
                 {
 
@@ -592,6 +591,8 @@ namespace CoordSetCE
                 {
                     MessageBox.Show(Resource.IDS_SAVE_FAIL, "Dataum",
                         MessageBoxButtons.OK, MessageBoxIcon.Warning, MessageBoxDefaultButton.Button1);
+                    this.Issavefailed = true;
+                    return false;
                 }
 
                 DatumName = cBDatumNames.Text;
