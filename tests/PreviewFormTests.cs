@@ -414,6 +414,47 @@ namespace Tests
         }
 
         [Fact]
+        public void LayerControlAddsARemovedLayerBackOnTopOfTheOthers()
+        {
+            HandPoints();
+            // 文件对话框只选得到盘上有的文件
+            string file = Path.Combine(Path.GetDirectoryName(prjFile), "pts.shp");
+            File.WriteAllText(file, "");
+            Run(f =>
+            {
+                if (f is LayerCtrlForm)
+                {
+                    DataGridView grid = Find<DataGridView>(f, "dgv_lyr");
+                    grid.Rows[1].Selected = true;
+                    Find<Button>(f, "btn_remove").PerformClick();
+                    f.BeginInvoke(new Action(() =>
+                    {
+                        Call(f, "btn_Add_Click", null, EventArgs.Empty);
+                        Find<Button>(f, "btn_ok").PerformClick();
+                    }));
+                    return true;
+                }
+                // 文件对话框：选回 pts.shp
+                ComboBox name = All(f).OfType<ComboBox>().FirstOrDefault(c => c.DropDownStyle == ComboBoxStyle.DropDown);
+                if (f.AcceptButton == null || name == null) return false;
+                name.Text = file;
+                f.BeginInvoke(new Action(((Button)f.AcceptButton).PerformClick));
+                return true;
+            }, () => Menu("M_Operation_LyrCtrl"));
+
+            Assert.Equal(new[] { "pts", "map" }, Get<List<ShowStyle>>(preview, "liShowStyles").Select(s => s.LayerName));
+        }
+
+        static IEnumerable<Control> All(Control parent)
+        {
+            foreach (Control c in parent.Controls)
+            {
+                yield return c;
+                foreach (Control d in All(c)) yield return d;
+            }
+        }
+
+        [Fact]
         public void LayerControlNewLayerCreatesTheLayerInTheProjectFolderAndListsIt()
         {
             string dir = Path.GetDirectoryName(prjFile);

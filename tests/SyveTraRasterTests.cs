@@ -389,5 +389,57 @@ namespace Tests
             double[] again = Extent(copy);
             for (int i = 0; i < 4; i++) Assert.Equal(e[0][i], again[i], 9);
         }
+
+        [Fact]
+        public void SingleExportRefusesAnOversizedCellAndAMissingFolderThenWritesTheCell()
+        {
+            string tiles = Path.Combine(root, "tiles");
+            Directory.CreateDirectory(tiles);
+            MainForm main = Start(RalvaZmp("ralva.zmp"));
+            var messages = new List<string>();
+            bool started = false, done = false, enabled = false;
+            var closed = new HashSet<Form>();
+            onModal = f =>
+            {
+                if (f.GetType().Name == "MessageBoxForm")
+                {
+                    if (closed.Add(f))
+                    {
+                        messages.Add((string)Get(f, "msgbox_text"));
+                        f.BeginInvoke(new Action(f.Close));
+                    }
+                    return true;
+                }
+                if (!(f is FrmV2G)) return false;
+                if (!started)
+                {
+                    started = true;
+                    // 计时器的一次触发里不能等消息框：在窗口自己的消息里做
+                    f.BeginInvoke(new Action(() =>
+                    {
+                        ((CheckBox)Get(f, "chbox_saveimg")).Checked = true;
+                        // 右键在地图中间：只有一格
+                        Rectangle map = (Rectangle)Get(f, "pnRect");
+                        Set(f, "m_MousePos", new Point((int)Get(f, "panX") / 2 + 30 + map.Width / 2, 30 + map.Height / 2));
+                        ((NumericUpDown)Get(f, "num_width")).Value = 10500;
+                        ((TextBox)Get(f, "tbox_save")).Text = tiles;
+                        Call(f, "CM_Export_Click", null, EventArgs.Empty);
+                        ((NumericUpDown)Get(f, "num_width")).Value = 1000;
+                        ((TextBox)Get(f, "tbox_save")).Text = Path.Combine(root, "missing");
+                        Call(f, "CM_Export_Click", null, EventArgs.Empty);
+                        enabled = ((Button)Get(f, "btn_OK")).Enabled;
+                        ((TextBox)Get(f, "tbox_save")).Text = tiles;
+                        Call(f, "CM_Export_Click", null, EventArgs.Empty);
+                        done = true;
+                    }));
+                }
+                else if (done && ((Button)Get(f, "btn_OK")).Enabled) f.Close();
+                return true;
+            };
+            View(main).VectorToGrid();
+            Assert.Equal(new[] { "该格子太大。", "请选择输出文件夹。" }, messages);
+            Assert.True(enabled);
+            Assert.Equal(new[] { "0_0.jpg", "0_0.zmp" }, Directory.GetFiles(tiles).Select(Path.GetFileName).OrderBy(n => n));
+        }
     }
 }

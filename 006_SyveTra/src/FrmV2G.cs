@@ -897,13 +897,16 @@ namespace SyveTra
         {
             for (int i = 0; i < liTooLargeRect.Count; i++)
             {
-                if (liTooLargeRect[i].Contains(m_MousePos))
+                // The marks are ruler strips: a column's at y = 20 spans its x range, a row's spans
+                // its y range, so the cell is too large when the cursor is in that range.
+                Rectangle r = liTooLargeRect[i];
+                if (r.Y == 20 ? m_MousePos.X > r.Left && m_MousePos.X <= r.Right : m_MousePos.Y > r.Top && m_MousePos.Y <= r.Bottom)
                 {
                     MessageBox.Show(Resources.Msg_Too_large);
                     return;
                 }
             }
-            if (tbox_save.Text == "")
+            if (!Directory.Exists(tbox_save.Text))
             {
                 MessageBox.Show(Resources.Msg_Provide_path);
                 tbox_save.Focus();

@@ -715,6 +715,7 @@ namespace SyveTra{
 									}
 									else
 									{
+										for (int i = 0; i < m_ShowStyles.Count; i++) m_ShowStyles[i].LayerIndex++;
 										m_ShowStyles.Insert(0,new QUADATIA.GIS.ShowStyle(ss));
 										m_ShowStyles[0].LayerIndex=0;
 									}
