@@ -179,6 +179,23 @@ namespace Tests
             Assert.Empty(Directory.GetFiles(Path.Combine(Application.StartupPath, "ImgDam"), "*_test.bmp"));
             Assert.Equal(Str("Str_ImageFix") + " - b" + Str("Str_NoFix"), form.Text);
             Assert.True(Ctl<ToolStripMenuItem>(form, "M_Operation").Enabled);
+
+            // 图片坏了（BMP 或其他格式）：报错后窗口还能用，没有打开的影像
+            foreach (string bad in new[] { "bad.bmp", "bad.png" })
+            {
+                File.WriteAllText(Path.Combine(root, bad), "not an image");
+                ((OpenFileDialog)Get(form, "openFileDialog1")).FileName = Path.Combine(root, bad);
+                Set(form, "imgPath", Path.Combine(root, "bad.zmp"));
+                Ctl<MenuStrip>(form, "menuStrip1").Enabled = false;
+                Ctl<ToolStripProgressBar>(form, "pbar").Visible = true;
+                Answer(Reply(DialogResult.OK));
+                Call(form, "BeginConvert");
+                DateTime until = DateTime.Now.AddSeconds(30);
+                while (!Ctl<MenuStrip>(form, "menuStrip1").Enabled && DateTime.Now < until) Application.DoEvents();
+                Assert.True(Ctl<MenuStrip>(form, "menuStrip1").Enabled);
+                Assert.False(Ctl<ToolStripProgressBar>(form, "pbar").Visible);
+                Assert.False(Ctl<ToolStripMenuItem>(form, "M_Operation").Enabled);
+            }
         }
 
         [Fact]
@@ -391,6 +408,8 @@ namespace Tests
         public void OkSavesTheCornersInRadiansAndThePointSegment()
         {
             string zmp = Zmp(SourceFormat.BLH);
+            string plain = Path.Combine(root, "plain.zmp");
+            File.Copy(zmp, plain);
             var form = Open(zmp);
             AddPoint(form, "NW", 30.3, 120.0, 0, 0);
             AddPoint(form, "SE", 30.0, 120.4, 400, 300);
@@ -415,6 +434,11 @@ namespace Tests
             Assert.Equal("SE", Get(Pt(again, 1), "PointName"));
             Assert.Equal(new PointD(30.0, 120.4), Map(again, 1));
             Assert.Equal(new PointD(400, 300), Get(Pt(again, 1), "ImageCoord"));
+
+            // 接着打开没有点的文件：原来的点不留在列表里
+            Call(again, "OpenZMP", plain);
+            Assert.Empty((IList)Get(again, "liCorrectedPoint"));
+            Assert.Equal(0, Ctl<ListView>(again, "lv_CtrlPoint").Items.Count);
         }
 
         [Fact]

@@ -152,29 +152,31 @@ namespace RalvaTra
             convertStartTime = Environment.TickCount;
             string fileToConvert = openFileDialog1.FileName;
             bool needToDelete = false;
-            // Non-.bmp sources are first saved as a temporary bitmap in the temp directory with a
-            // _test suffix. needToDelete makes sure the finally block removes that copy.
-            if (System.IO.Path.GetExtension(fileToConvert).ToLower() != ".bmp")
-            {
-                needToDelete = true;
-                fileToConvert = Path.Combine(Application.StartupPath + Settings.Default.imgDamSubDir, Path.GetFileNameWithoutExtension(imgPath) + @"_test.bmp");
-                using (Image source = Image.FromFile(openFileDialog1.FileName)) source.Save(fileToConvert, System.Drawing.Imaging.ImageFormat.Bmp);
-            }
-
-            //关键代码:
-            //z-栅格矩阵 bmp->zmp
-            ImageProcess imgProcess = new ImageProcess(fileToConvert, imgPath/*注意转换的文件的名字和目标文件的名字不同, 否则会出现访问冲突*/);
-            //设置进度条
-            imgProcess.ProBarValue += new ImageProcess.ProgressValue(imgProcess_ProBarValue);
-            //注意: zmp文件的创建过程只有这一行代码!!!!!!!!!!!
+            bool shown = false;
             try
             {
+                // Non-.bmp sources are first saved as a temporary bitmap in the temp directory with a
+                // _test suffix. needToDelete makes sure the finally block removes that copy.
+                if (System.IO.Path.GetExtension(fileToConvert).ToLower() != ".bmp")
+                {
+                    needToDelete = true;
+                    fileToConvert = Path.Combine(Application.StartupPath + Settings.Default.imgDamSubDir, Path.GetFileNameWithoutExtension(imgPath) + @"_test.bmp");
+                    using (Image source = Image.FromFile(openFileDialog1.FileName)) source.Save(fileToConvert, System.Drawing.Imaging.ImageFormat.Bmp);
+                }
+
+                //关键代码:
+                //z-栅格矩阵 bmp->zmp
+                ImageProcess imgProcess = new ImageProcess(fileToConvert, imgPath/*注意转换的文件的名字和目标文件的名字不同, 否则会出现访问冲突*/);
+                //设置进度条
+                imgProcess.ProBarValue += new ImageProcess.ProgressValue(imgProcess_ProBarValue);
+                //注意: zmp文件的创建过程只有这一行代码!!!!!!!!!!!
                 // WriteProjection runs only on success, so a failed conversion never gets a datum
                 // segment appended.
                 if (imgProcess.FileImageProcess())
                 {
                     WriteProjection();
                     this.BeginInvoke(new dShowZMP(ShowZMP));
+                    shown = true;
                 }
             }
             catch (Exception e)
@@ -186,6 +188,8 @@ namespace RalvaTra
                 // Runs even after an exception, so the temporary bitmap never outlives the
                 // conversion.
                 if (needToDelete) File.Delete(fileToConvert);
+                // Without ShowZMP the window is given back with no image open.
+                if (!shown) this.BeginInvoke(new dShowZMP(delegate { pbar.Visible = false; menuStrip1.Enabled = true; M_Operation.Enabled = M_Set.Enabled = false; }));
             }
         }
         void imgProcess_ProBarValue(int value)
@@ -1094,6 +1098,8 @@ namespace RalvaTra
             imgPath = zmpPath;
             Text = Resources.Str_ImageFix + @" - " + Path.GetFileNameWithoutExtension(imgPath);
             m_CollectStyle = CollectStyle.ByHandle;
+            lv_CtrlPoint.Items.Clear();
+            liCorrectedPoint.Clear();
             if (!GetCtrlPoints(imgPath)) Text += Resources.Str_NoFix;
             GetProjection();
             // The dialog is only used to parse temp.dam into datumPar and tempPar. It is never
