@@ -238,6 +238,10 @@ namespace Tests
             Assert.Equal(new[] { "0|a|7" }, Rows(areas, false));
             areas.StartReadAPPointPropertiesWithSQL("select Name from QUADATIAProp where Code = 8", false);
             Assert.Null(areas.GetNextProperties(true));
+            // 整表：带 ID、带长度/面积、只有字段
+            Assert.Equal("0|a|7|0.04|1.5", string.Join("|", areas.FillDataTable(true, true).Rows[0].ItemArray));
+            Assert.Equal("0|a|7", string.Join("|", areas.FillDataTable(true, false).Rows[0].ItemArray));
+            Assert.Equal("a|7", string.Join("|", areas.FillDataTable(false, false).Rows[0].ItemArray));
             // 点层不查数据库，面积/长度为 0
             var points = NewLayer("p", ShapeType.Point);
             double area = 5, length = 5;
@@ -330,6 +334,11 @@ namespace Tests
             Assert.Equal(1, ((XPoint)points.SearchByLocation(new XCoord(0.6, 1.3), 0)).EntityID);
             Assert.Equal(1, points.SelectedID);
             Assert.Equal(new List<int> { 0, 2 }, points.SearchByRect(new EdgeBox(0.45, 1.15, 0.55, 1.25), false));
+            // 100 个点在同一处：点块分开后只留一块，之后远处的点也要进入索引
+            var many = NewLayer("m", ShapeType.Point);
+            for (int i = 0; i < 100; i++) many.AddEntity(new XPoint(0.5, 1.2, 0f), new XGPSInfo(), null);
+            many.AddEntity(new XPoint(0.1, 2.0, 0f), new XGPSInfo(), null);
+            Assert.Equal(new[] { 100 }, many.GetTheSameCoordPoint(new XCoord(0.1, 2.0), many).Select(p => p.EntityID));
 
             // 竖直的线：容差内算选中，沿其延长线远处不算
             var lines = NewLayer("l", ShapeType.PolyLine);

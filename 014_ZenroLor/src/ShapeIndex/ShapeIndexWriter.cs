@@ -86,11 +86,12 @@ namespace ShapeIndex
                 if (this.Entries.Count == 0)
                     this.LoadEntries(shapeType, indexReader);
             }
-            // The extent is reset on every path. For point blocks nothing below recomputes it, so
-            // a point block's header is written with the default box.
-            this.ShapeExtent = default(ZenroLor.EdgeBox);
+            // Polygon and line blocks recompute the extent from their records below. A point block
+            // keeps the extent that AddPoint, UpdatePoint and RemovePointEntry maintain, since its
+            // entries hold only entity IDs.
             if (shapeType == ZenroLor.ShapeType.Polygon || shapeType == ZenroLor.ShapeType.PolyLine)
             {
+                this.ShapeExtent = default(ZenroLor.EdgeBox);
                 bool flag = true;
                 // The first record seeds the box even if its bounds are empty. Later empty bounds
                 // are skipped so that they do not pull the box toward the origin.

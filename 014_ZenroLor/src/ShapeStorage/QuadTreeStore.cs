@@ -535,11 +535,12 @@ namespace ShapeStorage
 				}
 			}
 			// An empty child is dropped, and its area is merged into a neighbouring child so that
-			// the children still cover the parent's world extent. The area goes to the non-empty
-			// neighbour with more entries.
+			// the children still cover the parent's world extent. The area goes to the neighbour
+			// with more entries; an empty neighbour passes it on in turn, and the last child gives
+			// it to the opposite one when both its neighbours are empty.
 			if (lowerRight.EntryCount == 0)
 			{
-				if (lowerLeft.EntryCount < upperRight.EntryCount)
+				if (lowerLeft.EntryCount > upperRight.EntryCount)
 				{
 					lowerLeft.WorldExtent = lowerLeft.WorldExtent.GetLargeMBR(lowerRight.WorldExtent);
 				}
@@ -550,7 +551,7 @@ namespace ShapeStorage
 			}
 			if (lowerLeft.EntryCount == 0)
 			{
-				if (lowerRight.EntryCount < upperLeft.EntryCount)
+				if (lowerRight.EntryCount > upperLeft.EntryCount)
 				{
 					lowerRight.WorldExtent = lowerRight.WorldExtent.GetLargeMBR(lowerLeft.WorldExtent);
 				}
@@ -561,7 +562,7 @@ namespace ShapeStorage
 			}
 			if (upperRight.EntryCount == 0)
 			{
-				if (lowerRight.EntryCount < upperLeft.EntryCount)
+				if (lowerRight.EntryCount > upperLeft.EntryCount)
 				{
 					lowerRight.WorldExtent = lowerRight.WorldExtent.GetLargeMBR(upperRight.WorldExtent);
 				}
@@ -572,13 +573,17 @@ namespace ShapeStorage
 			}
 			if (upperLeft.EntryCount == 0)
 			{
-				if (lowerLeft.EntryCount < upperRight.EntryCount)
+				if (lowerLeft.EntryCount > upperRight.EntryCount)
 				{
 					lowerLeft.WorldExtent = lowerLeft.WorldExtent.GetLargeMBR(upperLeft.WorldExtent);
 				}
-				else
+				else if (upperRight.EntryCount != 0)
 				{
 					upperRight.WorldExtent = upperRight.WorldExtent.GetLargeMBR(upperLeft.WorldExtent);
+				}
+				else
+				{
+					lowerRight.WorldExtent = lowerRight.WorldExtent.GetLargeMBR(upperLeft.WorldExtent);
 				}
 			}
 			// Each Insert at the same index pushes the earlier ones right, so the final order is
@@ -658,7 +663,7 @@ namespace ShapeStorage
 			}
 			if (lowerRight.EntryCount == 0)
 			{
-				if (lowerLeft.EntryCount < upperRight.EntryCount)
+				if (lowerLeft.EntryCount > upperRight.EntryCount)
 				{
 					lowerLeft.WorldExtent = lowerLeft.WorldExtent.GetLargeMBR(lowerRight.WorldExtent);
 				}
@@ -669,7 +674,7 @@ namespace ShapeStorage
 			}
 			if (lowerLeft.EntryCount == 0)
 			{
-				if (lowerRight.EntryCount < upperLeft.EntryCount)
+				if (lowerRight.EntryCount > upperLeft.EntryCount)
 				{
 					lowerRight.WorldExtent = lowerRight.WorldExtent.GetLargeMBR(lowerLeft.WorldExtent);
 				}
@@ -680,7 +685,7 @@ namespace ShapeStorage
 			}
 			if (upperRight.EntryCount == 0)
 			{
-				if (lowerRight.EntryCount < upperLeft.EntryCount)
+				if (lowerRight.EntryCount > upperLeft.EntryCount)
 				{
 					lowerRight.WorldExtent = lowerRight.WorldExtent.GetLargeMBR(upperRight.WorldExtent);
 				}
@@ -691,13 +696,17 @@ namespace ShapeStorage
 			}
 			if (upperLeft.EntryCount == 0)
 			{
-				if (lowerLeft.EntryCount < upperRight.EntryCount)
+				if (lowerLeft.EntryCount > upperRight.EntryCount)
 				{
 					lowerLeft.WorldExtent = lowerLeft.WorldExtent.GetLargeMBR(upperLeft.WorldExtent);
 				}
-				else
+				else if (upperRight.EntryCount != 0)
 				{
 					upperRight.WorldExtent = upperRight.WorldExtent.GetLargeMBR(upperLeft.WorldExtent);
+				}
+				else
+				{
+					lowerRight.WorldExtent = lowerRight.WorldExtent.GetLargeMBR(upperLeft.WorldExtent);
 				}
 			}
 			if (lowerRight.EntryCount != 0)
@@ -787,6 +796,7 @@ namespace ShapeStorage
 						record = (IndexRecord)nodes[i].Entries[j];
 						if (written[record.Ordinal] == 0)
 						{
+							written[record.Ordinal] = 1;
 							offset = record.DataOffset;
 							reader.BaseStream.Seek(offset, SeekOrigin.Begin);
 							byte[] shapeData = reader.ReadBytes((int)record.DataLength);

@@ -107,10 +107,16 @@ namespace ZenroLor
                 string sqlstr = "";
                 sqlstr = "";
                 if (withID && withAL)
-                    sqlstr = "select id,al,";
+                {
+                    // 长度、面积存于 X、Y 列
+                    sqlstr = "select id";
+                    for (int i = 0; i < fieldNames.Count; ++i)
+                        sqlstr += "," + tableName + fieldNames[i];
+                    sqlstr += ",X,Y from QUADATIAProp";
+                }
                 else if(withID)
                 {
-                    sqlstr = "select id,";
+                    sqlstr = "select id";
                     for (int i = 0; i < fieldNames.Count; ++i)
                         sqlstr += "," + tableName + fieldNames[i];
                     sqlstr += " from QUADATIAProp";
@@ -118,7 +124,7 @@ namespace ZenroLor
                 else
                 {
                     for (int i = 0; i < fieldNames.Count; ++i)
-                        sqlstr += "," + tableName + fieldNames[i];
+                        sqlstr += (i == 0 ? "select " : ",") + tableName + fieldNames[i];
                     sqlstr += " from QUADATIAProp";
                     sqlstr += " order by id";
                 }

@@ -492,13 +492,13 @@ namespace ZenroLor
                         }
                     }
                 }
-                // These writes go through coordWriter at its current position, which OpenLayer
-                // left at the end of the data file. Resetting indexStream has no effect on where
-                // they land.
-                this.indexStream.Position = 0L;
+                // The version digits at the start of the data file become 101; the stream then goes
+                // back to the end, where OpenLayer left it.
+                this.dataStream.Position = 0L;
                 this.coordWriter.Write('1');
                 this.coordWriter.Write('0');
                 this.coordWriter.Write('1');
+                this.dataStream.Seek(0L, SeekOrigin.End);
             }
         }
 
@@ -637,8 +637,8 @@ namespace ZenroLor
         private void AddTextEntity(XText text, XGPSInfo gps, List<string> liProperties)
         {
             text.EntityID = this.entityCount;
-            // Taking the data file length before writing gives the record's starting offset, used
-            // to work out how many bytes this entity adds.
+            // Taking the data file length before writing gives the record's starting offset, which
+            // goes into the index.
             uint num = (uint)this.dataStream.Length;
             EdgeBox box = new EdgeBox(text.Center.X, text.Center.Y, text.Center.X, text.Center.Y);
             ExpandExtent(box);
@@ -649,10 +649,9 @@ namespace ZenroLor
             this.coordWriter.Write(BitConverter.GetBytes(text.Center.H), 0, 4);
             this.coordWriter.Write(text.Center.Reserve);
             WriteGpsRecord(gps);
-            // The value written to the index is the size of this coordinate record in bytes, not
-            // its start offset, and no flag byte is written in front of it.
-            uint value = ((uint)this.coordWriter.BaseStream.Position) - num;
-            this.indexWriter.Write(value);
+            // Like a point slot: a live flag, then the record's start offset.
+            this.indexWriter.Write((byte)1);
+            this.indexWriter.Write(num);
             this.coordWriter.Flush();
             this.indexWriter.Flush();
             // An attribute row is inserted only when properties are given, and GetPropertyFormID

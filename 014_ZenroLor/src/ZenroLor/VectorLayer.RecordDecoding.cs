@@ -527,7 +527,7 @@ namespace ZenroLor
             offset = offset + 0x8;
             pPot.Coord.Y = BitConverter.ToDouble(buffer, offset);
             offset = offset + 0x8;
-            pPot.Coord.Elevation = BitConverter.ToSingle(buffer, offset + 0x4);
+            pPot.Coord.Elevation = BitConverter.ToSingle(buffer, offset);
             offset = offset + 0x4;
             pShps.Add(pPot);
             return true;
