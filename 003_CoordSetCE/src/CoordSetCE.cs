@@ -591,7 +591,6 @@ namespace CoordSetCE
                 {
                     MessageBox.Show(Resource.IDS_SAVE_FAIL, "Dataum",
                         MessageBoxButtons.OK, MessageBoxIcon.Warning, MessageBoxDefaultButton.Button1);
-                    this.Issavefailed = true;
                     return false;
                 }
 
@@ -2381,7 +2380,7 @@ namespace CoordSetCE
         private void buttonSave_Click(object sender, EventArgs e)
         {
             // SaveDatumFromUI sets Issavefailed only on an empty name or a refused overwrite. A
-            // write error is reported inside it and still returns true.
+            // write error is reported inside it and returns false without setting it.
             if (this.SaveDatumFromUI())
             {
                 MessageBox.Show(Resource.IDS_FILE_Saved);
