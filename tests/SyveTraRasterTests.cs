@@ -317,7 +317,7 @@ namespace Tests
             string tiles = Path.Combine(root, "tiles");
             Directory.CreateDirectory(tiles);
             MainForm main = Start(zmp);
-            bool clicked = false;
+            bool clicked = false, stayed = false;
             string readB = null, readL = null;
             onModal = f =>
             {
@@ -339,12 +339,16 @@ namespace Tests
                     ((CheckBox)Get(f, "chbox_saveimg")).Checked = true;
                     ((CheckBox)Get(f, "chbox_savezmp")).Checked = true;
                     Call(f, "btn_OK_Click", null, EventArgs.Empty);
+                    // 输出进行中关窗：窗口不关
+                    f.Close();
+                    stayed = f.Visible;
                     clicked = true;
                 }
                 else if (((Button)Get(f, "btn_OK")).Enabled) f.Close();
                 return true;
             };
             View(main).VectorToGrid();
+            Assert.True(stayed);
             Assert.Equal(30.015, Dms(readB, 'N'), 4);
             Assert.Equal(120.0075, Dms(readL, 'E'), 4);
 
@@ -395,6 +399,8 @@ namespace Tests
         {
             string tiles = Path.Combine(root, "tiles");
             Directory.CreateDirectory(tiles);
+            // 早先输出的 BMP 瓦片：只输出 JPG 时不动它
+            File.WriteAllText(Path.Combine(tiles, "0_0.bmp"), "earlier");
             MainForm main = Start(RalvaZmp("ralva.zmp"));
             var messages = new List<string>();
             bool started = false, done = false, enabled = false;
@@ -418,6 +424,7 @@ namespace Tests
                     f.BeginInvoke(new Action(() =>
                     {
                         ((CheckBox)Get(f, "chbox_saveimg")).Checked = true;
+                        ((CheckBox)Get(f, "chbox_savezmp")).Checked = false;
                         // 右键在地图中间：只有一格
                         Rectangle map = (Rectangle)Get(f, "pnRect");
                         Set(f, "m_MousePos", new Point((int)Get(f, "panX") / 2 + 30 + map.Width / 2, 30 + map.Height / 2));
@@ -439,7 +446,8 @@ namespace Tests
             View(main).VectorToGrid();
             Assert.Equal(new[] { "该格子太大。", "请选择输出文件夹。" }, messages);
             Assert.True(enabled);
-            Assert.Equal(new[] { "0_0.jpg", "0_0.zmp" }, Directory.GetFiles(tiles).Select(Path.GetFileName).OrderBy(n => n));
+            Assert.Equal(new[] { "0_0.bmp", "0_0.jpg" }, Directory.GetFiles(tiles).Select(Path.GetFileName).OrderBy(n => n));
+            Assert.Equal("earlier", File.ReadAllText(Path.Combine(tiles, "0_0.bmp")));
         }
     }
 }

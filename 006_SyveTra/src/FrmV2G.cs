@@ -446,9 +446,9 @@ namespace SyveTra
                 }
             }
             // Whenever the chosen format is not BMP, the intermediate file goes. If the image is
-            // wanted it is saved again below under the new extension. When no BMP was written,
-            // File.Delete on a missing file does nothing.
-            if (saveImgFormat != ImageFormat.Bmp) File.Delete(bmpPath);
+            // wanted it is saved again below under the new extension. Without a zmp no BMP was
+            // written, and a BMP of that name from an earlier export stays.
+            if (bsavezmp && saveImgFormat != ImageFormat.Bmp) File.Delete(bmpPath);
             if (bsaveimg)
             {
                 if (saveImgFormat == ImageFormat.Emf)
@@ -967,6 +967,16 @@ namespace SyveTra
                 }
             }
             this.BeginInvoke(new FinishedCreateHandle(Finished));
+        }
+
+        /// <summary>
+        /// The window stays open while btn_OK's export thread runs, since that thread reports
+        /// back to it.
+        /// </summary>
+        protected override void OnFormClosing(FormClosingEventArgs e)
+        {
+            if (thCreateImage != null && thCreateImage.IsAlive) e.Cancel = true;
+            base.OnFormClosing(e);
         }
 
         private void button1_Click(object sender, EventArgs e)
