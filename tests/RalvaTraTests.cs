@@ -411,7 +411,7 @@ namespace Tests
             string plain = Path.Combine(root, "plain.zmp");
             File.Copy(zmp, plain);
             var form = Open(zmp);
-            AddPoint(form, "NW", 30.3, 120.0, 0, 0);
+            AddPoint(form, "North bridge abutment", 30.3, 120.0, 0, 0);
             AddPoint(form, "SE", 30.0, 120.4, 400, 300);
             Click(form, "btn_reCal_Click");
             long end = new FileInfo(zmp).Length;
@@ -431,6 +431,8 @@ namespace Tests
 
             var again = Open(zmp);
             Assert.Equal(Str("Str_ImageFix") + " - a", again.Text);
+            // 点名只存 20 字节
+            Assert.Equal("North bridge abutmen", Get(Pt(again, 0), "PointName"));
             Assert.Equal("SE", Get(Pt(again, 1), "PointName"));
             Assert.Equal(new PointD(30.0, 120.4), Map(again, 1));
             Assert.Equal(new PointD(400, 300), Get(Pt(again, 1), "ImageCoord"));
@@ -517,6 +519,10 @@ namespace Tests
             Answer(Reply(DialogResult.No));
             Click(form, "M_File_Exit_Click");
             Assert.NotNull(Get(form, "zmpRead"));
+            string asked = null;
+            Answer(f => { asked = f.GetType().Name; f.DialogResult = asked == "MessageBoxForm" ? DialogResult.No : DialogResult.Cancel; });
+            Click(form, "M_File_Open_Click");
+            Assert.Equal("MessageBoxForm", asked);
 
             Answer(Reply(DialogResult.Yes));
             Click(form, "M_File_Close_Click");

@@ -315,6 +315,11 @@ namespace RalvaTra
         //打开一个ZMP栅格影像文件
         private void M_File_Open_Click(object sender, EventArgs e)
         {
+            if (!canBeClose)
+            {
+                DialogResult dr = MessageBox.Show(Resources.Str_ConfrimExit, Resources.Str_Information, MessageBoxButtons.YesNo, MessageBoxIcon.Question);
+                if (dr == DialogResult.No) return;
+            }
             //选择一个zmp文件
             openFileDialog1.Filter = Resources.Str_ZMPfilter;
             openFileDialog1.FileName = "";
@@ -1328,9 +1333,11 @@ namespace RalvaTra
             foreach (MyControlPoint pt in liCorrectedPoint)
             {
                 string ptName = pt.PointName;
+                // The name is cut to at most 20 bytes and padded with spaces until it encodes to
+                // 20 bytes, the width GetCtrlPoints reads.
+                while (Encoding.Default.GetByteCount(ptName) > 20)
+                    ptName = ptName.Substring(0, ptName.Length - 1);
                 char[] c = ptName.ToCharArray();
-                // The name is padded with spaces until it encodes to 20 bytes. Longer names are
-                // written unpadded, and GetCtrlPoints then reads a different width for them.
                 while (Encoding.Default.GetByteCount(c) < 20)
                 {
                     ptName += " ";
