@@ -209,6 +209,12 @@ namespace Tests
             Assert.Equal(0, ((XLine)next).EntityID);
             lines.GetNextExistEntityCoord(ref next);
             Assert.Null(next);
+
+            // 点层删去唯一的点：视图查询得空
+            var points = NewLayer("p", ShapeType.Point);
+            points.AddEntity(new XPoint(0.5, 1.2, 0f), new XGPSInfo(), null);
+            points.DeleteEntity(0);
+            Assert.Empty(points.GetEntityIDsFromShowBox(new EdgeBox(0.4, 1.1, 0.7, 1.4)));
         }
 
         [Fact]

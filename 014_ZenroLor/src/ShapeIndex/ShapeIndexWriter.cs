@@ -453,7 +453,9 @@ namespace ShapeIndex
         public void LoadEntries(ZenroLor.ShapeType shapeType, BinaryReader indexReader)
         {
             // Only the first 4400 or 400 bytes are read, so at most 100 entries are loaded.
-            // Loading stops early when EntryCount is reached.
+            // Loading stops early when EntryCount is reached. A block without entries has nothing
+            // to read, and an emptied point block no longer has its space (IndexOffset -1).
+            if (this.EntryCount == 0) return;
             indexReader.BaseStream.Seek(this.IndexOffset, SeekOrigin.Begin);
             int num = 0;
             if (shapeType == ZenroLor.ShapeType.Polygon || shapeType == ZenroLor.ShapeType.PolyLine)
