@@ -454,8 +454,11 @@ namespace Tests
             }
         }
 
-        [Fact]
-        public void LayerControlNewLayerCreatesTheLayerInTheProjectFolderAndListsIt()
+        /// removeAgain：新建后在同一对话框里又删去，确定后不打开它
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void LayerControlNewLayerCreatesTheLayerInTheProjectFolderAndListsIt(bool removeAgain)
         {
             string dir = Path.GetDirectoryName(prjFile);
             Run(f =>
@@ -472,6 +475,13 @@ namespace Tests
                     {
                         Find<Button>(f, "btn_new").PerformClick();
                         Assert.Equal("well", Find<DataGridView>(f, "dgv_lyr").Rows[0].Cells[1].Value);
+                        if (removeAgain)
+                        {
+                            // 移到最下再删（Mono 的表格删去其他行时先把选择移到下一行）
+                            Find<DataGridView>(f, "dgv_lyr").Rows[0].Selected = true;
+                            Find<Button>(f, "btn_bottom").PerformClick();
+                            Find<Button>(f, "btn_remove").PerformClick();
+                        }
                         Find<Button>(f, "btn_ok").PerformClick();
                     }));
                     return true;
@@ -483,6 +493,11 @@ namespace Tests
             }, () => Menu("M_Operation_LyrCtrl"));
 
             Assert.True(File.Exists(Path.Combine(dir, "well.sfp")));
+            if (removeAgain)
+            {
+                Assert.DoesNotContain(Get<List<ShowStyle>>(preview, "liShowStyles"), s => s.LayerName == "well");
+                return;
+            }
             ShowStyle style = Get<List<ShowStyle>>(preview, "liShowStyles")[0];
             Assert.Equal("well", style.LayerName);
             Assert.Equal(ShapeType.Point, style.ShapeType);

@@ -776,6 +776,8 @@ namespace SyveTra{
 			if(dgv_lyr.Rows.Count>0)
 			{
                 int srcIndex = dgv_lyr.SelectedRows[0].Index;
+				// A layer added in this dialog is not opened after all.
+				m_AddFiles.RemoveAll(f => System.IO.Path.GetFileNameWithoutExtension(f) == m_ShowStyles[srcIndex].LayerName);
 				for(int i=srcIndex+1;i<m_ShowStyles.Count;i++) m_ShowStyles[i].LayerIndex--;
 				m_ShowStyles.RemoveAt(srcIndex);
                 dgv_lyr.Rows.RemoveAt(srcIndex);
