@@ -85,6 +85,12 @@ namespace Tests
                 Assert.Equal("-15.5", Find<ListView>(ctl, "listConvert").Items[0].SubItems[1].Text);
                 Assert.Equal("30", Find<ListView>(ctl, "listHFix").Items[1].SubItems[1].Text);
                 Assert.Equal("Edited", Find<TextBox>(ctl, "cBDatumNames").Text);
+
+                // 先载入别的参数（不用格网），再载回：格网文件名不丢
+                Assert.True(ctl.LoadDatum("CGCS2000_117E"));
+                Assert.True(ctl.LoadDatum("Edited"));
+                Assert.Equal("geoid.grd", ctl.datumPar.HGridFile);
+                Assert.Equal("geoid.grd", Find<ComboBox>(ctl, "cBHFixFile").SelectedItem);
             }
         }
 

@@ -299,6 +299,9 @@ namespace CoordSetCE
                 cBConvertListUpdate();
 
                 //平差
+                // A model change below can reset a grid file list, and its handler then writes the
+                // list's first entry into datumPar, so the loaded names are kept for reselecting.
+                string xyGridFile = datumPar.XYGridFile, hGridFile = datumPar.HGridFile;
                 cBPane.SelectedIndex = datumPar.PaneModel;
                 // The peFour, peTGO and peFreePane branches of cBPaneListUpdate index rows
                 // directly. They rely on the rows the pane handler has just built.
@@ -310,9 +313,9 @@ namespace CoordSetCE
                     bool flg = false;
                     foreach (string item in cBXYGridFile.Items)
                     {
-                        if (item.CompareTo(datumPar.XYGridFile) == 0)
+                        if (item.CompareTo(xyGridFile) == 0)
                         {
-                            cBXYGridFile.SelectedItem = datumPar.XYGridFile;
+                            cBXYGridFile.SelectedItem = xyGridFile;
                             flg = true;
                             break;
                         }
@@ -334,7 +337,7 @@ namespace CoordSetCE
                     bool flg = false;
                     foreach (string item in cBHFixFile.Items)
                     {
-                        if (item.CompareTo(datumPar.HGridFile) == 0)
+                        if (item.CompareTo(hGridFile) == 0)
                         {
                             cBHFixFile.SelectedItem = item;
                             flg = true;
