@@ -37,17 +37,7 @@ namespace Tests
 
                 // 值回到 0：原来的条擦掉
                 bar.Value = 0;
-                Assert.Equal(bar.BackColor.ToArgb(), OnScreen(bar, 2, bar.Height / 2).ToArgb());
-            }
-        }
-
-        static System.Drawing.Color OnScreen(Control c, int x, int y)
-        {
-            using (var b = new System.Drawing.Bitmap(1, 1))
-            {
-                using (var g = System.Drawing.Graphics.FromImage(b))
-                    g.CopyFromScreen(c.PointToScreen(new System.Drawing.Point(x, y)), System.Drawing.Point.Empty, new System.Drawing.Size(1, 1));
-                return b.GetPixel(0, 0);
+                Assert.Equal(bar.BackColor.ToArgb(), PreviewFormTests.OnScreen(bar, 2, bar.Height / 2).ToArgb());
             }
         }
 

@@ -135,10 +135,16 @@ namespace Tests
         /// 屏幕上画布某像素（平移中的预览直接画在窗口上）
         Color OnScreen(int x, int y)
         {
+            return OnScreen(preview.pn_Canvas, x, y);
+        }
+
+        /// 屏幕上控件某像素
+        internal static Color OnScreen(Control c, int x, int y)
+        {
             using (Bitmap b = new Bitmap(1, 1))
             {
                 using (Graphics g = Graphics.FromImage(b))
-                    g.CopyFromScreen(preview.pn_Canvas.PointToScreen(new Point(x, y)), Point.Empty, new Size(1, 1));
+                    g.CopyFromScreen(c.PointToScreen(new Point(x, y)), Point.Empty, new Size(1, 1));
                 return b.GetPixel(0, 0);
             }
         }
@@ -435,7 +441,7 @@ namespace Tests
                     return true;
                 }
                 // 文件对话框：选回 pts.shp
-                ComboBox name = All(f).OfType<ComboBox>().FirstOrDefault(c => c.DropDownStyle == ComboBoxStyle.DropDown);
+                ComboBox name = TelteDexTests.All(f).OfType<ComboBox>().FirstOrDefault(c => c.DropDownStyle == ComboBoxStyle.DropDown);
                 if (f.AcceptButton == null || name == null) return false;
                 name.Text = file;
                 f.BeginInvoke(new Action(((Button)f.AcceptButton).PerformClick));
@@ -443,15 +449,6 @@ namespace Tests
             }, () => Menu("M_Operation_LyrCtrl"));
 
             Assert.Equal(new[] { "pts", "map" }, Get<List<ShowStyle>>(preview, "liShowStyles").Select(s => s.LayerName));
-        }
-
-        static IEnumerable<Control> All(Control parent)
-        {
-            foreach (Control c in parent.Controls)
-            {
-                yield return c;
-                foreach (Control d in All(c)) yield return d;
-            }
         }
 
         /// removeAgain：新建后在同一对话框里又删去，确定后不打开它
