@@ -355,6 +355,30 @@ namespace Tests
         }
 
         [Fact]
+        public void PolygonIndexKeepsEveryRecordThroughSplitsDroppedBlocksAndDeletes()
+        {
+            // 左下 50 个、右上 49 个小方块，第 51 个压在中线上：第 100 个使索引块分开
+            var areas = NewLayer("s", ShapeType.Polygon);
+            for (int i = 0; i < 50; i++) areas.AddEntity(Square(0.1 + i * 0.001, 1.1, 0.0005), null, null, 0, 0);
+            areas.AddEntity(Square(0.4, 1.4, 0.2), null, null, 0, 0);
+            for (int i = 0; i < 49; i++) areas.AddEntity(Square(0.9 - i * 0.001, 1.9, 0.0005), null, null, 0, 0);
+            var all = new EdgeBox(0, 1, 1, 2);
+            Func<string> ids = () => string.Join(",", areas.GetEntityIDsFromShowBox(all).Distinct().OrderBy(i => i));
+            string expected = string.Join(",", Enumerable.Range(0, 100));
+
+            // 只看左下角时远处块的记录被放下，整幅查询仍要找到它们
+            areas.GetCoord(new EdgeBox(0.09, 1.09, 0.16, 1.16), new Rectangle(0, 0, 200, 200));
+            Assert.Equal(expected, ids());
+            areas.GetCoord(new EdgeBox(0.09, 1.09, 0.16, 1.16), new Rectangle(0, 0, 200, 200));
+            // 放下记录的块再满 100 个而分开时，原有的记录不丢
+            for (int i = 0; i < 50; i++) areas.AddEntity(Square(0.85 - i * 0.001, 1.85, 0.0005), null, null, 0, 0);
+            Assert.Equal(string.Join(",", Enumerable.Range(0, 150)), ids());
+            // 删掉跨中线的方块：各块删的是自己的那一条
+            areas.DeleteEntity(50);
+            Assert.Equal(string.Join(",", Enumerable.Range(0, 150).Where(i => i != 50)), ids());
+        }
+
+        [Fact]
         public void ReadingOneEntityGivesItsGeometryBoundsAndGps()
         {
             var lines = NewLayer("l", ShapeType.PolyLine);

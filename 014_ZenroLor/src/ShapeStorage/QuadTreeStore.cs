@@ -114,6 +114,10 @@ namespace ShapeStorage
 						{
 							contained = true;
 						}
+						if (nodes[i].Entries.Count == 0)
+						{
+							nodes[i].LoadEntries(shapeType, treeReader);
+						}
 						foreach (IndexRecord record in nodes[i].Entries)
 						{
 							if (contained || !box.IsBeyond(record.Bounds))
@@ -290,6 +294,11 @@ namespace ShapeStorage
 			{
 				if (!nodes[i].WorldExtent.IsBeyond(record.Bounds))
 				{
+					// 缓存被放下的块先读回记录，分块时才分得到全部记录
+					if (nodes[i].Entries.Count < nodes[i].EntryCount)
+					{
+						nodes[i].LoadEntries(shapeType, treeReader);
+					}
 					nodes[i].AddEntry(new IndexRecord(record), treeWriter, indexWriter);
 					if (nodes[i].EntryCount == 100)
 					{
@@ -519,19 +528,19 @@ namespace ShapeStorage
 			{
 				if (!lowerRight.WorldExtent.IsBeyond(record.Bounds))
 				{
-					lowerRight.AddEntry(record, treeWriter, indexWriter);
+					lowerRight.AddEntry(new IndexRecord(record), treeWriter, indexWriter);
 				}
 				if (!lowerLeft.WorldExtent.IsBeyond(record.Bounds))
 				{
-					lowerLeft.AddEntry(record, treeWriter, indexWriter);
+					lowerLeft.AddEntry(new IndexRecord(record), treeWriter, indexWriter);
 				}
 				if (!upperRight.WorldExtent.IsBeyond(record.Bounds))
 				{
-					upperRight.AddEntry(record, treeWriter, indexWriter);
+					upperRight.AddEntry(new IndexRecord(record), treeWriter, indexWriter);
 				}
 				if (!upperLeft.WorldExtent.IsBeyond(record.Bounds))
 				{
-					upperLeft.AddEntry(record, treeWriter, indexWriter);
+					upperLeft.AddEntry(new IndexRecord(record), treeWriter, indexWriter);
 				}
 			}
 			// An empty child is dropped, and its area is merged into a neighbouring child so that
