@@ -233,11 +233,13 @@ namespace ZenroLor
         [MethodImpl(MethodImplOptions.NoInlining)]
         public List<int> GetIDFormProperty(string fieldName, string fieldValue, bool bLike)
         {
-            // This overwrites the connection string with a prefix plus the bare file name, not the
-            // directory-based prefix the other methods use, and opens the connection, which throws
-            // if it is already open.
-            this.connection.ConnectionString = Localization.ProcessMemoryHelper.DecryptString(0xcb8) + this.fileName;
-            this.connection.Open();
+            // A closed connection is pointed at the layer's own path and opened; an open one is used
+            // as it is.
+            if (this.connection.State == ConnectionState.Broken || this.connection.State == ConnectionState.Closed)
+            {
+                this.connection.ConnectionString = Localization.ProcessMemoryHelper.DecryptString(0xcb8) + this.auxFilePath;
+                this.connection.Open();
+            }
             string str = "";
             if (bLike == false)
             {
@@ -260,6 +262,8 @@ namespace ZenroLor
             List<int> list = new List<int>();
             while (reader.Read())
                 list.Add((int)reader.GetValue(0));
+            reader.Close();
+            this.connection.Close();
             return list;
         }
 
@@ -516,8 +520,7 @@ namespace ZenroLor
             // The three ASCII digits make a decimal version. For example, '1','0','1' gives 1*100
             // + 0*10 + 1 = 101.
             int version = (((int.Parse(((char)buffer[0]).ToString()) * 100) + (int.Parse(((char)buffer[1]).ToString()) * 10)) + int.Parse(((char)buffer[2]).ToString()));
-            // Type bytes other than 1, 2 and 3 leave shapeType unchanged, so a Text layer keeps
-            // whatever value the field held before.
+            // Type bytes other than 1 to 4 leave shapeType unchanged.
             if (buffer[3] == 1)
                 this.shapeType = ShapeType.Point;
             else
@@ -528,6 +531,8 @@ namespace ZenroLor
                 {
                     if (buffer[3] == 3)
                         this.shapeType = ShapeType.Polygon;
+                    else if (buffer[3] == 4)
+                        this.shapeType = ShapeType.Text;
                 }
             }
             this.extent.Xmin = BitConverter.ToDouble(buffer, 4);

@@ -694,6 +694,7 @@ namespace ZenroLor
             if (type == "date") return FieldType.Date;
             if (type == "double") return FieldType.Double;
             if (type == "int") return FieldType.Integer;
+            if (type == "menu") return FieldType.Menu;
             if (type == "text") return FieldType.Text;
             if (type == "time") return FieldType.Time;
             else return FieldType.Text;

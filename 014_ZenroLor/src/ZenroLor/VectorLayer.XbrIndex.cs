@@ -183,6 +183,7 @@ namespace ZenroLor
 				this.command.Parameters.AddWithValue("@xmax", item.Xmax);
 				this.command.Parameters.AddWithValue("@ymax", item.Ymax);
 				this.command.ExecuteNonQuery();
+				z_valueIndex++;
 			}
 			// Reserves 27 ints (108 bytes) of index header. That is five 12-byte primary slots (60
 			// bytes), five 8-byte secondary slots (40 bytes), and one 8-byte offset and length
@@ -651,6 +652,7 @@ namespace ZenroLor
 				{
 					if (this.isLoading)
 						this.loadThread.Abort();
+					this.entityCache = this.primaryEntities;
 					this.primaryEntities = this.loadedEntities;
 					this.loadedEntities = this.NewMyType();
 				}
