@@ -317,7 +317,7 @@ namespace Tests
             string tiles = Path.Combine(root, "tiles");
             Directory.CreateDirectory(tiles);
             MainForm main = Start(zmp);
-            bool clicked = false, stayed = false;
+            bool clicked = false, stayed = false, scaleBack = false;
             string readB = null, readL = null;
             onModal = f =>
             {
@@ -344,11 +344,17 @@ namespace Tests
                     stayed = f.Visible;
                     clicked = true;
                 }
-                else if (((Button)Get(f, "btn_OK")).Enabled) f.Close();
+                else if (((Button)Get(f, "btn_OK")).Enabled)
+                {
+                    // 输出完后比例尺一组和各选项又能用
+                    scaleBack = new[] { "rbtn_sacle", "rbtn_exitscale", "rbth_customscale" }.All(n => ((Control)Get(f, n)).Enabled);
+                    f.Close();
+                }
                 return true;
             };
             View(main).VectorToGrid();
             Assert.True(stayed);
+            Assert.True(scaleBack);
             Assert.Equal(30.015, Dms(readB, 'N'), 4);
             Assert.Equal(120.0075, Dms(readL, 'E'), 4);
 
@@ -403,7 +409,7 @@ namespace Tests
             File.WriteAllText(Path.Combine(tiles, "0_0.bmp"), "earlier");
             MainForm main = Start(RalvaZmp("ralva.zmp"));
             var messages = new List<string>();
-            bool started = false, done = false, enabled = false;
+            bool started = false, done = false, enabled = false, split = false;
             var closed = new HashSet<Form>();
             onModal = f =>
             {
@@ -437,6 +443,10 @@ namespace Tests
                         enabled = ((Button)Get(f, "btn_OK")).Enabled;
                         ((TextBox)Get(f, "tbox_save")).Text = tiles;
                         Call(f, "CM_Export_Click", null, EventArgs.Empty);
+                        // 宽 30000 自动分块：最后一块也不超出
+                        ((NumericUpDown)Get(f, "num_width")).Value = 30000;
+                        Call(f, "button1_Click", null, EventArgs.Empty);
+                        split = (bool)Call(f, "CheckArea");
                         done = true;
                     }));
                 }
@@ -446,6 +456,7 @@ namespace Tests
             View(main).VectorToGrid();
             Assert.Equal(new[] { "该格子太大。", "请选择输出文件夹。" }, messages);
             Assert.True(enabled);
+            Assert.True(split);
             Assert.Equal(new[] { "0_0.bmp", "0_0.jpg" }, Directory.GetFiles(tiles).Select(Path.GetFileName).OrderBy(n => n));
             Assert.Equal("earlier", File.ReadAllText(Path.Combine(tiles, "0_0.bmp")));
         }

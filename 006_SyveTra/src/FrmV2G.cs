@@ -484,10 +484,10 @@ namespace SyveTra
             pbar.Value = 0;
             slb_state.Text = Resources.Str_Ready;
             pbar.Visible = false;
-            gbox_custom.Enabled = pn_canvas.Enabled =
-                btn_OK.Enabled = btn_change.Enabled = btn_cancel.Enabled =
-                rbtn_customize.Enabled =
-                chbox_saveimg.Enabled = chbox_savezmp.Enabled = cmbox_existscale.Enabled = cmbox_imageformat.Enabled = true;
+            gbox_custom.Enabled = gbox_scale.Enabled = pn_canvas.Enabled =
+                btn_OK.Enabled = btn_change.Enabled = btn_cancel.Enabled = rbth_customscale.Enabled =
+                rbtn_customize.Enabled = rbtn_exitscale.Enabled =
+                chbox_saveimg.Enabled = chbox_savezmp.Enabled = cmbox_existscale.Enabled = cmbox_imageformat.Enabled = rbtn_sacle.Enabled = true;
             SetShowImg();
         }
 
@@ -981,18 +981,19 @@ namespace SyveTra
 
         private void button1_Click(object sender, EventArgs e)
         {
-            // The number of pieces along each side. Width 25000 gives 3, which means 2 dividing
-            // lines.
-            int width0 = (int)Math.Ceiling((width * 1.0) / 10000);
-            int height0 = (int)Math.Ceiling((height * 1.0) / 10000);
             liX.Clear(); liY.Clear();
             int i0 = 30 + panX / 2;
             // One canvas pixel less than the 10000-pixel spacing keeps each piece under the 10001
             // check. With height 20000 on a 400-pixel canvas there are 50 output pixels per canvas
-            // pixel, giving 10000 / 50 - 1 = 199 canvas pixels per row. Note that width1 is
-            // derived from height and spaces the rows.
+            // pixel, giving 10000 / 50 - 1 = 199 canvas pixels per row. width1 spaces the rows
+            // and height1 the columns.
             int width1 = (int)(10000 / (width * 1.0 / pnRect.Width)) - 1;
             int height1 = (int)(10000 / (height * 1.0 / pnRect.Height)) - 1;
+            // The number of pieces along each side: enough dividing lines at that spacing that
+            // the last piece is within 10001 too. Width 25000 on 400 canvas pixels (spacing 159,
+            // 9937.5 output pixels) gives 3 pieces; width 30000 (spacing 132, 9900) gives 4.
+            int width0 = (int)Math.Ceiling((width - 10001.0) / (height1 * (width * 1.0 / pnRect.Width))) + 1;
+            int height0 = (int)Math.Ceiling((height - 10001.0) / (width1 * (height * 1.0 / pnRect.Height))) + 1;
             for (int i = 1; i < height0; i++)
                 liY.Add(30 + i * width1);
             for (int i = 1; i < width0; i++)
