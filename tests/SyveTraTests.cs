@@ -211,6 +211,15 @@ namespace Tests
                 typeof(MainForm).GetMethod("M_File_LastesFiles_DropDownItemClicked", Any)
                     .Invoke(main, new object[] { recent, new ToolStripItemClickedEventArgs(recent.DropDownItems[0]) });
                 Assert.Equal("预览: p1.xprj (工程)", main.MdiChildren.Single().Text);
+
+                // 处理程序经消息 0x0410 递来的工程文件（路径写在启动目录的临时文件里）也按工程打开
+                main.MdiChildren.Single().Dispose();
+                string temp = Application.StartupPath + QUADATIA.GIS.CommonParametersSave.m_RealtiveOpenFileTemp;
+                File.WriteAllText(temp, prj);
+                object[] message = { Message.Create(main.Handle, 0x0410, IntPtr.Zero, IntPtr.Zero) };
+                Assert.Empty(Run(f => false, () => typeof(MainForm).GetMethod("WndProc", Any).Invoke(main, message)));
+                File.Delete(temp);
+                Assert.Equal("预览: p1.xprj (工程)", main.MdiChildren.Single().Text);
             }
             finally { Stop(main); }
         }

@@ -1776,9 +1776,9 @@ namespace SyveTra
                         StreamReader aReader = new StreamReader(exportPath, System.Text.Encoding.Default);
                         exportPath = aReader.ReadLine();
                         aReader.Close();
-                        // Here .zgs opens as a project. Every other extension opens as plain
-                        // files.
-                        if (Path.GetExtension(exportPath).ToLower() == ".zgs") OpenPrj(exportPath);
+                        // The project extension opens as a project, as at start. Every other
+                        // extension opens as plain files.
+                        if (Path.GetExtension(exportPath).ToLower() == "." + QUADATIA.GIS.CommonParametersSave.ProjectExt) OpenPrj(exportPath);
                         else OpenFiles(new string[] { exportPath }, null);
                     }
                     // Both messages restore the window from minimized and bring it to the front.
