@@ -74,7 +74,7 @@ namespace Tests
             {
                 timer.Tick += delegate
                 {
-                    var top = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Visible && !f.InvokeRequired && !answered.Contains(f));
+                    var top = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Visible && (!f.InvokeRequired || IsMessageBox(f)) && !answered.Contains(f));
                     if (top != null && answer(top)) answered.Add(top);
                 };
                 timer.Start();
@@ -92,11 +92,12 @@ namespace Tests
         }
 
         /// <summary>
-        /// 导入向导：字典不改（addRemark 时加一个文本字段 Remark）直接返回，坐标系为中央子午线 114°、东加 500 km 的高斯投影，等到“导入完毕!”
+        /// 导入向导：字典不改（addRemark 时加一个文本字段 Remark）直接返回，坐标系为中央子午线 114°、东加 500 km 的高斯投影，等到“导入完毕!”；返回其间的消息
         /// </summary>
-        void Import(bool merge, bool addRemark, params string[] files)
+        List<string> Import(bool merge, bool addRemark, params string[] files)
         {
             bool finished = false;
+            var messages = new List<string>();
             using (var form = new ImportXmlForm())
             {
                 form.Show();
@@ -119,11 +120,18 @@ namespace Tests
                         ((ProjectionForm)f).DatumPar.PPs.EF = 500000;
                         f.DialogResult = DialogResult.OK;
                     }
-                    else if (IsMessageBox(f)) { finished = true; f.Close(); }
+                    else if (IsMessageBox(f))
+                    {
+                        // 导入线程上的消息框也在这里关
+                        messages.Add((string)f.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(f));
+                        finished = messages.Last() == "导入完毕!";
+                        f.BeginInvoke(new Action(f.Close));
+                    }
                     else return false;
                     return true;
                 }, () => finished);
             }
+            return messages;
         }
 
         static string[] Rows(string sfp, int fields = 6)
@@ -176,6 +184,13 @@ namespace Tests
             Assert.Equal(114.4065, L * 180 / Math.PI, 3);
             byte[] record = BitConverter.GetBytes(0).Concat(BitConverter.GetBytes(B)).Concat(BitConverter.GetBytes(L)).ToArray();
             Assert.Contains(Directory.GetFiles(Path.GetDirectoryName(data)), f => Contains(File.ReadAllBytes(f), record));
+
+            // 要导入的文件在项目文件夹里：不删该文件夹，提示后结束
+            string inside = Path.Combine(root, "out", "CZDS_0305", "c.xml");
+            File.Copy(a, inside);
+            Assert.Equal(new[] { "项目保存路径与需导入的文件路径一致,转换失败,建议您更换保存目录", "导入完毕!" }, Import(true, false, inside));
+            Assert.True(File.Exists(inside));
+            Assert.True(prj.Open(Path.Combine(root, "out", "CZDS_0305", "CZDS_0305.prj")));
         }
 
         static bool Contains(byte[] data, byte[] part)

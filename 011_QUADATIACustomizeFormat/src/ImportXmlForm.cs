@@ -174,7 +174,14 @@ namespace QUADATIA.CustomizeFormat
                 // always find a handler to marshal to.
                 UpdateState = new UpdateStateHandle(Update);
 
-                if (bMergePrj)
+                // As in separate mode, a project folder that holds a file to import is not deleted:
+                // the import stops with a message.
+                if (bMergePrj && files.Exists(file => Path.GetDirectoryName(file).Contains(Path.Combine(savePath, tbPrjName))))
+                {
+                    MessageBox.Show("项目保存路径与需导入的文件路径一致,转换失败,建议您更换保存目录");
+                    File.Delete(tmpDam);
+                }
+                else if (bMergePrj)
                 {
                     savePath = Path.Combine(savePath, tbPrjName);
                     // Any existing project folder of the same name is deleted with all its
