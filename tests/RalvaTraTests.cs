@@ -246,6 +246,13 @@ namespace Tests
             Mouse(form, "MouseUp", 50, 50);
             Click(form, "M_Operation_FullCanvas_Click");
             Assert.Equal(full, Scale(form), 9);
+            // 缩小：拖出的框装下原来的视野
+            double left = DeltaX(form);
+            Click(form, "M_Operation_ZoomOut_Click");
+            Mouse(form, "MouseDown", 100, 100);
+            Mouse(form, "MouseUp", 300, 250);
+            Assert.True(Scale(form) > 2 * full);
+            Assert.Equal(left - 100 * Scale(form), DeltaX(form), 3);
         }
 
         [Fact]

@@ -824,7 +824,7 @@ namespace RalvaTra
                 first_ZP_ClientPoint = e.Location;
                 PBox_ImageCorrect.Cursor = new Cursor(Application.StartupPath + Settings.Default.iconSubDir + @"\Hand_ed.cur");
             }
-            else if (currentTool == MyToolType.ZoomIn)//放大视野框
+            else if (currentTool == MyToolType.ZoomIn || currentTool == MyToolType.ZoomOut)//放大、缩小视野框
             {
                 Win32.GetCursorPos(ref first_ZP_ScreenPoint);
                 first_ZP_ClientPoint = e.Location;
@@ -983,8 +983,8 @@ namespace RalvaTra
                         ControlPaint.DrawReversibleFrame(previous_ZP_Rect, Color.Black, FrameStyle.Dashed);
                     PointD lt = new PointD();
                     PointD rt = new PointD();
-                    // Drags of 3 px or less on either axis are ignored as clicks. ZoomOut shares
-                    // this path, so it also zooms to the dragged rectangle.
+                    // Drags of 3 px or less on either axis are ignored as clicks. ZoomIn shows the
+                    // dragged rectangle; ZoomOut fits the current view into it.
                     if (Math.Abs(e.X - first_ZP_ClientPoint.X) > 3 && Math.Abs(e.Y - first_ZP_ClientPoint.Y) > 3)
                     {
                         RectangleF oldRect = currentRect;
@@ -1008,6 +1008,14 @@ namespace RalvaTra
                             currentRect.Height = (int)(currentRect.Width / pBoxRatio);
                         else
                             currentRect.Width = (int)(currentRect.Height * pBoxRatio);
+                        if (currentTool == MyToolType.ZoomOut)
+                        {
+                            // 缩小：原来的视野缩进拖出的矩形，比例按两者宽度之比增大
+                            double scale = oldCParams.Scale * oldRect.Width / currentRect.Width;
+                            lt.X = oldCParams.DeltaX - Math.Min(e.X, first_ZP_ClientPoint.X) * scale;
+                            lt.Y = oldCParams.DeltaY - Math.Min(e.Y, first_ZP_ClientPoint.Y) * scale;
+                            currentRect = new RectangleF((float)lt.X, (float)lt.Y, (float)(PBox_ImageCorrect.Width * scale), (float)(PBox_ImageCorrect.Height * scale));
+                        }
                         //求变换信息
                         currentCParams.DeltaX = lt.X;
                         currentCParams.DeltaY = lt.Y;
