@@ -35,6 +35,10 @@ namespace Tests
                 proj.Items[0].Selected = false;
                 Assert.Equal("120:30:00", ctl.datumPar.PPs.szLo);
                 Assert.Equal("120:30:00", proj.Items[0].SubItems[1].Text);
+                // 读不成数的值：报告格式错误
+                proj.Items[2].Selected = true;
+                input.Text = "5OOOOO";
+                Assert.Equal(new[] { "数据格式错误！" }, QUADATIAFormsTests.Run(f => false, () => proj.Items[2].Selected = false));
 
                 // 转换页：布尔莎七参数，改 DX
                 tabs.SelectedIndex = 2;

@@ -2444,14 +2444,15 @@ namespace CoordSetCE
         //将字符串转换成double
         private double MyDoubleParse(string txt)
         {
-            // Unparsable text becomes 0 instead of an error, so a mistyped value is stored as
-            // zero. Parsing uses the current culture's decimal separator.
+            // Unparsable text is reported as a format error and becomes 0. Parsing uses the
+            // current culture's decimal separator.
             try
             {
                 return Convert.ToDouble(txt);
             }
             catch
             {
+                MessageBox.Show(Resource.IDS_ERR_DATFORMAT);
                 return 0;
             }
         }
