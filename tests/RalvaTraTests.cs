@@ -250,8 +250,8 @@ namespace Tests
             double left = DeltaX(form);
             Click(form, "M_Operation_ZoomOut_Click");
             Mouse(form, "MouseDown", 100, 100);
-            Mouse(form, "MouseUp", 300, 250);
-            Assert.True(Scale(form) > 2 * full);
+            Mouse(form, "MouseUp", 300, 150);
+            Assert.InRange(Scale(form) / (full * ((Control)Get(form, "PBox_ImageCorrect")).Width / 200), 0.99, 1.01);
             Assert.Equal(left - 100 * Scale(form), DeltaX(form), 3);
         }
 

@@ -1010,8 +1010,8 @@ namespace RalvaTra
                             currentRect.Width = (int)(currentRect.Height * pBoxRatio);
                         if (currentTool == MyToolType.ZoomOut)
                         {
-                            // 缩小：原来的视野缩进拖出的矩形，比例按两者宽度之比增大
-                            double scale = oldCParams.Scale * oldRect.Width / currentRect.Width;
+                            // 缩小：原来的视野（宽为 Scale × 框宽个图像像素）缩进拖出的矩形，比例按两者宽度之比增大
+                            double scale = oldCParams.Scale * (oldCParams.Scale * PBox_ImageCorrect.Width) / currentRect.Width;
                             lt.X = oldCParams.DeltaX - Math.Min(e.X, first_ZP_ClientPoint.X) * scale;
                             lt.Y = oldCParams.DeltaY - Math.Min(e.Y, first_ZP_ClientPoint.Y) * scale;
                             currentRect = new RectangleF((float)lt.X, (float)lt.Y, (float)(PBox_ImageCorrect.Width * scale), (float)(PBox_ImageCorrect.Height * scale));
